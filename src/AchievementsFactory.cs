@@ -1,0 +1,228 @@
+using UnityEngine;
+using System;
+using System.Collections.Generic;
+using SimpleJSON;
+using AndroidPlugin;
+
+public class AchievementsFactory : MonoBehaviour 
+{
+
+	public List<Achievementstr> igAchievements;
+	public List<int> idList;
+	public Dictionary<int, Achievementstr> idMap;
+	public Dictionary<string, List<Achievementstr>> insectMap;
+	public int currentIndex;
+
+	public Achievementstr daily;
+
+	public int killCount;
+	public int surviveCount;
+	public int levelCount;
+	public int voidTapCount;
+
+	private static AchievementsFactory _I;
+	void Awake()
+	{
+		if(_I != null && _I != this)
+		{
+			Destroy(this);
+			Destroy(this.gameObject);
+			return;
+		}
+		else
+		{
+			_I = this;
+			DontDestroyOnLoad(this);
+		}
+		this.idMap = new Dictionary<int, Achievementstr>();
+		insectMap = new Dictionary<string, List<Achievementstr>>();
+
+		foreach(Achievementstr s in igAchievements)
+		{
+			idMap.Add(s.ID, s);
+			s.SetStrings();
+			switch(s.type)
+			{
+			case achieveEnums.eAchievType.Kill:
+				killCount++;
+				break;
+			case achieveEnums.eAchievType.Survive:
+				surviveCount++;
+				break;
+			case achieveEnums.eAchievType.Level:
+				levelCount++;
+				break;
+			case achieveEnums.eAchievType.VoidTap:
+				voidTapCount++;
+				break;
+			default:
+				break;
+			}
+			if(s.type == achieveEnums.eAchievType.Kill)
+			{
+				if(!insectMap.ContainsKey(s.target.ToString()))
+				{
+					List<Achievementstr> t = new List<Achievementstr>();
+					t.Add(s);
+					insectMap.Add(s.target.ToString(), t);
+				}
+				else
+				{
+					insectMap[s.target.ToString()].Add(s);
+				}
+			}
+		}
+
+		SetDailyQuest();
+	}
+
+	public static AchievementsFactory I
+	{
+		get
+		{
+			if(_I == null)
+			{
+				_I = FindObjectOfType<AchievementsFactory>();
+				DontDestroyOnLoad(_I);
+			}
+			return _I;
+		}
+	}
+
+	public int[] GetAchievementsMenu(int qt, GlobalEnums.eGameMode mode = GlobalEnums.eGameMode.All)
+	{
+		int[] tab = new int[qt];
+		int nbDone = 0;
+		int index;
+		List<Achievementstr> candidates = new List<Achievementstr>();
+		for(int i = 0; i < qt; i++)
+		{
+			tab[i] = -1;
+		}
+		if(mode == GlobalEnums.eGameMode.All)
+		{
+			foreach(Achievementstr a in igAchievements)
+			{
+				if(!Globals.Instance.finished_achievements[a.ID.ToString()] && a.inGame)
+				{
+					candidates.Add(a);
+				}
+			}
+		}
+		else
+		{
+			foreach(Achievementstr a in igAchievements)
+			{
+				if((a.mode == mode) && !Globals.Instance.finished_achievements[a.ID.ToString()] && a.inGame)
+				{
+					candidates.Add(a);
+				}
+			}
+			if(candidates.Count < qt)
+			{
+				for(int i = 0; i < candidates.Count; i++)
+				{
+					tab[i] = candidates[i].ID;
+				}
+				nbDone = candidates.Count;
+				foreach(Achievementstr a in igAchievements)
+				{
+					if(!Globals.Instance.finished_achievements[a.ID.ToString()] && a.inGame && a.mode == GlobalEnums.eGameMode.All)
+					{
+						candidates.Add(a);
+					}
+				}
+			}
+		}
+		if(candidates.Count == 0)
+		{
+			return tab;
+		}
+		for(int i = nbDone; i < qt; i++)
+		{
+			index = UnityEngine.Random.Range(0, candidates.Count);
+			tab[i] = candidates[index].ID;
+		}
+		return tab;
+	}
+
+	public int[] GetAchievementsInsect(int qt, GlobalEnums.eInsectType type, int pattern)
+	{
+		int[] tab = new int[qt];
+		List<Achievementstr> candidates = new List<Achievementstr>();
+		for(int i = 0; i < qt; i++)
+		{
+			tab[i] = -1;
+		}
+		if(insectMap.ContainsKey(type.ToString()))
+		{
+			foreach(Achievementstr a in insectMap[type.ToString()])
+			{
+					if(!candidates.Contains(a))
+					{
+						candidates.Add(a);
+					}
+			}
+		}
+		for(int i = 0; i < candidates.Count && i < qt; i++)
+		{
+			tab[i] = candidates[i].ID;
+		}
+		return tab;
+	}
+	
+	private int[] BuildAchievArray(int qt, List<Achievementstr> candidates)
+	{
+		int[] tab = new int[qt];
+		int index;
+		for(int i = 0; i < qt; i++)
+		{
+			index = UnityEngine.Random.Range(0, candidates.Count);
+			tab[i] = candidates[index].ID;
+			candidates.RemoveAt(index);
+		}
+		return (tab);
+	}
+
+	public void SetDailyQuest()
+	{
+		if(Globals.Instance.dq_collected.val == false)
+		{
+			return;
+		}
+		System.DateTime now = System.DateTime.Now;
+		System.DateTime last = Globals.Instance.dq_lastDone.val;
+		System.TimeSpan diff = now-last;
+		if(diff > new System.TimeSpan(1,0,0,0) || now.DayOfYear > last.DayOfYear)
+		{
+			List<Achievementstr> candidates = new List<Achievementstr>();
+			int id;
+			foreach(Achievementstr a in igAchievements)
+			{
+				if(a.CanBeDaily && a.inGame && Globals.Instance.finished_achievements[a.ID.ToString()])
+				{
+					candidates.Add(a);
+				}
+			}
+			if(candidates.Count == 0)
+			{
+				return;
+			}
+			id = UnityEngine.Random.Range(0, candidates.Count);
+			Globals.Instance.dq_id.val = candidates[id].ID;
+			Globals.Instance.dq_previous.val = Globals.Instance.dq_id.val;
+			if(idMap[Globals.Instance.dq_id.val].reward == achieveEnums.eRewardType.Insect)
+			{
+				int[] a = new int[]{50, 100, 150};
+				Globals.Instance.dq_coins.val = a[UnityEngine.Random.Range(0,3)];
+			}
+			else
+			{
+				Globals.Instance.dq_coins.val = idMap[Globals.Instance.dq_id.val].coinsQT;
+			}
+			Globals.Instance.dq_collected.val = false;
+			Globals.Instance.dq_done.val = false;
+			Globals.Instance.dq_progress.val = 0;
+		}
+	}
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+[RequireComponent(typeof(RawImage))]
+public class AppOfTheDayTexture : MonoBehaviour
+{
+	public void SetTexture(Texture t)
+	{
+		base.GetComponent<RawImage>().enabled = true;
+		base.GetComponent<RawImage>().texture = t;
+	}
+}

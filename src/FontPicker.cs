@@ -1,0 +1,24 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+public class FontPicker : MonoBehaviour {
+    [System.Serializable]
+    public class SpecialCase
+    {
+        public SystemLanguage lang;
+        public Font font;
+    }
+
+    public Font defaultFont;
+    public List<SpecialCase> specials;
+
+    public Font font
+    {
+        get
+        {
+            foreach (var sp in specials)
+                if (sp.lang == Application.systemLanguage) return sp.font;
+            return defaultFont;
+        }
+    }
+}

@@ -1,0 +1,145 @@
+/*
+ * Slows pests inside the radius for a set time. TapBonus sets every eligible pest to new_speed
+ * with the freeze material and starts the frozen insect sounds. The positional overload also
+ * records those pests in frozen and hides the body and aera children. Update restores speed and
+ * material for the recorded survivors once duration passes, resumes insect sounds and marks the
+ * Bonus deleted.
+ */
+using System.Collections.Generic;
+using UnityEngine;
+
+public class Slowtime : BonusType
+{
+    private BaseSpawner<Insect> insects;
+
+    public float new_speed;
+    public float duration;
+    public float radius;
+
+    public Material defaultSprite;
+    public Material freezeRenderer;
+
+    private float timer;
+
+    private List<Insect> frozen;
+
+    // Use this for initialization
+    void OnEnable()
+    {
+        // Update advances the timer from enable onward; TapBonus sets it back to zero, so the full
+        // duration runs from the tap.
+        timer = 0;
+
+        frozen = new List<Insect>();
+    }
+
+    void Update()
+    {
+        // Unlike the other bonuses, there is no startLife or paused check, so the timer runs every
+        // frame while the component is enabled.
+        if (!GetComponent<Bonus>().type.Equals(GlobalEnums.eBonusType.SlowTime))
+        {
+            enabled = false;
+        }
+
+        timer += Time.deltaTime;
+
+        if (timer >= duration)
+        {
+            foreach (Insect _insect in frozen)
+            {
+                // Pests that died, were disabled or became nice in the meantime keep whatever
+                // speed and material they have.
+                if (_insect.gameObject.activeSelf && !_insect.dead && !_insect.isNice())
+                {
+                    _insect.ResetSpeed();
+                    _insect.SetMaterial(defaultSprite);
+                }
+            }
+
+            if (Globals.Instance.playSound.val) SoundEventManager.I.Play(AudioCollection.Instance.iceEnd);
+
+            // This undoes the Frozen call made in TapBonus.
+            InsectSFXManager.instance.PauseSfx(false);
+
+            GetComponent<Bonus>().Deleted = true;
+        }
+    }
+
+    public override void TapBonus()
+    {
+        insects = GameObject.Find("GameRoot").GetComponent<GameScript>().mode_script.GetSpawner();
+        timer = 0.0f;
+
+        Transform root = insects.Root.transform;
+
+        for (int i = 0; i < root.childCount; i++)
+        {
+            var currentTransform = root.GetChild(i);
+            var insect = currentTransform.GetComponent<Insect>();
+
+            // Cocoons are excluded here, but cockroaches are slowed.
+            if (currentTransform.gameObject.activeSelf && !insect.dead && isInCircle(currentTransform.position) && !insect.isNice() && !insect.type.Equals(GlobalEnums.eInsectType.Cocoon))
+            {
+                insect.SetSpeed(new_speed, true);
+                insect.SetMaterial(freezeRenderer, true);
+            }
+        }
+
+        if (Globals.Instance.playSound.val)
+        {
+            SoundEventManager.I.Play(AudioCollection.Instance.iceBegin);
+        }
+
+        FXManager.Instance.ChronoLaunch(transform.position);
+
+        InsectSFXManager.instance.Frozen();
+    }
+
+    public override void TapBonus(Vector3 pos)
+    {
+        insects = GameObject.Find("GameRoot").GetComponent<GameScript>().mode_script.GetSpawner();
+        timer = 0.0f;
+
+        Transform root = insects.Root.transform;
+
+        for (int i = 0; i < root.childCount; i++)
+        {
+            var currentTransform = root.GetChild(i);
+            var insect = currentTransform.GetComponent<Insect>();
+
+            if (currentTransform.gameObject.activeSelf && !insect.dead && isInCircle(currentTransform.position) && !insect.isNice() && !insect.type.Equals(GlobalEnums.eInsectType.Cocoon))
+            {
+                insect.SetSpeed(new_speed, true);
+                insect.SetMaterial(freezeRenderer, true);
+                // Only pests added here get their speed and material back when the timer ends.
+                frozen.Add(insect);
+            }
+        }
+
+        if (Globals.Instance.playSound.val)
+        {
+            SoundEventManager.I.Play(AudioCollection.Instance.iceBegin);
+        }
+
+        // The effect starts at the tap point, while the radius is measured from this object's
+        // position.
+        FXManager.Instance.ChronoLaunch(pos);
+
+        InsectSFXManager.instance.Frozen();
+
+        // The children are found by the names body and aera; they are hidden while the object
+        // stays alive to run the timer.
+        transform.FindChild("body").GetComponent<SpriteRenderer>().enabled = false;
+        transform.FindChild("aera").gameObject.SetActive(false);
+
+    }
+
+    bool isInCircle(Vector3 pos)
+    {
+        Vector2 temp_pos = new Vector2(pos.x, pos.y);
+        Vector2 me = new Vector2(transform.position.x, transform.position.y);
+
+        return (Vector2.Distance(me, temp_pos) < radius);
+    }
+}
