@@ -354,7 +354,7 @@ public abstract class GameMode : MonoBehaviour
 		lp_insect++;
 	}
 
-	public void SpawnCoins(Vector3 pos, int min, int max)
+	public void SpawnCoins(Vector3 pos, int min = 1, int max = 1)
 	{
 		if (Globals.Instance.mode.Equals(GlobalEnums.eGameMode.FreeStyle) || (Globals.Instance.mode == GlobalEnums.eGameMode.Tutorial && level > 2))
 		{

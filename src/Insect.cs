@@ -388,7 +388,7 @@ public class Insect : BaseSpawnable {
 
 	private float originalSpeed;
 	
-	public void SetMaterial(Material m , bool setShadows){
+	public void SetMaterial(Material m , bool setShadows = false){
 		// Shadow insects always get the shadow material. Only when setShadows is true do they also
 		// get m, which replaces it on every renderer except the one named shadow.
 		if (shadow){

@@ -22,7 +22,7 @@ public class LayingEgg : MonoBehaviour {
                 pos.x = Random.Range(transform.localPosition.x - 100f, transform.localPosition.x + 100f);
                 pos.y = Random.Range(transform.localPosition.y - 100f, transform.localPosition.y + 100f);
                 egg.gameObject.transform.localPosition = pos;
-                egg.EnableProperScript(egg.gameObject, GlobalEnums.eInsectType.Egg, 3.5f, 3.5f, Globals.Instance.mode.Equals(GlobalEnums.eGameMode.DefendThePizza) ? GlobalEnums.eBehavior.Descendent : GlobalEnums.eBehavior.Wandering, 1, false, GlobalEnums.eHorizontalDirection.None, GlobalEnums.eVerticalDirection.Down);
+                egg.EnableProperScript(egg.gameObject, GlobalEnums.eInsectType.Egg, 3.5f, 3.5f, Globals.Instance.mode.Equals(GlobalEnums.eGameMode.DefendThePizza) ? GlobalEnums.eBehavior.TopToBot : GlobalEnums.eBehavior.Wandering, 1, false, GlobalEnums.eHorizontalDirection.None, GlobalEnums.eVerticalDirection.Down);
                 egg.gameObject.GetComponent<LayingEgg>().spider = true;
                 gs.mode_script.GetSpawner().Update();
                 gs.mode_script.AddInsect();
@@ -37,7 +37,7 @@ public class LayingEgg : MonoBehaviour {
                 pos.x = Random.Range(transform.localPosition.x - 100f, transform.localPosition.x + 100f);
                 pos.y = Random.Range(transform.localPosition.y - 100f, transform.localPosition.y + 100f);
                 egg.gameObject.transform.localPosition = pos;
-                egg.EnableProperScript(egg.gameObject, GlobalEnums.eInsectType.Egg, 3.5f, 3.5f, Globals.Instance.mode.Equals(GlobalEnums.eGameMode.DefendThePizza) ? GlobalEnums.eBehavior.Descendent : GlobalEnums.eBehavior.Wandering, 1, false, GlobalEnums.eHorizontalDirection.None, GlobalEnums.eVerticalDirection.Down);
+                egg.EnableProperScript(egg.gameObject, GlobalEnums.eInsectType.Egg, 3.5f, 3.5f, Globals.Instance.mode.Equals(GlobalEnums.eGameMode.DefendThePizza) ? GlobalEnums.eBehavior.TopToBot : GlobalEnums.eBehavior.Wandering, 1, false, GlobalEnums.eHorizontalDirection.None, GlobalEnums.eVerticalDirection.Down);
                 egg.gameObject.GetComponent<LayingEgg>().spider = false;
                 gs.mode_script.GetSpawner().Update();
                 gs.mode_script.AddInsect();
@@ -79,7 +79,7 @@ public class LayingEgg : MonoBehaviour {
         {
             InsectFactory.Instance.SetBug(GetComponent<Insect>().bug_body, GlobalEnums.eInsectType.Cockroach, -1);
             if (!spider)
-                GetComponent<Insect>().EnableProperScript(gameObject, GlobalEnums.eInsectType.Cockroach, 3.5f, 3.5f, Globals.Instance.mode.Equals(GlobalEnums.eGameMode.DefendThePizza) ? GlobalEnums.eBehavior.Descendent : GlobalEnums.eBehavior.Wandering, 1, false, GlobalEnums.eHorizontalDirection.None, GlobalEnums.eVerticalDirection.Down);
+                GetComponent<Insect>().EnableProperScript(gameObject, GlobalEnums.eInsectType.Cockroach, 3.5f, 3.5f, Globals.Instance.mode.Equals(GlobalEnums.eGameMode.DefendThePizza) ? GlobalEnums.eBehavior.TopToBot : GlobalEnums.eBehavior.Wandering, 1, false, GlobalEnums.eHorizontalDirection.None, GlobalEnums.eVerticalDirection.Down);
             GetComponent<Insect>().StartLife();
             if (Globals.Instance.mode.Equals(GlobalEnums.eGameMode.DefendThePizza))
             {

@@ -95,7 +95,7 @@ public class MenuButton : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
                 PluginScript.Instance.track("Home/Policies");
                 break;
             case buttonType.Facebook:
-                PluginScript.Instance.showMagmaFacebook();
+                PluginScript.Instance.showDrarevioFacebook();
                 PluginScript.Instance.track("Home/Facebook");
                 AchievementsManager.I.UnlockSocial();
                 break;

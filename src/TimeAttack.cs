@@ -125,7 +125,7 @@ public class TimeAttack : GameMode
                 Transform parent1 = GameMode.sp_bonus.Root.transform;
                 for (int i = 0; i < parent1.childCount; ++i)
                 {
-                    if (parent1.GetChild(i).gameObject.activeSelf && parent1.GetChild(i).gameObject.GetComponent<Bonus>().type != GlobalEnums.eBonusType.Bomb)
+                    if (parent1.GetChild(i).gameObject.activeSelf && parent1.GetChild(i).gameObject.GetComponent<Bonus>().type != GlobalEnums.eBonusType.Landmine)
                         parent1.GetChild(i).GetComponent<Bonus>().Deleted = true;
                 }
             }

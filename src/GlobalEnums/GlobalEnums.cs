@@ -25,7 +25,8 @@ namespace GlobalEnums
 		Landmine = 2,
 		SlowTime = 3,
 		MegaSwatter = 4,
-		HoneyPot =5
+		HoneyPot =5,
+		Prime = 6
 	}
 
 	/// <summary>
@@ -44,6 +45,7 @@ namespace GlobalEnums
 	}
 	
 	public enum eInsectType{
+		None = -1,
 		Fly = 0,
 		BigFly = 1,
 		LadyBug = 2,

@@ -3,7 +3,6 @@ using System;
 using AndroidPlugin;
 using Debug = UnityEngine.Debug;
 
-using Message = PluginProps.Message;
 using InAppType = PluginProps.InAppType;
 using AdType = PluginProps.AdType;
 
