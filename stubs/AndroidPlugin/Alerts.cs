@@ -6,7 +6,7 @@ namespace AndroidPlugin
 {
 	public static class Alerts
 	{
-		static readonly List<string> scheduled = new List<string>();
+		internal static readonly List<string> scheduled = new List<string>();
 
 		public static long currentTimeMillis()
 		{

@@ -6,7 +6,7 @@ namespace AndroidPlugin
 {
 	public static class GameServices
 	{
-		static bool signedIn;
+		internal static bool signedIn;
 
 		public static void signIn()
 		{

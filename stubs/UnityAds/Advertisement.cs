@@ -18,7 +18,7 @@ namespace UnityEngine.Advertisements
 
 	public static class Advertisement
 	{
-		static bool initialized;
+		internal static bool initialized;
 
 		// What the next shown ad answers (tests may pick another).
 		public static ShowResult nextResult = ShowResult.Finished;

@@ -32,6 +32,9 @@ namespace UnityEngine
 			objects = new List<GameObject>(); behaviours = new List<MonoBehaviour>(); coroutines = new List<Coroutine>();
 			pendingDestroy.Clear(); pendingScene = null; frameCount = 0; quitRequested = false;
 			Time.Reset(); Input.Clear(); GUI.labels.Clear(); Application.loadedLevelName = "";
+			// the other stand-ins' state
+			AndroidPlugin.Core.handler = null; AndroidPlugin.GameServices.signedIn = false; AndroidPlugin.Alerts.scheduled.Clear();
+			UnityEngine.Advertisements.Advertisement.initialized = false; UnityEngine.Advertisements.Advertisement.nextResult = UnityEngine.Advertisements.ShowResult.Finished;
 		}
 
 		/// <summary>Makes a built object tree a prefab: outside every scene, no messages, kept through loads.</summary>
@@ -255,7 +258,7 @@ namespace UnityEngine
 			}
 			foreach (MonoBehaviour b in Live()) if (b.started && b.enabled && !b.destroyed && b.gameObject.activeInHierarchy) Message(b, "LateUpdate", null, false);
 			GUI.labels.Clear();
-			foreach (MonoBehaviour b in Live()) if (b.started && b.enabled && !b.destroyed && b.gameObject.activeInHierarchy) Message(b, "OnGUI", null, false);
+			foreach (MonoBehaviour b in Live()) if (b.started && b.enabled && !b.destroyed && b.gameObject.activeInHierarchy) { GUI.owner = b.name; Message(b, "OnGUI", null, false); }
 			Input.EndFrame();
 			EndOfFrame();
 			frameCount++;

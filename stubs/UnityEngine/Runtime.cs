@@ -181,10 +181,11 @@ namespace UnityEngine
 
 	public static class GUI
 	{
-		/// <summary>The labels drawn this frame, for the host's screen.</summary>
+		/// <summary>The labels drawn this frame, as "object name: text", for the host's screen.</summary>
 		public static readonly List<string> labels = new List<string>();
-		public static void Label(Rect position, string text) { labels.Add(text); }
-		public static void Label(Rect position, string text, GUIStyle style) { labels.Add(text); }
+		internal static string owner;
+		public static void Label(Rect position, string text) { labels.Add(owner + ": " + text); }
+		public static void Label(Rect position, string text, GUIStyle style) { Label(position, text); }
 	}
 
 	public class GUIStyle

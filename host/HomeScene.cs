@@ -1,0 +1,11 @@
+/*
+ * The "Home" scene: the menus.
+ */
+using UnityEngine;
+
+public static class HomeScene
+{
+	public static void Build()
+	{
+	}
+}
