@@ -1,5 +1,6 @@
 /*
  * The scenes the host builds, registered by name so that Application.LoadLevel reaches them.
+ * Each scene class builds its objects in Load() (the helpers they share are in the class Build).
  */
 using UnityEngine;
 
@@ -7,8 +8,8 @@ public static class Scenes
 {
 	public static void Register()
 	{
-		Engine.RegisterScene("Loading", LoadingScene.Build);
-		Engine.RegisterScene("Home", HomeScene.Build);
-		Engine.RegisterScene("Game", GameScene.Build);
+		Engine.RegisterScene("Loading", LoadingScene.Load);
+		Engine.RegisterScene("Home", HomeScene.Load);
+		Engine.RegisterScene("Game", GameScene.Load);
 	}
 }
