@@ -71,11 +71,13 @@ public static class Build
 		return b;
 	}
 
-	/// <summary>Makes a built tree a prefab, filled as a scene object is.</summary>
+	/// <summary>Makes a built tree a prefab, filled as a scene object is, its root active as a saved prefab's (Obj holds a new root inactive only for the scene's activation).</summary>
 	public static GameObject Prefab(GameObject root)
 	{
 		Fill(root);
-		return Engine.MakeAsset(root);
+		Engine.MakeAsset(root);
+		root.SetActive(true);
+		return root;
 	}
 
 	/// <summary>Fills the trees, then activates the roots in order.</summary>

@@ -4,7 +4,8 @@
  *   wait S          run S seconds of frames
  *   tap X Y         a touch at screen point (X, Y): Began for a frame, then Ended
  *   drag NAME X Y   press on the UI object NAME, move the touch to (X, Y), release there
- *   click NAME      press and release the active object NAME: pointer handlers, then its Button or Toggle
+ *   click NAME      press and release the active object NAME (the rest of the line, spaces and all, as
+ *                   SetElement names a level row "Garden - 10"): pointer handlers, then its Button or Toggle
  *   key NAME        a key (Escape is the back key) for one frame
  *   pause / resume  the app goes to the background and comes back
  *   show            the scene, its texts and labels, the insects and the bonuses
@@ -45,7 +46,7 @@ public class Device
 				case "wait": Wait(F(w[1])); break;
 				case "tap": Tap(new Vector2(F(w[1]), F(w[2]))); break;
 				case "drag": Drag(w[1], new Vector2(F(w[2]), F(w[3]))); break;
-				case "click": Click(w[1]); break;
+				case "click": Click(w.Length > 2 ? string.Join(" ", w, 1, w.Length - 1) : w[1]); break;
 				case "key": Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), w[1])); Frame(); break;
 				case "pause": Engine.ApplicationPause(true); Frame(); break;
 				case "resume": Engine.ApplicationPause(false); Frame(); break;
@@ -146,9 +147,9 @@ public class Device
 			foreach (Component c in root.GetComponentsInChildren<Component>())
 			{
 				Text text = c as Text;
-				if (text != null && text.enabled) Console.WriteLine(text.name + ": " + text.text);
+				if (text != null && text.enabled && text.GetComponentsInParent<Canvas>().All(x => x.enabled)) Console.WriteLine(text.name + ": " + text.text);
 				Insect insect = c as Insect;
-				if (insect != null && insect.enabled) Console.WriteLine("insect " + insect.type + " " + insect.pattern + " at " + P(ScreenPoint(insect.gameObject)));
+				if (insect != null && insect.enabled && !insect.dead) Console.WriteLine("insect " + insect.type + " " + insect.pattern + " at " + P(ScreenPoint(insect.gameObject)));
 				Bonus bonus = c as Bonus;
 				if (bonus != null && bonus.enabled) Console.WriteLine("bonus " + bonus.type + " at " + P(ScreenPoint(bonus.gameObject)));
 			}

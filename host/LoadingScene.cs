@@ -48,9 +48,9 @@ public static class LoadingScene
 		GameObject insects = Build.Obj("InsectList", null);
 		insects.AddComponent<InsectList>().pokedex = Pokedex();
 
-		GameObject audio = Build.Obj("AudioCollection", null);
-		Sounds(audio.AddComponent<AudioCollection>());
+		// the sounds lie on the sound manager's object, which its Awake keeps through the loads
 		GameObject sound = Build.Obj("SoundEventManager", null, typeof(SoundEventManager));
+		Sounds(sound.AddComponent<AudioCollection>());
 		GameObject cloud = Build.Obj("CloudManager", null, typeof(CloudManager));
 		GameObject fonts = Build.Obj("FontManager", null, typeof(FontManager));
 
@@ -74,7 +74,7 @@ public static class LoadingScene
 		loading.hint = Build.Text("hint", canvas.transform);
 		loading.tips_key = Enumerable.Range(1, 5).Select(i => "res_tip" + i).ToArray();
 
-		Build.Activate(globals, plugin, insects, achievements, manager, audio, sound, cloud, fonts, notif, ab, canvas.gameObject, camera);
+		Build.Activate(globals, plugin, insects, achievements, manager, sound, cloud, fonts, notif, ab, canvas.gameObject, camera);
 	}
 
 	// every preference keyed by its field name, with the defaults of a new player

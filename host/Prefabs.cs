@@ -13,7 +13,8 @@ public static class Prefabs
 		PopUpScript p = root.AddComponent<PopUpScript>();
 		p.bg = Build.Ui("bg", root.transform, 0, 0, 900, 1400, typeof(Image), typeof(GEAnim)).GetComponent<Image>();
 		p.pnlPanel = Build.Ui("pnlPanel", root.transform, 0, 0, 700, 600);
-		p.puTitle = Build.Text("puTitle", p.pnlPanel.transform);
+		// the title has a header of its own, which a popup without buttons hides
+		p.puTitle = Build.Text("puTitle", Build.Ui("header", p.pnlPanel.transform, 0, 250, 700, 100).transform);
 		p.puDesc = Build.Text("puDesc", p.pnlPanel.transform);
 		p.giftPanel = Build.Ui("giftPanel", p.pnlPanel.transform, 0, 0, 600, 400);
 		p.puDescGift = Build.Text("puDescGift", p.giftPanel.transform);

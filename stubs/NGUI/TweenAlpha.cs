@@ -1,5 +1,6 @@
-// Stand-in for NGUI's TweenAlpha: plays its SpriteRenderer's alpha from `from` to `to` (forward) or back (reverse) after `delay`.
+// Stand-in for NGUI's TweenAlpha: plays its SpriteRenderer's alpha from `from` to `to` (forward) or back (reverse) after `delay`, then calls onFinished.
 using UnityEngine;
+using UnityEngine.Events;
 
 public class TweenAlpha : MonoBehaviour
 {
@@ -7,6 +8,8 @@ public class TweenAlpha : MonoBehaviour
 	public float to = 0f;
 	public float duration = 1f;
 	public float delay = 0f;
+	// the calls the prefab holds for the tween's end, in either direction
+	public UnityEvent onFinished = new UnityEvent();
 
 	float factor;
 	int direction = 1;
@@ -52,6 +55,9 @@ public class TweenAlpha : MonoBehaviour
 			sr.color = c;
 		}
 		if (factor == (direction > 0 ? 1f : 0f))
+		{
 			enabled = false;
+			onFinished.Invoke();
+		}
 	}
 }

@@ -31,6 +31,7 @@ namespace UnityEngine
 			{
 				Component n = (Component)Activator.CreateInstance(c.GetType(), true);
 				g.Attach(n);
+				Engine.Track(n);
 				map[c] = n;
 			}
 			Engine.Register(g);

@@ -52,6 +52,13 @@ namespace UnityEngine
 
 		internal static void Register(GameObject g) { objects.Add(g); }
 
+		/// <summary>A copied behaviour joins the frames; Instantiate wakes it once its fields are copied.</summary>
+		internal static void Track(Component c)
+		{
+			MonoBehaviour b = c as MonoBehaviour;
+			if (b != null) behaviours.Add(b);
+		}
+
 		internal static void Added(Component c)
 		{
 			MonoBehaviour b = c as MonoBehaviour;

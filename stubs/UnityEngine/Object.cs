@@ -118,6 +118,7 @@ namespace UnityEngine
 			foreach (Transform c in g.transform.children) Collect(c.gameObject, r, inactive);
 		}
 		public T GetComponentInParent<T>() { for (Transform t = transform; t != null; t = t.parent) { T c = t.gameObject.GetComponent<T>(); if (c != null) return c; } return default(T); }
+		public T[] GetComponentsInParent<T>() { List<T> r = new List<T>(); for (Transform t = transform; t != null; t = t.parent) r.AddRange(t.gameObject.GetComponents<T>()); return r.ToArray(); }
 
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 		public Component AddComponent(Type t)
@@ -177,6 +178,7 @@ namespace UnityEngine
 		public T[] GetComponentsInChildren<T>() { return go.GetComponentsInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return go.GetComponentsInChildren<T>(includeInactive); }
 		public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
+		public T[] GetComponentsInParent<T>() { return go.GetComponentsInParent<T>(); }
 		public bool CompareTag(string t) { return go.CompareTag(t); }
 		public void SendMessage(string method) { go.SendMessage(method); }
 		public void SendMessage(string method, SendMessageOptions o) { go.SendMessage(method, o); }
