@@ -29,7 +29,7 @@ public class BonusButton : MonoBehaviour, IPointerDownHandler
 
     public void OnPointerDown(PointerEventData eventData)
     {
-        if (money == price || gs.dragging || Input.touchCount > 1)
+        if (money < price || gs.dragging || Input.touchCount > 1)
             return;
         // For Tutorial
         if (Globals.Instance.mode == GlobalEnums.eGameMode.Tutorial)
@@ -69,11 +69,11 @@ public class BonusButton : MonoBehaviour, IPointerDownHandler
         b.CreateBonus(type, 0);
         if (Globals.Instance.mode == GlobalEnums.eGameMode.Tutorial)
         {
-            tt.coins += price;
+            tt.coins -= price;
         }
         else
         {
-            Globals.Instance.coins_count.val += price;
+            Globals.Instance.coins_count.val -= price;
         }
 
         b.transform.localScale = Vector3.one;
