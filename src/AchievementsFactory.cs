@@ -124,6 +124,7 @@ public class AchievementsFactory : MonoBehaviour
 					tab[i] = candidates[i].ID;
 				}
 				nbDone = candidates.Count;
+				candidates.Clear();
 				foreach(Achievementstr a in igAchievements)
 				{
 					if(!Globals.Instance.finished_achievements[a.ID.ToString()] && a.inGame && a.mode == GlobalEnums.eGameMode.All)
@@ -137,10 +138,11 @@ public class AchievementsFactory : MonoBehaviour
 		{
 			return tab;
 		}
-		for(int i = nbDone; i < qt; i++)
+		for(int i = nbDone; i < qt && candidates.Count > 0; i++)
 		{
 			index = UnityEngine.Random.Range(0, candidates.Count);
 			tab[i] = candidates[index].ID;
+			candidates.RemoveAt(index);
 		}
 		return tab;
 	}
