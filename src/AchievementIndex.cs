@@ -25,6 +25,7 @@ public class AchievementIndex : MonoBehaviour
 		{
 			isDaily = true;
 			missionBubble.SetActive(true);
+			btn_redeem.GetComponent<Button>().onClick.AddListener(() => { RedeemDQ();});
 			SetDQ();
 			return;
 		}
@@ -70,7 +71,6 @@ public class AchievementIndex : MonoBehaviour
 		insect.enabled = false;
 		coinQT.text = Globals.Instance.dq_coins.val.ToString();
 		
-		btn_redeem.GetComponent<Button>().onClick.AddListener(() => { RedeemDQ();});
 		if(Globals.Instance.dq_collected.val == true)
 		{
 			check.enabled = true;
@@ -168,6 +168,10 @@ public class AchievementIndex : MonoBehaviour
 			SoundEventManager.I.Play(AudioCollection.Instance.menu_money, 0f);
 		}
 		GameObject.Find("pnl_coin2").GetComponentInChildren<TextIncrementAnim>().StartAnim(Globals.Instance.dq_coins.val, false, false);
+		if(Application.loadedLevelName == "Home")
+		{
+			FindObjectOfType<HomeScript>().coins_count.text = Globals.Instance.coins_count.val.ToString();
+		}
 		check.enabled = true;
 		progress.enabled =false;
 		btn_redeem.SetActive(false);
