@@ -101,7 +101,8 @@ public static class LoadingScene
 		return new Achievementstr { type = type, goal = goal, reward = eRewardType.Coins, coinsQT = coins, CanBeDaily = daily, inGame = true, GameCenter = true, mode = eGameMode.All, place = eEnvironnement.All, target = eInsectType.All };
 	}
 
-	// IDs 0 to 3 are the social and tutorial ones that AchievementsManager unlocks by ID
+	// IDs 0 to 3 are the social and tutorial ones that AchievementsManager unlocks by ID; CanBeDaily
+	// only on kinds whose progress the daily quest counts (kills, combos, bombs)
 	static List<Achievementstr> Achievements()
 	{
 		List<Achievementstr> list = new List<Achievementstr>
@@ -112,29 +113,27 @@ public static class LoadingScene
 			new Achievementstr { type = eAchievType.Tutorial, goal = 1, coinsQT = 100, mode = eGameMode.All, place = eEnvironnement.All, target = eInsectType.All },
 			A(eAchievType.Kill, 50, 50, true),
 			A(eAchievType.Kill, 30, 30, true),
-			A(eAchievType.Kill, 20, 0),
+			A(eAchievType.Kill, 20, 0, true),
 			A(eAchievType.Kill, 25, 0),
 			A(eAchievType.Kill, 10, 30),
-			A(eAchievType.VoidTap, 10, 20, true),
+			A(eAchievType.VoidTap, 10, 20),
 			A(eAchievType.Combo, 5, 40, true),
-			A(eAchievType.Bomb, 5, 50),
+			A(eAchievType.Bomb, 5, 50, true),
 			A(eAchievType.Level, 10, 100),
 			A(eAchievType.Level, 10, 100),
 			A(eAchievType.Level, 10, 100),
-			A(eAchievType.Hunter, 100, 0),
+			A(eAchievType.Hunter, 2, 100),
 			A(eAchievType.Night, 20, 0),
 			A(eAchievType.Ladybug, 5, 20),
-			A(eAchievType.Survive, 60, 50, true),
 		};
 		list[5].target = eInsectType.Fly;
 		list[6].target = eInsectType.Beatle; list[6].reward = eRewardType.Insect; list[6].insectRW = new InsectReward { type = eInsectType.Beatle, pattern = 1 };
 		list[7].target = eInsectType.Ant; list[7].reward = eRewardType.Insect; list[7].insectRW = new InsectReward { type = eInsectType.Ant, pattern = 1 };
 		list[8].target = eInsectType.Cockroach; list[8].place = eEnvironnement.Kitchen;
 		list[12].mode = eGameMode.Invasion; list[13].mode = eGameMode.TimeAttack; list[14].mode = eGameMode.DefendThePizza;
-		list[15].reward = eRewardType.Insect; list[15].insectRW = new InsectReward { type = eInsectType.Fly, pattern = 1 };
+		list[15].inGame = false; // the Collector counts insects unlocked by redeeming, not play
 		list[16].night = true; list[16].reward = eRewardType.Insect; list[16].insectRW = new InsectReward { type = eInsectType.Moth, pattern = 1 };
 		list[17].target = eInsectType.LadyBug;
-		list[18].mode = eGameMode.Invasion;
 		for (int i = 0; i < list.Count; i++)
 		{
 			list[i].ID = i;
