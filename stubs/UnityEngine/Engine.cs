@@ -29,6 +29,8 @@ namespace UnityEngine
 		/// <summary>Forgets every object, time and input, as a fresh start of the player.</summary>
 		public static void Reset()
 		{
+			// the last run's objects are gone, so that a script's static copy of one reads as null
+			foreach (GameObject g in objects) { g.destroyed = true; g.components.ForEach(c => c.destroyed = true); }
 			objects = new List<GameObject>(); behaviours = new List<MonoBehaviour>(); coroutines = new List<Coroutine>();
 			pendingDestroy.Clear(); pendingScene = null; frameCount = 0; quitRequested = false;
 			Time.Reset(); Input.Clear(); GUI.labels.Clear(); Application.loadedLevelName = "";
