@@ -44,7 +44,7 @@ public class HomeTests
 		Assert.True(Globals.Instance.unlockedInsect["FlyBLUE"]);
 		Assert.False(Globals.Instance.unlockedInsect["FlyRED"]);
 		Assert.True(Globals.Instance.newInsect["GoldBeatle"]);
-		Assert.True(PlayerPrefs.HasKey("killPerInsect[Fly]") && PlayerPrefs.HasKey("achiev_progress[18]"));
+		Assert.True(PlayerPrefs.HasKey("killPerInsect[Fly]") && PlayerPrefs.HasKey("achiev_progress[" + AchievementsFactory.I.igAchievements[AchievementsFactory.I.igAchievements.Count - 1].ID + "]"));
 		Assert.Contains("== Game", p.Do("click btn_play\nwait 4\nshow"));
 		Assert.Equal(GlobalEnums.eGameMode.Tutorial, Globals.Instance.mode);
 		Assert.False(Globals.Instance.firstPlay.val);
