@@ -30,7 +30,7 @@ public class ABTesting : MonoBehaviour
 					{
 						if (num3 < this.repartitions[i])
 						{
-							this.group_ = i;
+							this.group_ = i + 1;
 							break;
 						}
 						num3 -= this.repartitions[i];
