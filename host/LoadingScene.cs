@@ -54,8 +54,8 @@ public static class LoadingScene
 		GameObject cloud = Build.Obj("CloudManager", null, typeof(CloudManager));
 		GameObject fonts = Build.Obj("FontManager", null, typeof(FontManager));
 
-		GameObject notif = Build.Obj("LocalNotif", null);
-		LocalNotif n = notif.AddComponent<LocalNotif>();
+		// on the plugin's object, which lives through the scenes, so that the app going to the background reschedules
+		LocalNotif n = plugin.AddComponent<LocalNotif>();
 		n.Android = true;
 		n.app_name = new TranslatedString { key = "app_name" };
 		n.notifs = n.time.Select((day, i) => new Notif { day = day, text = new TranslatedString { key = "res_notif" + (i + 1) } }).ToArray();
@@ -74,7 +74,7 @@ public static class LoadingScene
 		loading.hint = Build.Text("hint", canvas.transform);
 		loading.tips_key = Enumerable.Range(1, 5).Select(i => "res_tip" + i).ToArray();
 
-		Build.Activate(globals, plugin, insects, achievements, manager, sound, cloud, fonts, notif, ab, canvas.gameObject, camera);
+		Build.Activate(globals, plugin, insects, achievements, manager, sound, cloud, fonts, ab, canvas.gameObject, camera);
 	}
 
 	// every preference keyed by its field name, with the defaults of a new player
