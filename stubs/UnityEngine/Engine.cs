@@ -276,9 +276,14 @@ namespace UnityEngine
 		/// <summary>Runs the destroys that are due and a pending scene load.</summary>
 		public static void EndOfFrame()
 		{
+			DueDestroys();
+			if (pendingScene != null) { string s = pendingScene; pendingScene = null; LoadNow(s); }
+		}
+
+		static void DueDestroys()
+		{
 			foreach (KeyValuePair<Object, float> d in pendingDestroy.ToList())
 				if (d.Value <= Time.time) { pendingDestroy.Remove(d); DestroyNow(d.Key); }
-			if (pendingScene != null) { string s = pendingScene; pendingScene = null; LoadNow(s); }
 		}
 
 		internal static void QueueDestroy(Object o, float t) { pendingDestroy.Add(new KeyValuePair<Object, float>(o, Time.time + t)); }
@@ -326,6 +331,8 @@ namespace UnityEngine
 			Application.loadedLevelName = name;
 			Time.LevelLoaded();
 			build();
+			// what the scene's Awakes destroyed is gone before its first frame
+			DueDestroys();
 		}
 	}
 }
