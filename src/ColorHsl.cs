@@ -196,7 +196,7 @@ public class ColorHsl
 			num4 = num3;
 			num6 = num;
 		}
-		else if (num2 < 6f)
+		else if (num2 <= 6f)
 		{
 			num4 = num;
 			num6 = num3;
