@@ -27,6 +27,8 @@ public class Device
 	public static Device Boot(int seed, string data)
 	{
 		Engine.Reset();
+		// a new app reads its strings again, in the phone's language
+		typeof(TextManager).GetField("_translate", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
 		Scenes.Register();
 		UnityEngine.Random.InitState(seed);
 		Application.persistentDataPath = data;

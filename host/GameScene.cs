@@ -98,6 +98,7 @@ public static class GameScene
 
 		Build.Activate(camera, events, field, insectFactory, bonusFactory, sfx, fx, backgrounds, back.gameObject,
 			gs.InGameUI.gameObject, next.gameObject, gs.LostUI.gameObject, gs.PauseUI.gameObject, gs.IndexUI.transform.root.gameObject, tuto.gameObject, root);
+		Build.Activate(Parts(cam, gs.InGameUI.transform));
 	}
 
 	// ---- the factories ----
@@ -377,6 +378,33 @@ public static class GameScene
 			modes[i].icn = new Sprite { name = icons[i] };
 			modes[i].enabled = false;
 		}
+	}
+
+	// ---- the small parts: the frame time, the viewport camera, a recoloured sprite ----
+
+	static GameObject[] Parts(Camera cam, Transform ui)
+	{
+		GameObject fps = Build.Obj("FPSDisplay", null, typeof(FPSDisplay));
+
+		// fitted to the field between the top bar and the bonus buttons, at the main camera's scale
+		GameObject view = Build.Obj("ViewportCamera", null, typeof(Camera));
+		UIViewport v = view.AddComponent<UIViewport>();
+		v.sourceCamera = cam;
+		v.topLeft = Build.Ui("field_top_left", ui, -450, 580, 0, 0).transform;
+		v.bottomRight = Build.Ui("field_bottom_right", ui, 450, -550, 0, 0).transform;
+		v.fullSize = cam.orthographicSize;
+
+		// its magenta pixels turn cyan at start
+		Texture2D tex = new Texture2D(2, 2) { name = "swap" };
+		tex.SetPixel(0, 0, Color.magenta);
+		tex.SetPixel(1, 1, Color.magenta);
+		tex.SetPixel(1, 0, Color.white);
+		GameObject swap = Build.Obj("ColorSwap", null, typeof(SpriteRenderer));
+		ColorSwap c = swap.AddComponent<ColorSwap>();
+		c.sp = swap.GetComponent<SpriteRenderer>();
+		c.sp.sprite = Sprite.Create(tex, new Rect(0, 0, 2, 2), Vector2.zero);
+		c.mask1 = Color.magenta;
+		return new[] { fps, view, swap };
 	}
 
 	// ---- helpers ----

@@ -4,6 +4,7 @@
  * with a mask and an animator) and the GEAnims that move its parts in and out; the MenuButtons, the
  * app of the day, the banner's placeholder, the event system and the camera.
  */
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Events;
@@ -25,6 +26,9 @@ public static class HomeScene
 		Canvas canvas = Build.Canvas("HomeUI", null, true);
 		Transform ui = canvas.transform;
 		fonts = canvas.gameObject.AddComponent<FontPicker>();
+		fonts.defaultFont = new Font { name = "Font" };
+		fonts.specials = new List<FontPicker.SpecialCase> { new FontPicker.SpecialCase { lang = SystemLanguage.Thai, font = new Font { name = "Font_Thai" } } };
+		GameObject fontManager = LoadingScene.Fonts();
 		HomeScript home = canvas.gameObject.AddComponent<HomeScript>();
 
 		home.uiHomeObject = HomeObject(home, ui);
@@ -64,7 +68,7 @@ public static class HomeScene
 		ads.type = PluginProps.AdUserType.BANNER;
 		ads.rectTr = (RectTransform)banner.transform;
 
-		Build.Activate(camera, events, canvas.gameObject, appOfDay);
+		Build.Activate(fontManager, camera, events, canvas.gameObject, appOfDay);
 	}
 
 	static HomeScript.LaunchLayout Layout(string key, string mode)
@@ -115,7 +119,9 @@ public static class HomeScene
 		Moves(Btn("btn_facebook", p, 100, -360, 140, 140, null, Kind.Facebook), 0, -1400, 2);
 		Moves(Btn("btn_share", p, 300, -360, 140, 140, null, Kind.Share), 0, -1400, 2);
 		Moves(Btn("btn_settings", p, -300, -560, 140, 140, () => home.GoToSettings(), Kind.NavigationButtons), 0, -1400, 3);
-		Moves(Btn("btn_gamecenter", p, 300, -560, 140, 140, () => home.GoToGameCenter(), Kind.OnSameScreenButtons), 0, -1400, 3);
+		Button gc = Moves(Btn("btn_gamecenter", p, 300, -560, 140, 140, () => home.GoToGameCenter(), Kind.OnSameScreenButtons), 0, -1400, 3);
+		OnlyOn(Img("icn_gpgs", gc.transform, 0, 0, 100, 100), RuntimePlatform.Android);
+		OnlyOn(Img("icn_ios_gamecenter", gc.transform, 0, 0, 100, 100), RuntimePlatform.IPhonePlayer);
 
 		Button app = Moves(Btn("btn_appofday", p, 300, 380, 200, 200, null, Kind.AppOfDay), 700, 0, 1);
 		GameObject icon = Build.Ui("icn_appofday", app.transform, 0, 0, 180, 180, typeof(RawImage));
@@ -142,13 +148,17 @@ public static class HomeScene
 			ModeButton("btn_freestyle", p, -420, "res_mode5", () => home.SelectFreeStyle()),
 		};
 		for (int i = 0; i < buttons.Length; i++) Moves(buttons[i], 900, 0, i * 0.5f);
-		Moves(Btn("back_modes", p, -380, 620, 120, 120, () => home.Back(), null), -300, 0, 0);
+		Button back = Moves(Btn("back_modes", p, -380, 620, 120, 120, () => home.Back(), null), -300, 0, 0);
+		page.AddComponent<testenable>();
 
+		// the mode buttons move in as Play opens the page and out as its Back leaves it, by the TransitionManager only
 		TransitionManager transition = page.AddComponent<TransitionManager>();
 		transition.ButtonsMode = buttons.Select(b => b.GetComponent<GEAnim>()).ToArray();
 		transition.AnimToPlay = homeAnims;
+		homeAnims.First(a => a.name == "btn_play").GetComponent<Button>().onClick.persistentCalls.Add(transition.GoToModeSelect);
+		back.onClick.persistentCalls.Add(transition.BackFromSelectMode);
 
-		layer.anims = page.GetComponentsInChildren<GEAnim>(true);
+		layer.anims = page.GetComponentsInChildren<GEAnim>(true).Except(transition.ButtonsMode).ToArray();
 		return layer;
 	}
 
@@ -168,6 +178,12 @@ public static class HomeScene
 		LauncherScript ls = page.AddComponent<LauncherScript>();
 
 		ls.background = Img("bg_mode", p, 0, 0, 900, 1400);
+		// the mode's background slides up as a mode button opens the launcher
+		BGAnim slide = ls.background.gameObject.AddComponent<BGAnim>();
+		slide.rt = ls.background.rectTransform;
+		slide.startPos = new Vector3(0, -1400, 0);
+		foreach (GEAnim mode in home.uiModeSelect.GetComponent<TransitionManager>().ButtonsMode)
+			mode.GetComponent<Button>().onClick.persistentCalls.Add(slide.LaunchAnim);
 		ls.icn_mode = Img("icn_mode", p, 0, 380, 300, 300);
 		ls.icn_mode.gameObject.AddComponent<AspectRatioFitter>();
 		ls.mode_name = Moves(Label("mode_name", p, 0, 600, 700, 80), 0, 300, 0);
@@ -202,7 +218,8 @@ public static class HomeScene
 		ScrollRect sr = scroll.AddComponent<ScrollRect>();
 		sr.horizontal = false;
 		sr.viewport = (RectTransform)scroll.transform;
-		ls.vertical_layout = (RectTransform)Build.Ui("vertical_layout", scroll.transform, 0, 0, 600, 0).transform;
+		// as tall as its 31 rows of 100, as its ContentSizeFitter makes it
+		ls.vertical_layout = (RectTransform)Build.Ui("vertical_layout", scroll.transform, 0, 0, 600, 3100).transform;
 		ls.vertical_layout.anchorMin = ls.vertical_layout.anchorMax = ls.vertical_layout.pivot = new Vector2(0.5f, 1);
 		ls.vertical_layout.anchoredPosition = Vector2.zero;
 		sr.content = ls.vertical_layout;
@@ -338,6 +355,14 @@ public static class HomeScene
 	static Image Img(string name, Transform parent, float x, float y, float w, float h)
 	{
 		return Build.Ui(name, parent, x, y, w, h, typeof(Image)).GetComponent<Image>();
+	}
+
+	/// <summary>An object AvailableOnPlatform removes on every platform but one.</summary>
+	static void OnlyOn(Image part, RuntimePlatform platform)
+	{
+		AvailableOnPlatform a = part.gameObject.AddComponent<AvailableOnPlatform>();
+		a.available = new bool[32];
+		a.available[(int)platform] = true;
 	}
 
 	/// <summary>A text in the font FontPicker picks for the language.</summary>

@@ -52,7 +52,7 @@ public static class LoadingScene
 		GameObject sound = Build.Obj("SoundEventManager", null, typeof(SoundEventManager));
 		Sounds(sound.AddComponent<AudioCollection>());
 		GameObject cloud = Build.Obj("CloudManager", null, typeof(CloudManager));
-		GameObject fonts = Build.Obj("FontManager", null, typeof(FontManager));
+		GameObject fonts = Fonts();
 
 		GameObject notif = Build.Obj("LocalNotif", null);
 		LocalNotif n = notif.AddComponent<LocalNotif>();
@@ -72,9 +72,18 @@ public static class LoadingScene
 		Canvas canvas = Build.Canvas("LoadingUI", null, true);
 		loading.loading = Build.Text("loading", canvas.transform);
 		loading.hint = Build.Text("hint", canvas.transform);
+		loading.hint.gameObject.AddComponent<SetFontLabel>();
 		loading.tips_key = Enumerable.Range(1, 5).Select(i => "res_tip" + i).ToArray();
 
 		Build.Activate(globals, plugin, insects, achievements, manager, sound, cloud, fonts, notif, ab, canvas.gameObject, camera);
+	}
+
+	/// <summary>The FontManager each scene with SetFontLabel texts holds: the phone's own font, for the languages the game's fonts lack.</summary>
+	public static GameObject Fonts()
+	{
+		GameObject g = Build.Obj("FontManager", null);
+		g.AddComponent<FontManager>().SystemFont = new Font { name = "SystemFont", material = new Material { name = "SystemFont Material" } };
+		return g;
 	}
 
 	// every preference keyed by its field name, with the defaults of a new player
