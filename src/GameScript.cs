@@ -179,6 +179,7 @@ public class GameScript : MonoBehaviour {
 			mode_script.CleanLevel();
 		mix_level = _startLevel;
 		_score = _startScore;
+		_crushed = 0;
 		
 		currentEnvironnement = BackgroundHandler.Instance.SetBackground(background, _startLevel/10);
 		if(SoundEventManager.I.findcfg(AudioCollection.Instance.night).isPlaying){
@@ -214,6 +215,7 @@ public class GameScript : MonoBehaviour {
 
 		InGameUI.enabled = true;
 		LostUI.enabled = false;
+		UnlockedPanel.SetActive(false);
 		PauseUI.enabled = false;
 		IndexUI.enabled = false;
 
@@ -284,7 +286,7 @@ public class GameScript : MonoBehaviour {
 				free_mix.enabled = true;
 				free_mix.Set();
 				free_mix.LoadLevelParametrics(1, 0.8f, 0.8f);
-				free_mix.NewGame(_startScore);
+				free_mix.NewGame(0);
 
 				break;
 
@@ -592,7 +594,7 @@ public class GameScript : MonoBehaviour {
 		InGameUI.enabled = false;
 		LostUI.enabled = true;
 
-		if(Globals.Instance.mode.Equals(GlobalEnums.eGameMode.Mix))
+		if(Globals.Instance.mode.Equals(GlobalEnums.eGameMode.Mix) && !adsDisplayed && !lostDisplayed)
 		{
 			_score += mode_script.score;
 			_crushed += mode_script.crushed;
@@ -606,11 +608,12 @@ public class GameScript : MonoBehaviour {
 		{
 			Globals.Instance.record[Globals.Instance.mode.ToString()] = currscore; 
 		}
+		if(!adsDisplayed && !lostDisplayed)
+			ls_CollectedCoins.text = Globals.Instance.coins_count.val.ToString();
 		if(Globals.Instance.max_level[Globals.Instance.mode.ToString()] < currlevel)
 			SetUnlocked(currlevel);
 
 
-		ls_CollectedCoins.text = Globals.Instance.coins_count.val.ToString();
 		
 		InsectSFXManager.instance.Stop();
 
@@ -757,6 +760,8 @@ public class GameScript : MonoBehaviour {
 	}
 
 	public void Retry() {
+		_startLevel = Globals.Instance.start_level;
+		_startScore = 0;
 		PluginScript.Instance.track("Game/" + Globals.Instance.mode + "/Retry/" + _startLevel.ToString("0000"));
 		Globals.Instance.double_coins = false;
 		NewGame();
@@ -901,7 +906,7 @@ public class GameScript : MonoBehaviour {
 	}
 
 	void OnApplicationPause(bool focusStatus){
-		if(!focusStatus && !over && started){
+		if(focusStatus && !over && started){
 			paused = false;
 			PauseGame();
 		}
