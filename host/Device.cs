@@ -91,7 +91,8 @@ public class Device
 
 	static GameObject Find(string name)
 	{
-		GameObject g = Engine.AllObjects().FirstOrDefault(o => o.activeInHierarchy && o.name == name);
+		// a disabled canvas shows nothing and takes no touch
+		GameObject g = Engine.AllObjects().FirstOrDefault(o => o.activeInHierarchy && o.name == name && o.GetComponentsInParent<Canvas>().All(c => c.enabled));
 		if (g == null) throw new HostError("no active object " + name);
 		return g;
 	}
