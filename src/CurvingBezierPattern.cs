@@ -67,6 +67,7 @@ public class CurvingBezierPattern : AbstractBehavior {
     public void StartDescendingLife(Vector2 StartPoint, Vector2 EndPoint)
     {
 		pizzaPaused = false;
+		pausePizza = 0f;
 		getting_out = false;
 		aiming_on = false;
         insect_script.moving = true;
@@ -151,10 +152,10 @@ public class CurvingBezierPattern : AbstractBehavior {
 	// Update is called once per frame
 	void Update () {
 		
-		// Removes this component once the insect uses a behavior other than the two this script
-		// drives.
+		// Switches this script off once the insect uses a behavior other than the two this script
+		// drives; the pooled insect keeps it for a later life.
 		if (!(insect_script.behavior.Equals(GlobalEnums.eBehavior.CurvingBezier)) && (!insect_script.behavior.Equals(GlobalEnums.eBehavior.TopToBot)))
-			Destroy(this);
+			enabled = false;
 		
 		// Press kills: the time held builds up in hitTimer, and the insect dies once it reaches
 		// delayRequired.
@@ -231,8 +232,9 @@ public class CurvingBezierPattern : AbstractBehavior {
                 else
                 {
                     // This is the second arrival, at the screen bottom after the pizza stop. It
-                    // reports the score to the mode script and flags the insect for deletion.
-                    GameObject.Find("GameRoot").GetComponent<GameScript>().mode_script.SetScore(insect_script.isNice() , insect_script.shadow);
+                    // reports the bite to the mode script (touched -1) and flags the insect for
+                    // deletion.
+                    GameObject.Find("GameRoot").GetComponent<GameScript>().mode_script.SetScore(insect_script.isNice() , insect_script.shadow, -1);
                     insect_script.Deleted = true;
 					
                 }

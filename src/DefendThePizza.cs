@@ -127,7 +127,7 @@ public class DefendThePizza : GameMode
                     {
                         miss_count++;
                         val = Random.Range(0, 100);
-						if (r < 60)
+						if (val < 60)
                         {
                             SpawnShadowFly();
                         }

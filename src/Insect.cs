@@ -179,6 +179,7 @@ public class Insect : BaseSpawnable {
 			case eBehavior.Wandering:
 				behavior_script = this.GetComponent<SimpleInsect>();
 				this.GetComponent<SimpleInsect>().enabled = true;
+				this.GetComponent<SimpleInsect>().StartLife();
 				break;
 			case eBehavior.CurvingBezier:
 				behavior_script = this.GetComponent<CurvingBezierPattern>();

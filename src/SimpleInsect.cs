@@ -32,7 +32,7 @@ public class SimpleInsect : AbstractBehavior
         }
 
         if (!insect.behavior.Equals(GlobalEnums.eBehavior.None) && !insect.behavior.Equals(GlobalEnums.eBehavior.Wandering))
-            Destroy(this);
+            enabled = false;
 
         // if the Insect is pressed, then wait a little and kill it.
         if (insect.pressed)

@@ -226,7 +226,7 @@ public class TimeAttack : GameMode
                     insect.EnableProperScript(insect.gameObject, GlobalEnums.eInsectType.BigSpider, this.lp_speedInsect, this.lp_speedInsect, GlobalEnums.eBehavior.CurvingBezier);
                     break;
                 case GlobalEnums.eInsectType.Cockroach:
-                    insect.EnableProperScript(insect.gameObject, GlobalEnums.eInsectType.BigSpider, this.lp_speedInsect, this.lp_speedInsect, GlobalEnums.eBehavior.CurvingBezier);
+                    insect.EnableProperScript(insect.gameObject, GlobalEnums.eInsectType.Cockroach, this.lp_speedInsect, this.lp_speedInsect, GlobalEnums.eBehavior.CurvingBezier);
                     break;
                 case GlobalEnums.eInsectType.Caterpillar:
                     insect.EnableProperScript(insect.gameObject, GlobalEnums.eInsectType.Caterpillar, this.lp_speedInsect - 3, this.lp_speedInsect - 3, GlobalEnums.eBehavior.CurvingBezier);

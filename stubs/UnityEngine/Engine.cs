@@ -29,6 +29,8 @@ namespace UnityEngine
 		/// <summary>Forgets every object, time and input, as a fresh start of the player.</summary>
 		public static void Reset()
 		{
+			// a new start of the app: the last run's objects are gone, as a new process would have them
+			foreach (GameObject g in objects) { g.destroyed = true; foreach (Component c in g.components) c.destroyed = true; }
 			objects = new List<GameObject>(); behaviours = new List<MonoBehaviour>(); coroutines = new List<Coroutine>();
 			pendingDestroy.Clear(); pendingScene = null; frameCount = 0; quitRequested = false;
 			Time.Reset(); Input.Clear(); GUI.labels.Clear(); Application.loadedLevelName = "";
