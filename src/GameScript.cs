@@ -311,6 +311,7 @@ public class GameScript : MonoBehaviour {
 		GetComponent<Invasion>().enabled = false;
 		GetComponent<TimeAttack>().enabled = false;
 		GetComponent<DefendThePizza>().enabled = false;
+		GetComponent<FreeStyle>().enabled = false;
 
 		int rand = 0;
 		do{
