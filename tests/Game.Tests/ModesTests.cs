@@ -190,7 +190,7 @@ public class ModesTests
 	[Fact]
 	public void BeetlesTakeTwoTapsGoldBeetlesThreeAndDropTenCoins()
 	{
-		Player p = Game(eGameMode.Invasion, 30, 7);
+		Player p = Game(eGameMode.Invasion, 30, 4);
 		Insect beetle = Until(p, () => Find(eInsectType.Beatle), 10);
 		Tap(p, beetle);
 		Assert.False(beetle.dead);
