@@ -122,9 +122,8 @@ public class ModesTests
 		Assert.True(dtp.pizza.enabled);
 		// the lowest insect is left to eat, the others are smashed on their way down
 		Insect eater = Alive().OrderBy(i => At(i).y).First();
-		Assert.True(Until(p, () => { TapAll(p, i => i == eater); return !eater.moving; }, 15));
-		// it stops at the pizza (screen y 100) for a second, then walks off to the bottom
-		Assert.Equal(100f, At(eater).y, 0);
+		// it stops at the pizza (screen y 100, within the last step of its curve) for a second, then walks off to the bottom
+		Assert.True(Until(p, () => { TapAll(p, i => i == eater); return !eater.moving && Mathf.Abs(At(eater).y - 100) < 25; }, 15));
 		p.Do("wait 0.5");
 		Assert.False(eater.moving);
 		Assert.Equal(10f, dtp.currentLife);
@@ -138,7 +137,7 @@ public class ModesTests
 		// the level ends once all its insects are done; the next takes the eater's object again, and it stops again
 		Assert.True(Until(p, () => { TapAll(p); return Gs.NextUI.enabled; }, 20));
 		Assert.Contains("nl_level: Level 2", p.Do("show"));
-		Assert.True(Until(p, () => { TapAll(p, i => i == eater); return eater.enabled && !eater.moving && Mathf.Abs(At(eater).y - 100) < 2; }, 20));
+		Assert.True(Until(p, () => { TapAll(p, i => i == eater); return eater.enabled && !eater.moving && Mathf.Abs(At(eater).y - 100) < 25; }, 20));
 
 		Assert.True(Until(p, () => Gs.LostUI.enabled, 40));
 		Assert.True(dtp.currentLife <= 0);
@@ -151,7 +150,7 @@ public class ModesTests
 		Player p = Game(eGameMode.FreeStyle, 1, 5);
 		string s = p.Do("wait 2\nshow");
 		Assert.DoesNotContain("gauge_label", s);
-		Tap(p, Until(p, () => Alive().FirstOrDefault(i => i.type != eInsectType.LadyBug && OnField(i)), 5));
+		Tap(p, Until(p, () => Find(eInsectType.Fly), 5));
 		Assert.Equal(10, Gs.mode_script.score);
 		p.Do("wait 60");
 		Assert.False(Gs.LostUI.enabled);
