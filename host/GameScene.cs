@@ -195,8 +195,8 @@ public static class GameScene
 		bar.transform.localPosition = new Vector3(-260, 0, 0);
 		Txt("gauge_label", fp, 20, 0, "");
 
-		// the bonuses, dragged from their buttons along the bottom
-		gs.BonusPanel = (RectTransform)Build.Ui("BonusPanel", t, 0, -620, 900, 140).transform;
+		// the bonuses, dragged from their buttons along the bottom, below where insects eat the pizza (screen y 100)
+		gs.BonusPanel = (RectTransform)Build.Ui("BonusPanel", t, 0, -660, 900, 80).transform;
 		BonusSlot(gs.BonusPanel, "btn_honeypot", -300, eBonusType.HoneyPot, 20);
 		BonusSlot(gs.BonusPanel, "btn_landmine", -100, eBonusType.Landmine, 50);
 		BonusSlot(gs.BonusPanel, "btn_slowtime", 100, eBonusType.SlowTime, 50);
@@ -214,13 +214,13 @@ public static class GameScene
 
 	static void BonusSlot(Transform panel, string name, float x, eBonusType type, int price)
 	{
-		GameObject g = Build.Ui(name, panel, x, 0, 160, 120, typeof(Image), typeof(BoxCollider2D));
-		g.GetComponent<BoxCollider2D>().size = new Vector2(160, 120);
+		GameObject g = Build.Ui(name, panel, x, 0, 160, 80, typeof(Image), typeof(BoxCollider2D));
+		g.GetComponent<BoxCollider2D>().size = new Vector2(160, 80);
 		BonusButton b = g.AddComponent<BonusButton>();
 		b.type = type;
 		b.price = price;
-		Img("icn_bonus", g.transform, 0, 10, 80, 80).sprite = new Sprite { name = "icn_" + type };
-		b.txt_count = Txt("price_" + name.Substring(4), g.transform, 0, -45, price.ToString());
+		Img("icn_bonus", g.transform, -30, 0, 70, 70).sprite = new Sprite { name = "icn_" + type };
+		b.txt_count = Txt("price_" + name.Substring(4), g.transform, 40, 0, price.ToString());
 	}
 
 	static void Lost(GameScript gs, Camera cam)
