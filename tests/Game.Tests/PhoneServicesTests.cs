@@ -10,16 +10,7 @@ using Xunit;
 
 public class PhoneServicesTests
 {
-	/// <summary>What the host prints while a direct call runs.</summary>
-	static string Out(Action a)
-	{
-		TextWriter old = Console.Out;
-		StringWriter w = new StringWriter();
-		Console.SetOut(w);
-		try { a(); }
-		finally { Console.SetOut(old); }
-		return w.ToString();
-	}
+	static string Out(Action a) { return Player.Capture(a); }
 
 	static string Slot(Player p) { return Encoding.Unicode.GetString(File.ReadAllBytes(Path.Combine(p.Data, "cloud_slot_0"))); }
 

@@ -22,7 +22,8 @@ public class Player
 		});
 	}
 
-	static string Capture(Action a)
+	/// <summary>What the host prints while the action runs.</summary>
+	public static string Capture(Action a)
 	{
 		TextWriter old = Console.Out;
 		StringWriter w = new StringWriter();
