@@ -55,17 +55,34 @@ public static class Build
 		return c;
 	}
 
+	/// <summary>An image at (x, y), w by h.</summary>
+	public static Image Img(string name, Transform parent, float x, float y, float w, float h)
+	{
+		return Ui(name, parent, x, y, w, h, typeof(Image)).GetComponent<Image>();
+	}
+
 	public static Text Text(string name, Transform parent, string text = "")
 	{
-		Text t = Ui(name, parent, 0, 0, 200, 50).AddComponent<Text>();
+		return Label(name, parent, 0, 0, 200, 50, text);
+	}
+
+	/// <summary>A text at (x, y), w by h.</summary>
+	public static Text Label(string name, Transform parent, float x, float y, float w, float h, string text = "")
+	{
+		Text t = Ui(name, parent, x, y, w, h).AddComponent<Text>();
 		t.text = text;
 		return t;
 	}
 
-	/// <summary>A button whose click calls the action, as a scene's onClick holds it.</summary>
 	public static Button Button(string name, Transform parent, UnityEngine.Events.UnityAction onClick = null)
 	{
-		Button b = Ui(name, parent, 0, 0, 160, 80, typeof(Image)).AddComponent<Button>();
+		return Btn(name, parent, 0, 0, 160, 80, onClick);
+	}
+
+	/// <summary>A button at (x, y), w by h, whose click calls the action, as a scene's onClick holds it.</summary>
+	public static Button Btn(string name, Transform parent, float x, float y, float w, float h, UnityEngine.Events.UnityAction onClick)
+	{
+		Button b = Ui(name, parent, x, y, w, h, typeof(Image)).AddComponent<Button>();
 		b.targetGraphic = b.GetComponent<Image>();
 		if (onClick != null) b.onClick.persistentCalls.Add(onClick);
 		return b;

@@ -138,8 +138,6 @@ public static class GamePrefabs
 
 	static Text Text(string name, Transform parent, float x, float y)
 	{
-		Text t = Build.Text(name, parent);
-		t.transform.localPosition = new Vector3(x, y, 0);
-		return t;
+		return Build.Label(name, parent, x, y, 200, 50);
 	}
 }

@@ -12,6 +12,7 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
+using static Build;
 
 public static class GameScene
 {
@@ -418,23 +419,14 @@ public static class GameScene
 		return c;
 	}
 
-	static Image Img(string name, Transform parent, float x, float y, float w, float h)
-	{
-		return Build.Ui(name, parent, x, y, w, h, typeof(Image)).GetComponent<Image>();
-	}
-
 	static Text Txt(string name, Transform parent, float x, float y, string text)
 	{
-		Text t = Build.Text(name, parent, text);
-		t.transform.localPosition = new Vector3(x, y, 0);
-		return t;
+		return Build.Label(name, parent, x, y, 200, 50, text);
 	}
 
 	static Button Btn(string name, Transform parent, float x, float y, UnityAction onClick)
 	{
-		Button b = Build.Button(name, parent, onClick);
-		b.transform.localPosition = new Vector3(x, y, 0);
-		return b;
+		return Build.Btn(name, parent, x, y, 160, 80, onClick);
 	}
 
 	static AchievementItem Achievement(string name, Transform parent, float y)

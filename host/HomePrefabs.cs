@@ -6,30 +6,10 @@
  */
 using UnityEngine;
 using UnityEngine.UI;
+using static Build;
 
 public static class HomePrefabs
 {
-	static Image Img(string name, Transform parent, float x, float y, float w, float h)
-	{
-		return Build.Ui(name, parent, x, y, w, h, typeof(Image)).GetComponent<Image>();
-	}
-
-	static Text Label(string name, Transform parent, float x, float y, float w, float h, string text = "")
-	{
-		Text t = Build.Text(name, parent, text);
-		t.rectTransform.sizeDelta = new Vector2(w, h);
-		t.transform.localPosition = new Vector3(x, y, 0);
-		return t;
-	}
-
-	static Button Btn(string name, Transform parent, float x, float y, float w, float h, UnityEngine.Events.UnityAction onClick)
-	{
-		Button b = Build.Button(name, parent, onClick);
-		b.image.rectTransform.sizeDelta = new Vector2(w, h);
-		b.transform.localPosition = new Vector3(x, y, 0);
-		return b;
-	}
-
 	/// <summary>An achievement line (AchievementItem): star, description, coin reward, insect reward, check mark.</summary>
 	public static AchievementItem AchievementLine(string name, Transform parent, float x, float y)
 	{

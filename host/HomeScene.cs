@@ -11,6 +11,7 @@ using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Kind = MenuButton.buttonType;
+using static Build;
 
 public static class HomeScene
 {
@@ -352,11 +353,6 @@ public static class HomeScene
 		return part;
 	}
 
-	static Image Img(string name, Transform parent, float x, float y, float w, float h)
-	{
-		return Build.Ui(name, parent, x, y, w, h, typeof(Image)).GetComponent<Image>();
-	}
-
 	/// <summary>An object AvailableOnPlatform removes on every platform but one.</summary>
 	static void OnlyOn(Image part, RuntimePlatform platform)
 	{
@@ -368,9 +364,7 @@ public static class HomeScene
 	/// <summary>A text in the font FontPicker picks for the language.</summary>
 	static Text Label(string name, Transform parent, float x, float y, float w, float h, string text = "")
 	{
-		Text t = Build.Text(name, parent, text);
-		t.rectTransform.sizeDelta = new Vector2(w, h);
-		t.transform.localPosition = new Vector3(x, y, 0);
+		Text t = Build.Label(name, parent, x, y, w, h, text);
 		FontText f = t.gameObject.AddComponent<FontText>();
 		f.t = t;
 		f.fontPicker = fonts;
@@ -381,9 +375,7 @@ public static class HomeScene
 	/// <summary>A button at (x, y): its onClick calls the action; a MenuButton of the kind plays its sound or does its call.</summary>
 	static Button Btn(string name, Transform parent, float x, float y, float w, float h, UnityAction onClick, Kind? kind)
 	{
-		Button b = Build.Button(name, parent, onClick);
-		b.image.rectTransform.sizeDelta = new Vector2(w, h);
-		b.transform.localPosition = new Vector3(x, y, 0);
+		Button b = Build.Btn(name, parent, x, y, w, h, onClick);
 		if (kind.HasValue) b.gameObject.AddComponent<MenuButton>()._type = kind.Value;
 		return b;
 	}

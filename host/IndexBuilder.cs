@@ -6,6 +6,7 @@
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
+using static Build;
 
 public static class IndexBuilder
 {
@@ -73,24 +74,4 @@ public static class IndexBuilder
 		return s;
 	}
 
-	static Image Img(string name, Transform parent, float x, float y, float w, float h)
-	{
-		return global::Build.Ui(name, parent, x, y, w, h, typeof(Image)).GetComponent<Image>();
-	}
-
-	static Text Label(string name, Transform parent, float x, float y, float w, float h, string text = "")
-	{
-		Text l = global::Build.Text(name, parent, text);
-		l.rectTransform.sizeDelta = new Vector2(w, h);
-		l.transform.localPosition = new Vector3(x, y, 0);
-		return l;
-	}
-
-	static Button Btn(string name, Transform parent, float x, float y, float w, float h, UnityAction onClick)
-	{
-		Button b = global::Build.Button(name, parent, onClick);
-		b.image.rectTransform.sizeDelta = new Vector2(w, h);
-		b.transform.localPosition = new Vector3(x, y, 0);
-		return b;
-	}
 }
