@@ -15,7 +15,7 @@ namespace UnityEngine
 		static List<Coroutine> coroutines = new List<Coroutine>();
 		static List<KeyValuePair<Object, float>> pendingDestroy = new List<KeyValuePair<Object, float>>();
 		static string pendingScene;
-		static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
+		static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 
 		public const float FrameStep = 1f / 60f;
 		public static int frameCount { get; private set; }
@@ -140,7 +140,7 @@ namespace UnityEngine
 
 		static MethodInfo Find(Type t, string name)
 		{
-			string key = t.FullName + ":" + name;
+			(Type, string) key = (t, name);
 			MethodInfo m;
 			if (methods.TryGetValue(key, out m)) return m;
 			for (Type x = t; x != null && x != typeof(MonoBehaviour); x = x.BaseType)
