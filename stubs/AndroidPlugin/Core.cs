@@ -1,4 +1,4 @@
-// Stand-in for the phone plugin's Core class (AndroidPlugin): keeps the event handler and prints each call.
+// Stand-in for the phone plugin's Core class (AndroidPlugin): keeps the event handler, hands it the answers on the next frame, and prints each call.
 using System;
 using System.Collections.Generic;
 
@@ -7,6 +7,7 @@ namespace AndroidPlugin
 	public static class Core
 	{
 		internal static EventHandler handler;
+		internal static List<Action<EventHandler>> answers = new List<Action<EventHandler>>();
 
 		public static void Initialize(EventHandler eventHandler)
 		{
@@ -49,6 +50,21 @@ namespace AndroidPlugin
 		public static void showBrowser(string url)
 		{
 			Print("Core.showBrowser", url);
+		}
+
+		// As on the phone, an answer comes after the call has returned: the engine's next frame hands it to the handler.
+		internal static void Answer(Action<EventHandler> answer)
+		{
+			answers.Add(answer);
+		}
+
+		internal static void DeliverAnswers()
+		{
+			List<Action<EventHandler>> due = new List<Action<EventHandler>>(answers);
+			answers.Clear();
+			foreach (Action<EventHandler> answer in due)
+				if (handler != null)
+					answer(handler);
 		}
 
 		internal static void Print(string call, params object[] args)

@@ -12,8 +12,7 @@ namespace AndroidPlugin
 		{
 			Core.Print("GameServices.signIn");
 			signedIn = true;
-			if (Core.handler != null)
-				Core.handler.GameServices_onSignInSucceeded();
+			Core.Answer(h => h.GameServices_onSignInSucceeded());
 		}
 
 		public static void signOut()
@@ -83,8 +82,7 @@ namespace AndroidPlugin
 			{
 				Core.Print("GameServices.AppState.load", stateKey);
 				byte[] data = File.Exists(SlotPath(stateKey)) ? File.ReadAllBytes(SlotPath(stateKey)) : null;
-				if (Core.handler != null)
-					Core.handler.GameServices_onStateLoaded(0, stateKey, data);
+				Core.Answer(h => h.GameServices_onStateLoaded(0, stateKey, data));
 			}
 
 			public static void resolve(int stateKey, string resolvedVersion, byte[] data)

@@ -6,16 +6,14 @@ namespace AndroidPlugin
 		public static void requestPurchase(string itemId)
 		{
 			Core.Print("Inapp.requestPurchase", itemId);
-			if (Core.handler != null)
-				Core.handler.Inapp_onItemPurchaseNOK(itemId);
+			Core.Answer(h => h.Inapp_onItemPurchaseNOK(itemId));
 		}
 
 		// Nothing was ever bought, so there is nothing to restore.
 		public static void requestRestoreTransactions()
 		{
 			Core.Print("Inapp.requestRestoreTransactions");
-			if (Core.handler != null)
-				Core.handler.Inapp_onEmptyOrder();
+			Core.Answer(h => h.Inapp_onEmptyOrder());
 		}
 	}
 }

@@ -17,8 +17,7 @@ namespace AndroidPlugin
 				if (fields.Length >= 4)
 					answer = fields[0] + "§" + fields[3] + "§" + fields[2] + "§market://details?id=" + fields[0];
 			}
-			if (Core.handler != null)
-				Core.handler.Mmusia_AppOfTheDayReady(answer);
+			Core.Answer(h => h.Mmusia_AppOfTheDayReady(answer));
 		}
 
 		public static void logAppOfDayClick(string idAppOfDay)

@@ -35,7 +35,7 @@ namespace UnityEngine
 			pendingDestroy.Clear(); pendingScene = null; frameCount = 0; quitRequested = false;
 			Time.Reset(); Input.Clear(); GUI.labels.Clear(); Application.loadedLevelName = "";
 			// the other stand-ins' state
-			AndroidPlugin.Core.handler = null; AndroidPlugin.GameServices.signedIn = false; AndroidPlugin.Alerts.scheduled.Clear();
+			AndroidPlugin.Core.handler = null; AndroidPlugin.Core.answers.Clear(); AndroidPlugin.GameServices.signedIn = false; AndroidPlugin.Alerts.scheduled.Clear();
 			UnityEngine.Advertisements.Advertisement.initialized = false; UnityEngine.Advertisements.Advertisement.nextResult = UnityEngine.Advertisements.ShowResult.Finished;
 		}
 
@@ -253,10 +253,11 @@ namespace UnityEngine
 			return behaviours.Where(b => !b.destroyed && b.awoken && b.gameObject.activeInHierarchy).ToList();
 		}
 
-		/// <summary>Runs one frame: pending Starts, Update, coroutines, LateUpdate, OnGUI, then destroys and a pending scene load.</summary>
+		/// <summary>Runs one frame: the phone plugin's answers, pending Starts, Update, coroutines, LateUpdate, OnGUI, then destroys and a pending scene load.</summary>
 		public static void Step()
 		{
 			Time.Advance();
+			AndroidPlugin.Core.DeliverAnswers();
 			foreach (MonoBehaviour b in Live()) if (!b.started && b.enabled && !b.destroyed && b.gameObject.activeInHierarchy) { b.started = true; Message(b, "Start", null, false); }
 			foreach (MonoBehaviour b in Live()) if (b.started && b.enabled && !b.destroyed && b.gameObject.activeInHierarchy) Message(b, "Update", null, false);
 			foreach (Coroutine c in coroutines.ToList())

@@ -52,7 +52,9 @@ public class PhoneServicesTests
 		Vector2 at = Device.ScreenPoint(fly.gameObject);
 		string log = p.Do("tap " + at.x + " " + at.y + "\nwait 40\nclick puRButton\nwait 1");
 		int score = Globals.Instance.record["TimeAttack"];
-		Assert.True(score > 0);
+		string kind = Common.BuildString(fly.type, fly.pattern);
+		int kills = Globals.Instance.killPerInsect[kind];
+		Assert.True(score > 0 && kills > 0);
 		Assert.Contains("[plugin] GameServices.AppState.updateImmediate 0", log);
 		Assert.Contains("TimeAttack,1," + score + ";", Slot(p));
 		p.Do("click btn_lost_menu\nwait 5\nclick btn_gamecenter\nwait 1\nclick btn_connexion\nwait 1");
@@ -67,6 +69,13 @@ public class PhoneServicesTests
 		Assert.Equal(score, Globals.Instance.record["TimeAttack"]);
 		Assert.Equal(500, Globals.Instance.coins_count.val);
 		Assert.Contains("|500|", Slot(q));
+
+		// a new device with the cloud slot alone: the first start's sign-in answers after the maps are filled, so the kills come back
+		string fresh = Path.Combine(Path.GetTempPath(), "game-tests-" + Path.GetRandomFileName());
+		Directory.CreateDirectory(fresh);
+		File.Copy(Path.Combine(q.Data, "cloud_slot_0"), Path.Combine(fresh, "cloud_slot_0"));
+		new Player(3, fresh).Do("wait 3");
+		Assert.Equal(kills, Globals.Instance.killPerInsect[kind]);
 	}
 
 	[Fact]
@@ -97,7 +106,8 @@ public class PhoneServicesTests
 		g.killPerInsect["Fly"] = 40; g.killPerInsect["FlyRED"] = 0; g.unlockedInsect["FlyRED"] = false;
 		g.coins_count.val = 100; g.lastGift.val = new DateTime(2024, 1, 1); g.dq_lastDone.val = new DateTime(2024, 1, 1); g.dq_id.val = 4;
 
-		string log = Out(() => PluginScript.Instance.initCloud());
+		// the cloud answers on the next frame
+		string log = Out(() => { PluginScript.Instance.initCloud(); Engine.Step(); });
 		Assert.Equal(new[] { 25, 1000, 8, 50 }, new[] { g.max_level["Invasion"], g.record["Invasion"], g.max_level["TimeAttack"], g.record["TimeAttack"] });
 		Assert.True(g.finished_achievements["4"] && g.finished_achievements["5"] && g.collected_rewards["5"]);
 		Assert.Equal(new[] { 40, 5 }, new[] { g.killPerInsect["Fly"], g.killPerInsect["FlyRED"] });
@@ -113,7 +123,7 @@ public class PhoneServicesTests
 		CloudManager.Instance.commitSnapshot();
 		g.dq_lastDone.val = new DateTime(2024, 2, 1);
 		g.coins_count.val = 200;
-		log = Out(() => PluginScript.Instance.initCloud());
+		log = Out(() => { PluginScript.Instance.initCloud(); Engine.Step(); });
 		Assert.DoesNotContain("updateImmediate", log);
 		Assert.Equal(300, g.coins_count.val);
 		Assert.Equal(new DateTime(2024, 4, 1), g.dq_lastDone.val);
