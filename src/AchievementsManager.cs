@@ -30,6 +30,7 @@ public class AchievementsManager : MonoBehaviour {
 	
 	private float survivalTimer;
 	private bool running;
+	private bool pausedRunning;
 	
 	private void Awake () {
 		if ( _I != null && _I != this ) {
@@ -321,11 +322,12 @@ public class AchievementsManager : MonoBehaviour {
 		}
 	}
 	
-	public void Pause() {
+	public void Pause(bool paused) {
 		
-		if (Globals.Instance.mode == GlobalEnums.eGameMode.Tutorial || !running) return;
+		if (Globals.Instance.mode == GlobalEnums.eGameMode.Tutorial || !(running || pausedRunning)) return;
 		
-		running = !running;
+		running = !paused;
+		pausedRunning = paused;
 
 		if(!running)
 			foreach(KeyValuePair<int,int> a in progressPerAchiev)
@@ -336,6 +338,7 @@ public class AchievementsManager : MonoBehaviour {
 		if(Globals.Instance.mode == GlobalEnums.eGameMode.Tutorial || Globals.Instance.mode == GlobalEnums.eGameMode.FreeStyle)
 			return;
 		running = false;
+		pausedRunning = false;
 		foreach(KeyValuePair<int,int> a in progressPerAchiev){
 			Achievementstr A = AchievementsFactory.I.idMap[a.Key];
 			if(A.GameCenter && A.done){

@@ -168,10 +168,10 @@ public class CurvingBezierPattern : AbstractBehavior {
 		}
 		
 		// After one second at the pizza, the insect heads straight for the screen bottom and the
-		// eating sound plays when sound is on.
+		// eating sound plays when sound is on; a stopped (paused) insect stays at the pizza.
 		if (pizzaPaused){
 			pausePizza += Time.deltaTime;
-			if (pausePizza >= 1f && !insect_script.dead){
+			if (pausePizza >= 1f && !insect_script.dead && !insect_script.paused){
 				insect_script.moving = true;
 				pizzaPaused = false;
 				Vector2 _startingPoint = new Vector2(transform.localPosition.x, transform.localPosition.y);

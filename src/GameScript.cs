@@ -490,7 +490,7 @@ public class GameScript : MonoBehaviour {
 	public void PauseGame(){
 		paused = !paused;
 		if(paused){
-			int levelpause = Globals.Instance.mode == GlobalEnums.eGameMode.Mix ? mix_level : mode_script.level;
+			int levelpause = Globals.Instance.mode == GlobalEnums.eGameMode.Mix ? mix_level - 1 : mode_script.level;
 			PluginScript.Instance.track("Game/" + Globals.Instance.mode + "/Pause/" + levelpause.ToString("0000"));
 			UpdateIndex();
 			if(Globals.Instance.max_level[Globals.Instance.mode.ToString()] < levelpause)
@@ -529,7 +529,7 @@ public class GameScript : MonoBehaviour {
 		InGameUI.enabled = !paused;
 
 		mode_script.SetPause(paused,false);
-		AchievementsManager.I.Pause();
+		AchievementsManager.I.Pause(paused);
 
 		if(Globals.Instance.mode == GlobalEnums.eGameMode.Tutorial)
 		{
@@ -602,7 +602,7 @@ public class GameScript : MonoBehaviour {
 		}
 
 		int currscore = Globals.Instance.mode.Equals(GlobalEnums.eGameMode.Mix) ? _score : mode_script.score;
-		int currlevel = Globals.Instance.mode.Equals(GlobalEnums.eGameMode.Mix) ? mix_level : mode_script.level;
+		int currlevel = Globals.Instance.mode.Equals(GlobalEnums.eGameMode.Mix) ? mix_level - 1 : mode_script.level;
 		int currcrushed = Globals.Instance.mode.Equals(GlobalEnums.eGameMode.Mix) ? _crushed : mode_script.crushed;
 
 		if(Globals.Instance.record[Globals.Instance.mode.ToString()] < currscore)
@@ -765,6 +765,7 @@ public class GameScript : MonoBehaviour {
 		_startScore = 0;
 		PluginScript.Instance.track("Game/" + Globals.Instance.mode + "/Retry/" + _startLevel.ToString("0000"));
 		Globals.Instance.double_coins = false;
+		videoWatched = 0;
 		NewGame();
 	}
 

@@ -189,6 +189,7 @@ public class LauncherScript : MonoBehaviour {
                 );
 
         }
+        Globals.Instance.start_level = 1;
         LevelSelectScript[] allGrids = vertical_layout.GetComponentsInChildren<LevelSelectScript>();
         for(int i = 0;i< allGrids.Length;i++)
         {

@@ -103,7 +103,8 @@ public class AchievementsTests
 		Assert.Contains("puDesc: New achievement: Social bug", social);
 
 		Invasion(p);
-		string log = "";
+		// a pause and resume, then the app to the background and back: tracking goes on after each
+		string log = p.Do("click btn_pause\nwait 1\nclick btn_resume\nwait 2\npause\nresume\nclick btn_resume\nwait 2");
 		for (int i = 0; i < 10; i++) log += p.Do("tap 850 1000\nwait 0.1");
 		log += Smash(p, 36);
 		Assert.Contains("notif: New achievement: Butterfingers", log);
@@ -167,7 +168,7 @@ public class AchievementsTests
 		m.SetEnvironnement(eEnvironnement.Kitchen);
 		m.AddKill(eInsectType.Cockroach, 0);
 		m.AddKill(eInsectType.LadyBug, 0);
-		m.Pause();
+		m.Pause(true);
 		Assert.Equal(new[] { 4, 1, 0, 0, 1, 0, 1 }, new[] { 4, 5, 6, 7, 8, 16, 17 }.Select(id => G.achiev_progress[id.ToString()]));
 		// at night the night's move too; in the tutorial nothing does
 		m.PrepareInGameChecking(eEnvironnement.Kitchen, true);

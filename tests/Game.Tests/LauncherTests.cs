@@ -51,6 +51,9 @@ public class LauncherTests
 		Assert.Contains("txt_level: Kitchen\ntxt_level: Garden\ntxt_level: Terrace\ntxt_level: Bathroom\ntxt_level: Picnic\n", free);
 		p.Do("click Picnic\nwait 0.5");
 		Assert.Equal(40, Globals.Instance.start_level);
+		// another mode's launcher starts again at its first row
+		p.Do("key Escape\nwait 3\nclick btn_invasion\nwait 3");
+		Assert.Equal(1, Globals.Instance.start_level);
 	}
 
 	[Fact]

@@ -141,6 +141,10 @@ public class ModesTests
 
 		Assert.True(Until(p, () => Gs.LostUI.enabled, 40));
 		Assert.True(dtp.currentLife <= 0);
+		// once lost, the insects at the pizza stay there: no more bites, no more score
+		(float, int) end = (dtp.currentLife, dtp.score);
+		p.Do("wait 5");
+		Assert.Equal(end, (dtp.currentLife, dtp.score));
 	}
 
 	// ---- job 10 ----

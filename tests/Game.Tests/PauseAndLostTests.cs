@@ -117,6 +117,10 @@ public class PauseAndLostTests
 		Assert.DoesNotContain("puDesc", o);
 		Assert.Contains("ls_ScoreText: Score: 0", o);
 		Assert.Contains("puDesc: You cannot go on with this game any more.", p.Do("click btn_lost_video\nshow"));
+		// a retry is a new game: its loss offers the video again
+		p.Do("click puButton\nclick btn_retry");
+		Lose(p, gs);
+		Assert.Contains("puDesc: Watch a video to go on", p.Do("wait 0.5\nshow"));
 	}
 
 	[Fact]
@@ -171,6 +175,9 @@ public class PauseAndLostTests
 	{
 		Player p = new Player(8);
 		GameScript gs = Launch(p, "btn_mix", 60);
+		// the level played is one behind mix_level: a pause saves it
+		p.Do("click btn_pause\nwait 1\nclick btn_resume\nwait 2");
+		Assert.Equal(60, Globals.Instance.max_level["Mix"]);
 		// kills in a Time Attack level, which then runs out of time
 		for (int i = 0; i < 400 && (gs.lastMode != eGameMode.TimeAttack || gs.NextUI.enabled); i++) p.Do("wait 0.5");
 		p.Do("wait 1");
@@ -180,6 +187,7 @@ public class PauseAndLostTests
 		Assert.True(kills > 0 && gs.mode_script.score > 0);
 		p.Do("wait 0.5\nclick puRButton\nwait 5");
 		Assert.Equal(score, Globals.Instance.record["Mix"]);
+		Assert.Equal(gs.mix_level - 1, Globals.Instance.max_level["Mix"]);
 		Assert.Equal("Score: " + score, gs.ls_ScoreText.text);
 		Assert.Equal("Smashed: " + kills, gs.ls_KilledText.text);
 
