@@ -194,7 +194,7 @@ public class AchievementsFactory : MonoBehaviour
 		System.DateTime now = System.DateTime.Now;
 		System.DateTime last = Globals.Instance.dq_lastDone.val;
 		System.TimeSpan diff = now-last;
-		if(diff > new System.TimeSpan(1,0,0,0) || now.DayOfYear > last.DayOfYear)
+		if(diff > new System.TimeSpan(1,0,0,0) || now.Date > last.Date)
 		{
 			List<Achievementstr> candidates = new List<Achievementstr>();
 			int id;

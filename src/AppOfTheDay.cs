@@ -94,7 +94,7 @@ public class AppOfTheDay : MonoBehaviour
 		}
 		if (array.Length == 4)
 		{
-			Debug.Log("Load Icon URL : " + this.url);
+			Debug.Log("Load Icon URL : " + array[1]);
 			this.url = array[1];
 			this.idAppOfDay = array[2];
 			this.url2click = array[3];

@@ -211,7 +211,7 @@ public class CloudManager : MonoBehaviour {
     }
 
     private void onCloudChange(string keyvalue){
-        ParseData(keyvalue);
+        cloudToSend = ParseData(keyvalue);
     }
     
     private void onCloudFinish()

@@ -36,7 +36,10 @@ public class Coins : BonusType {
 	void Update()
     {
     	if (!GetComponent<Bonus>().type.Equals(GlobalEnums.eBonusType.Coins))
+    	{
     		enabled = false;
+    		return;
+    	}
         if (paused)
         	return;
 		spawnTime += Time.deltaTime;

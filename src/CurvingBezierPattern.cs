@@ -318,10 +318,13 @@ public class CurvingBezierPattern : AbstractBehavior {
     }
 
 	/// <summary>
-	/// getting_out makes the end of this curve, at an off-screen point, remove the insect.
+	/// getting_out makes the end of this curve, at an off-screen point, remove the insect. An insect
+	/// stopped at its aim point or eating at the pizza sets off at once, and leaves instead of going on down.
 	/// </summary>
 	public override void ForceExitOffScreen(){
 		getting_out = true;
+		pizzaPaused = false;
+		insect_script.moving = true;
 		Vector2 _startingPoint = new Vector2(transform.localPosition.x, transform.localPosition.y);
 		
 		SetCurve(_startingPoint, Common.GetOffScreenCoordinate());

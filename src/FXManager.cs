@@ -113,5 +113,6 @@ public class FXManager : MonoBehaviour
 			// Unity defers Destroy until the current frame ends.
 			Destroy(item);
 		}
+		charmParticles.Clear();
 	}
 }

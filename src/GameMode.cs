@@ -371,7 +371,7 @@ public abstract class GameMode : MonoBehaviour
 			}
 		}
 
-		for (int i = 0; i < Random.Range(min, max + 1); i++)
+		for (int i = 0, n = Random.Range(min, max + 1); i < n; i++)
 		{
 			var tmp_bonus = sp_bonus.Allocate();
 

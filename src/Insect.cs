@@ -301,7 +301,6 @@ public class Insect : BaseSpawnable {
     {
     	// Egg-laying insects lay their eggs as they die.
     	if (_layEggs){
-			InsectSFXManager.instance.RemoveInsect(type);
             GetComponent<LayingEgg>().TimeToLay();
         }
     	

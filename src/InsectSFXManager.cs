@@ -373,7 +373,7 @@ public class InsectSFXManager : MonoBehaviour
             }
             else
             {
-                flying_solo.globalMulVolume = 1;
+                ManageSound();
             }
         }
         if (flying_2.isPlaying)

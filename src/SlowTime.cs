@@ -1,9 +1,9 @@
 /*
  * Slows pests inside the radius for a set time. TapBonus sets every eligible pest to new_speed
- * with the freeze material and starts the frozen insect sounds. The positional overload also
- * records those pests in frozen and hides the body and aera children. Update restores speed and
- * material for the recorded survivors once duration passes, resumes insect sounds and marks the
- * Bonus deleted.
+ * with the freeze material, records those pests in frozen and starts the frozen insect sounds.
+ * The positional overload also hides the body and aera children. Once duration passes after the
+ * tap, Update restores speed and material for the recorded survivors, resumes insect sounds and
+ * marks the Bonus deleted.
  */
 using System.Collections.Generic;
 using UnityEngine;
@@ -23,24 +23,29 @@ public class Slowtime : BonusType
 
     private List<Insect> frozen;
 
+    private bool startLife;
+
     // Use this for initialization
     void OnEnable()
     {
-        // Update advances the timer from enable onward; TapBonus sets it back to zero, so the full
-        // duration runs from the tap.
+        // Update stays idle until TapBonus sets startLife, so the full duration runs from the tap.
         timer = 0;
+        startLife = false;
 
         frozen = new List<Insect>();
     }
 
     void Update()
     {
-        // Unlike the other bonuses, there is no startLife or paused check, so the timer runs every
+        // Unlike the other bonuses, there is no paused check, so once tapped the timer runs every
         // frame while the component is enabled.
         if (!GetComponent<Bonus>().type.Equals(GlobalEnums.eBonusType.SlowTime))
         {
             enabled = false;
         }
+
+        if (!startLife)
+            return;
 
         timer += Time.deltaTime;
 
@@ -70,6 +75,7 @@ public class Slowtime : BonusType
     {
         insects = GameObject.Find("GameRoot").GetComponent<GameScript>().mode_script.GetSpawner();
         timer = 0.0f;
+        startLife = true;
 
         Transform root = insects.Root.transform;
 
@@ -83,6 +89,7 @@ public class Slowtime : BonusType
             {
                 insect.SetSpeed(new_speed, true);
                 insect.SetMaterial(freezeRenderer, true);
+                frozen.Add(insect);
             }
         }
 
@@ -100,6 +107,7 @@ public class Slowtime : BonusType
     {
         insects = GameObject.Find("GameRoot").GetComponent<GameScript>().mode_script.GetSpawner();
         timer = 0.0f;
+        startLife = true;
 
         Transform root = insects.Root.transform;
 
@@ -112,7 +120,7 @@ public class Slowtime : BonusType
             {
                 insect.SetSpeed(new_speed, true);
                 insect.SetMaterial(freezeRenderer, true);
-                // Only pests added here get their speed and material back when the timer ends.
+                // Pests added here get their speed and material back when the timer ends.
                 frozen.Add(insect);
             }
         }

@@ -466,6 +466,8 @@ public class Tutorial : GameMode {
 	}
 
 	public void OK(){
+		InsectSFXManager.instance.UpMusic ();
+		InsectSFXManager.instance.PauseSfx (false);
 		PopUpDisplayed = false;
 		SetPause(false);
 		Time.timeScale = 1f;

@@ -147,6 +147,36 @@ public class ModesTests
 		Assert.Equal(end, (dtp.currentLife, dtp.score));
 	}
 
+	// a level ends once only shadows are left: each is sent off the screen, even one stopped at the pizza or at a honey pot
+	[Fact]
+	public void ShadowsStoppedWhenAPizzaLevelEndsLeaveTheScreen()
+	{
+		Player p = Game(eGameMode.DefendThePizza, 1, 3);
+		DefendThePizza dtp = Mode<DefendThePizza>();
+		Globals.Instance.coins_count.val = 20;
+		Insect shadow = null;
+		// the level's last insect is done while a shadow eats (at the pizza), then while one is held (at the honey pot)
+		foreach (bool pot in new[] { false, true })
+		{
+			Assert.True(Until(p, () => !Gs.NextUI.enabled, 5));
+			dtp.insectCount = dtp.lp_insect;
+			TapAll(p);
+			Miss(p);
+			Miss(p);
+			shadow = Alive().First(i => i.shadow);
+			if (pot) p.Do("drag btn_honeypot " + At(shadow).x + " " + At(shadow).y);
+			Assert.True(Until(p, () => { TapAll(p, i => i.shadow); return !shadow.moving && Alive().All(i => i.shadow); }, 15));
+			Assert.Equal(pot, shadow.behavior_script.aiming_on);
+			dtp.count = dtp.lp_insect;
+			p.Do("wait 1.2");
+			Assert.True(Gs.NextUI.enabled);
+			// it heads off the screen, and doesn't go on down from the pizza
+			Assert.True(shadow.moving && !shadow.Deleted);
+			Assert.True(Until(p, () => shadow.Deleted, 6));
+		}
+		Assert.Equal(10f, dtp.currentLife);
+	}
+
 	// ---- job 10 ----
 	[Fact]
 	public void FreeStyleKeepsSpawningWithNoGaugeNoCoinsAndNoEndTillBackToMenu()
@@ -201,10 +231,10 @@ public class ModesTests
 		Assert.True(beetle.dead);
 
 		Insect gold = Until(p, () => { TapAll(p, i => i.type == eInsectType.GoldBeatle); return Find(eInsectType.GoldBeatle); }, 95);
-		int coins = Coins();
 		Tap(p, gold);
 		Tap(p, gold);
 		Assert.False(gold.dead);
+		int coins = Coins();
 		Tap(p, gold);
 		Assert.True(gold.dead);
 		Assert.Equal(coins + 10, Coins());
