@@ -60,6 +60,8 @@ namespace AndroidPlugin
 
 		internal static void DeliverAnswers()
 		{
+			if (answers.Count == 0)
+				return;
 			List<Action<EventHandler>> due = new List<Action<EventHandler>>(answers);
 			answers.Clear();
 			foreach (Action<EventHandler> answer in due)

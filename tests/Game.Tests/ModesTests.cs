@@ -154,7 +154,6 @@ public class ModesTests
 		Player p = Game(eGameMode.DefendThePizza, 1, 3);
 		DefendThePizza dtp = Mode<DefendThePizza>();
 		Globals.Instance.coins_count.val = 20;
-		Insect shadow = null;
 		// the level's last insect is done while a shadow eats (at the pizza), then while one is held (at the honey pot)
 		foreach (bool pot in new[] { false, true })
 		{
@@ -163,7 +162,7 @@ public class ModesTests
 			TapAll(p);
 			Miss(p);
 			Miss(p);
-			shadow = Alive().First(i => i.shadow);
+			Insect shadow = Alive().First(i => i.shadow);
 			if (pot) p.Do("drag btn_honeypot " + At(shadow).x + " " + At(shadow).y);
 			Assert.True(Until(p, () => { TapAll(p, i => i.shadow); return !shadow.moving && Alive().All(i => i.shadow); }, 15));
 			Assert.Equal(pot, shadow.behavior_script.aiming_on);
