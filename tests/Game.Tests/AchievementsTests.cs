@@ -44,7 +44,7 @@ public class AchievementsTests
 	}
 
 	[Fact]
-	public void Job19_IndexCountsKillsAndThePopupStepsOverLockedInsects()
+	public void IndexCountsKillsAndThePopupStepsOverLockedInsects()
 	{
 		Player p = Home(3);
 		Invasion(p);
@@ -69,7 +69,7 @@ public class AchievementsTests
 	}
 
 	[Fact]
-	public void Job20_RedeemingPaysCoinsOrUnlocksTheInsectOnceEach()
+	public void RedeemingPaysCoinsOrUnlocksTheInsectOnceEach()
 	{
 		// done: 30 flies (30 coins), 20 beetles (the red beetle), 25 ants (the red ant)
 		Player p = Home(4, null, 5, 6, 7);
@@ -95,7 +95,7 @@ public class AchievementsTests
 	}
 
 	[Fact]
-	public void Job21_AGameMovesItsAchievementsAndPlayGamesGetsThem()
+	public void AGameMovesItsAchievementsAndPlayGamesGetsThem()
 	{
 		Player p = Home(5);
 		string social = p.Do("click btn_facebook\nwait 0.5\nshow");
@@ -122,7 +122,7 @@ public class AchievementsTests
 	}
 
 	[Fact]
-	public void Job22_TheDailyQuestComesBackCountsInPlayAndPaysOnce()
+	public void TheDailyQuestComesBackCountsInPlayAndPaysOnce()
 	{
 		// "Smash 30 flies" done on one start comes back as the daily quest on the next
 		Player first = Home(6, null, 5);

@@ -8,7 +8,7 @@ using GlobalEnums;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The helpers that scripts call and no scene runs by itself (job 31).</summary>
+/// <summary>The helpers that scripts call and no scene runs by itself.</summary>
 public class HelpersTests
 {
 	// local time: its binary form has the sign bit set, and the low half does too

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The home page, settings and ask-for-rate (jobs 2, 5, 6), played through the Home scene.</summary>
+/// <summary>The home page, settings and ask-for-rate, played through the Home scene.</summary>
 public class HomeTests
 {
 	/// <summary>A player whose data folder holds these saved preferences ('key':value, ' for ").</summary>

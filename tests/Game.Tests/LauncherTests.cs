@@ -5,7 +5,7 @@ using UnityEngine.Advertisements;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The launcher and its double coins (jobs 3, 4), played through the Home scene.</summary>
+/// <summary>The launcher and its double coins, played through the Home scene.</summary>
 public class LauncherTests
 {
 	const string ToInvasion = "wait 3\nclick btn_play\nwait 3\nclick btn_invasion\nwait 3";

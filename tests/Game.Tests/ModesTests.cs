@@ -6,7 +6,7 @@ using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
 
-// Jobs 7 to 13: the five modes, their insects and coins, played in the Game scene the host builds.
+// The five modes, their insects and coins, played in the Game scene the host builds.
 public class ModesTests
 {
 	// Home first (its first start fills the preference maps), then the game through Loading, as the launcher's Play does.
@@ -58,7 +58,7 @@ public class ModesTests
 		return o;
 	}
 
-	// ---- job 7 ----
+	// ---- Invasion ----
 	[Fact]
 	public void InvasionFillsTheGaugeScoresTenASecondLevelsUpEveryTenSecondsAndIsLostAt30()
 	{
@@ -86,7 +86,7 @@ public class ModesTests
 		Assert.Equal("30/30", inv.scoreLabel.text);
 	}
 
-	// ---- job 8 ----
+	// ---- Time Attack ----
 	[Fact]
 	public void TimeAttackDrainsTheTimeKillsAddMissesTakeAndALevelEndsWhenItsInsectsAreDone()
 	{
@@ -113,7 +113,7 @@ public class ModesTests
 		Assert.True(ta.currentTime <= 0);
 	}
 
-	// ---- job 9 ----
+	// ---- Defend the Pizza ----
 	[Fact]
 	public void DefendThePizzaInsectsEatItAndLeaveEachBiteShrinksItLevelsEndWhenAllAreDone()
 	{
@@ -176,7 +176,7 @@ public class ModesTests
 		Assert.Equal(10f, dtp.currentLife);
 	}
 
-	// ---- job 10 ----
+	// ---- Free Style ----
 	[Fact]
 	public void FreeStyleKeepsSpawningWithNoGaugeNoCoinsAndNoEndTillBackToMenu()
 	{
@@ -194,7 +194,7 @@ public class ModesTests
 		Assert.Contains("== Home", p.Do("click btn_pause\nwait 1\nclick btn_pause_menu\nwait 4\nshow"));
 	}
 
-	// ---- job 11 ----
+	// ---- Mix ----
 	[Fact]
 	public void MixPlaysInvasionTimeAttackAndPizzaLevelsInTurnsWithOneScore()
 	{
@@ -218,7 +218,7 @@ public class ModesTests
 		Assert.True(Until(p, () => Gs.LostUI.enabled, 60));
 	}
 
-	// ---- job 12: the insects' rules ----
+	// ---- the insects' rules ----
 	[Fact]
 	public void BeetlesTakeTwoTapsGoldBeetlesThreeAndDropTenCoins()
 	{
@@ -376,7 +376,7 @@ public class ModesTests
 		Assert.InRange(Mode<DefendThePizza>().lp_insect, 60, 80);
 	}
 
-	// ---- job 13 ----
+	// ---- coins ----
 	[Fact]
 	public void KilledInsectsDropCoinsThatATapPicksUpTwiceAsManyWhenDoubled()
 	{

@@ -5,7 +5,7 @@ using UnityEngine.Advertisements;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 16 to 18: pause, the end of a game (lost screen, retry, menu) and more time (a video to go on).
+// Pause, the end of a game (lost screen, retry, menu) and more time (a video to go on).
 public class PauseAndLostTests
 {
 	// the first Play starts the tutorial: left from its pause menu, then the mode's launcher and Play

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The small parts the scenes hold (job 30), each seen through a player's run.</summary>
+/// <summary>The small parts the scenes hold, each seen through a player's run.</summary>
 public class SmallPartsTests
 {
 	const string ToGame = "wait 3\nclick btn_play\nwait 4";
