@@ -20,20 +20,20 @@ public class ABTesting : MonoBehaviour
 				this.group_ = PlayerPrefs.GetInt("abtesting_group");
 				if (this.group_ == 0)
 				{
-					int num = 0;
-					foreach (int num2 in this.repartitions)
+					int total = 0;
+					foreach (int share in this.repartitions)
 					{
-						num += num2;
+						total += share;
 					}
-					int num3 = UnityEngine.Random.Range(0, num);
+					int roll = UnityEngine.Random.Range(0, total);
 					for (int i = 0; i < this.ngroups; i++)
 					{
-						if (num3 < this.repartitions[i])
+						if (roll < this.repartitions[i])
 						{
 							this.group_ = i + 1;
 							break;
 						}
-						num3 -= this.repartitions[i];
+						roll -= this.repartitions[i];
 					}
 					PlayerPrefs.SetInt("abtesting_group", this.group_);
 					PlayerPrefs.Save();

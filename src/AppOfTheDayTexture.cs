@@ -4,9 +4,9 @@ using UnityEngine.UI;
 [RequireComponent(typeof(RawImage))]
 public class AppOfTheDayTexture : MonoBehaviour
 {
-	public void SetTexture(Texture t)
+	public void SetTexture(Texture texture)
 	{
 		base.GetComponent<RawImage>().enabled = true;
-		base.GetComponent<RawImage>().texture = t;
+		base.GetComponent<RawImage>().texture = texture;
 	}
 }

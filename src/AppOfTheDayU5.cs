@@ -54,28 +54,28 @@ public class AppOfTheDayU5 : MonoBehaviour
 			return;
 		}
 		Debug.Log("=== got app of the day");
-		string[] array = AppOfDayParams.Split("§".ToCharArray());
-		for (int i = 0; i < array.Length; i++)
+		string[] paramValues = AppOfDayParams.Split("§".ToCharArray());
+		for (int i = 0; i < paramValues.Length; i++)
 		{
 			Debug.Log(string.Concat(new object[]
 			{
 				"param ",
 				i,
 				" = ",
-				array[i]
+				paramValues[i]
 			}));
 		}
-		if (array.Length == 4)
+		if (paramValues.Length == 4)
 		{
-			Debug.Log("Load Icon URL : " + array[1]);
-			this.url = array[1];
-			this.idAppOfDay = array[2];
-			this.url2click = array[3];
+			Debug.Log("Load Icon URL : " + paramValues[1]);
+			this.url = paramValues[1];
+			this.idAppOfDay = paramValues[2];
+			this.url2click = paramValues[3];
 			base.StartCoroutine(this.loadAppOfTheDayIcon(this.url));
 		}
 		else
 		{
-			Debug.Log("APPOFTHEDAY MISSING PARAMS !!! : " + array.Length);
+			Debug.Log("APPOFTHEDAY MISSING PARAMS !!! : " + paramValues.Length);
 		}
 	}
 
@@ -117,22 +117,21 @@ public class AppOfTheDayU5 : MonoBehaviour
 		this.lstIOS = new List<AppOfTheDayItem>();
 		if (File.Exists(Application.persistentDataPath + "/appofdayios") && !forceLocal)
 		{
-			string text = File.ReadAllText(Application.persistentDataPath + "/appofdayios");
-			string[] array = text.Split("\n".ToCharArray());
-			if (array.Length < 3)
+			string[] lines = File.ReadAllText(Application.persistentDataPath + "/appofdayios").Split("\n".ToCharArray());
+			if (lines.Length < 3)
 			{
 				File.Delete(Application.persistentDataPath + "/appofdayios");
 				this.getIcon(true);
 				return;
 			}
-			for (int i = 0; i < array.Length; i++)
+			for (int i = 0; i < lines.Length; i++)
 			{
-				if (array[i] != string.Empty)
+				if (lines[i] != string.Empty)
 				{
-					string[] array2 = array[i].Split(";".ToCharArray());
-					if (array2.Length == 5)
+					string[] fields = lines[i].Split(";".ToCharArray());
+					if (fields.Length == 5)
 					{
-						this.lstIOS.Add(new AppOfTheDayItem(array2[3], array2[0], array2[1], array2[2], int.Parse(array2[4])));
+						this.lstIOS.Add(new AppOfTheDayItem(fields[3], fields[0], fields[1], fields[2], int.Parse(fields[4])));
 					}
 				}
 			}
@@ -146,33 +145,33 @@ public class AppOfTheDayU5 : MonoBehaviour
 		else
 		{
 			TextAsset textAsset = (TextAsset)Resources.Load("appofdayios", typeof(TextAsset));
-			string[] array3 = textAsset.text.Split("\n".ToCharArray());
-			for (int j = 0; j < array3.Length; j++)
+			string[] lines = textAsset.text.Split("\n".ToCharArray());
+			for (int j = 0; j < lines.Length; j++)
 			{
-				if (array3[j] != string.Empty)
+				if (lines[j] != string.Empty)
 				{
-					string[] array4 = array3[j].Split(";".ToCharArray());
-					if (array4.Length == 5)
+					string[] fields = lines[j].Split(";".ToCharArray());
+					if (fields.Length == 5)
 					{
-						this.lstIOS.Add(new AppOfTheDayItem(array4[3], array4[0], array4[1], array4[2], int.Parse(array4[4])));
+						this.lstIOS.Add(new AppOfTheDayItem(fields[3], fields[0], fields[1], fields[2], int.Parse(fields[4])));
 					}
 				}
 			}
 		}
 		string currentPackage = PluginScript.Instance.getPName();
 		this.lstIOS = this.lstIOS.FindAll((AppOfTheDayItem x) => x.PackageName != currentPackage);
-		int num = 0;
+		int totalWeight = 0;
 		for (int k = 0; k < this.lstIOS.Count; k++)
 		{
-			this.lstIOS[k].WeightStart = num;
-			num += this.lstIOS[k].Weight;
-			this.lstIOS[k].WeightEnd = num;
+			this.lstIOS[k].WeightStart = totalWeight;
+			totalWeight += this.lstIOS[k].Weight;
+			this.lstIOS[k].WeightEnd = totalWeight;
 		}
-		int n = UnityEngine.Random.Range(0, num);
-		n++;
+		int pick = UnityEngine.Random.Range(0, totalWeight);
+		pick++;
 		for (int l = 0; l < this.lstIOS.Count; l++)
 		{
-			if (this.lstIOS[l].WeightStart <= n && this.lstIOS[l].WeightEnd >= n)
+			if (this.lstIOS[l].WeightStart <= pick && this.lstIOS[l].WeightEnd >= pick)
 			{
 				this.currentAppOfDayIos = this.lstIOS[l];
 				break;
@@ -227,9 +226,9 @@ public class AppOfTheDayU5 : MonoBehaviour
 		if (www.error == null)
 		{
 			AppOfTheDayTexture[] icons = UnityEngine.Object.FindObjectsOfType<AppOfTheDayTexture>();
-			foreach (AppOfTheDayTexture t in icons)
+			foreach (AppOfTheDayTexture icon in icons)
 			{
-				t.SetTexture(www.texture);
+				icon.SetTexture(www.texture);
 			}
 			if (this.target != null && !string.IsNullOrEmpty(this.callback))
 			{

@@ -76,7 +76,7 @@ public class Cloud : MonoBehaviour{
         public int version_app = 0;
         public int version_cloud = 1;
         public int length() { return 8; }
-        public void fill(byte[] data, int start) { byte[] b = BitConverter.GetBytes(version_cloud); foreach (byte c in b) data[start++] = c; b = BitConverter.GetBytes(version_app); foreach (byte c in b) data[start++] = c; }
+        public void fill(byte[] data, int start) { byte[] bytes = BitConverter.GetBytes(version_cloud); foreach (byte c in bytes) data[start++] = c; bytes = BitConverter.GetBytes(version_app); foreach (byte c in bytes) data[start++] = c; }
         public void sync(byte[] data, int start) { }
         public void register_onchange(Action onchange) { }
     }
@@ -89,15 +89,15 @@ public class Cloud : MonoBehaviour{
         public ScriptFieldPlayerPreferenceBool pref;
         public resolver solve;
         public int length() { return 1; }
-        public void fill(byte[] b, int index){ b[index] = pref.f.val ? (byte)1 : (byte)0; }
-        public void sync(byte[] b, int index){
+        public void fill(byte[] buffer, int index){ buffer[index] = pref.f.val ? (byte)1 : (byte)0; }
+        public void sync(byte[] buffer, int index){
             switch (solve)
             {
-                case resolver.resolveAnd: pref.f.val = pref.f.val && (b[index] == 1); break;
-                case resolver.resolveOr: pref.f.val = pref.f.val || (b[index] == 1); break;
+                case resolver.resolveAnd: pref.f.val = pref.f.val && (buffer[index] == 1); break;
+                case resolver.resolveOr: pref.f.val = pref.f.val || (buffer[index] == 1); break;
             }
         }
-        public void register_onchange(Action onchg) { pref.f.addOnChange(onchg); }
+        public void register_onchange(Action onchange) { pref.f.addOnChange(onchange); }
     }
 
     [System.Serializable]
@@ -108,16 +108,16 @@ public class Cloud : MonoBehaviour{
         public ScriptFieldPlayerPreference pref;
         public resolver solve;
         public int length() { return 4; }
-        public void fill(byte[] b, int index){ byte[] data = BitConverter.GetBytes(pref.f.val); foreach (byte c in data) b[index++] = c; }
-        public void sync(byte[] b, int index){
-            int x = BitConverter.ToInt32(b, index);
+        public void fill(byte[] buffer, int index){ byte[] data = BitConverter.GetBytes(pref.f.val); foreach (byte c in data) buffer[index++] = c; }
+        public void sync(byte[] buffer, int index){
+            int cloudValue = BitConverter.ToInt32(buffer, index);
             switch (solve)
             {
-                case resolver.resolveLarger: pref.f.val = Mathf.Max(pref.f.val, x); break;
-                case resolver.resolveSmaller: pref.f.val = Mathf.Min(pref.f.val, x); break;
+                case resolver.resolveLarger: pref.f.val = Mathf.Max(pref.f.val, cloudValue); break;
+                case resolver.resolveSmaller: pref.f.val = Mathf.Min(pref.f.val, cloudValue); break;
             }
         }
-        public void register_onchange(Action onchg) { pref.f.addOnChange(onchg); }
+        public void register_onchange(Action onchange) { pref.f.addOnChange(onchange); }
     }
     [System.Serializable]
     public class PlayerPreferenceDateTimeData : Data
@@ -127,16 +127,16 @@ public class Cloud : MonoBehaviour{
         public ScriptFieldPlayerPreferenceDateTime pref;
         public resolver solve;
         public int length() { return 8; }
-        public void fill(byte[] b, int index){ byte[] data = BitConverter.GetBytes(pref.f.val.ToBinary()); foreach (byte c in data) b[index++] = c; }
-        public void sync(byte[] b, int index){
-            DateTime x = DateTime.FromBinary(BitConverter.ToInt64(b, index));
+        public void fill(byte[] buffer, int index){ byte[] data = BitConverter.GetBytes(pref.f.val.ToBinary()); foreach (byte c in data) buffer[index++] = c; }
+        public void sync(byte[] buffer, int index){
+            DateTime cloudValue = DateTime.FromBinary(BitConverter.ToInt64(buffer, index));
             switch (solve)
             {
-                case resolver.resolveLarger: pref.f.val = (DateTime.Compare(pref.f.val, x) < 0) ? x : pref.f.val; break;
-                case resolver.resolveSmaller: pref.f.val = (DateTime.Compare(pref.f.val, x) < 0) ? pref.f.val : x; break;
+                case resolver.resolveLarger: pref.f.val = (DateTime.Compare(pref.f.val, cloudValue) < 0) ? cloudValue : pref.f.val; break;
+                case resolver.resolveSmaller: pref.f.val = (DateTime.Compare(pref.f.val, cloudValue) < 0) ? pref.f.val : cloudValue; break;
             }
         }
-        public void register_onchange(Action onchg) { pref.f.addOnChange(onchg); }
+        public void register_onchange(Action onchange) { pref.f.addOnChange(onchange); }
     }
 
     public interface Data
@@ -153,23 +153,23 @@ public class Cloud : MonoBehaviour{
     {
         get
         {
-            int tot = 0;
-            foreach (var p in datas) tot += p.Value.length() + 8 + p.Key.Length;
-            byte[] res = new byte[tot];
+            int totalLength = 0;
+            foreach (var p in datas) totalLength += p.Value.length() + 8 + p.Key.Length;
+            byte[] buffer = new byte[totalLength];
             int index = 0;
             foreach (var p in datas)
             {
-                fillInt(p.Key.Length, res, index);
+                fillInt(p.Key.Length, buffer, index);
                 index += 4;
-                for (int i = 0; i < p.Key.Length; ++i) res[index++] = (byte)(p.Key[i]);
+                for (int i = 0; i < p.Key.Length; ++i) buffer[index++] = (byte)(p.Key[i]);
                 int size = p.Value.length();
-                fillInt(size, res, index);
+                fillInt(size, buffer, index);
                 index += 4;
-                p.Value.fill(res, index);
+                p.Value.fill(buffer, index);
                 index += size;
             }
-            Debug.Log("serialisation : len=" + tot + " index=" + index);
-            return res;
+            Debug.Log("serialisation : len=" + totalLength + " index=" + index);
+            return buffer;
         }
         set
         {
@@ -178,21 +178,21 @@ public class Cloud : MonoBehaviour{
             int index = 0;
             while (index <= value.Length - 4)
             {
-                int len = BitConverter.ToInt32(value, index);
-                Debug.Log("len=" + len);
-                if (len == 0) break;
+                int keyLength = BitConverter.ToInt32(value, index);
+                Debug.Log("len=" + keyLength);
+                if (keyLength == 0) break;
                 index += 4;
-                if (len < 0 || len > value.Length - index - 4) break;
-                char[] str = new char[len];
-                for (int i = 0; i < len; ++i) str[i] = (char)(value[i + index]);
-                string s = new string(str, 0, len);
-                index += len;
-                int len2 = BitConverter.ToInt32(value, index);
-                Debug.Log("key = " + s + " len=" + len2);
+                if (keyLength < 0 || keyLength > value.Length - index - 4) break;
+                char[] keyChars = new char[keyLength];
+                for (int i = 0; i < keyLength; ++i) keyChars[i] = (char)(value[i + index]);
+                string key = new string(keyChars, 0, keyLength);
+                index += keyLength;
+                int valueLength = BitConverter.ToInt32(value, index);
+                Debug.Log("key = " + key + " len=" + valueLength);
                 index += 4;
-                if (len2 < 0 || len2 > value.Length - index) break;
-                pairs[s] = index;
-                index += len2;
+                if (valueLength < 0 || valueLength > value.Length - index) break;
+                pairs[key] = index;
+                index += valueLength;
             }
             Debug.Log("pairs =" + datas);
             foreach (var p in pairs)
@@ -224,8 +224,8 @@ public class Cloud : MonoBehaviour{
     }
 
     void fillInt(int val, byte[] data, int index) {
-        byte[] b = BitConverter.GetBytes(val);
-        foreach (byte c in b) data[index++] = c;
+        byte[] bytes = BitConverter.GetBytes(val);
+        foreach (byte c in bytes) data[index++] = c;
     }
 
     void datachanged()
@@ -234,9 +234,9 @@ public class Cloud : MonoBehaviour{
         lastChange = Time.time;
     }
 
-    public void DataCloud(byte[] v)
+    public void DataCloud(byte[] cloudData)
     {
-        this.data = v;
+        this.data = cloudData;
     }
 
     public void onCloudFinish()

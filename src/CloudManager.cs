@@ -37,11 +37,11 @@ public class CloudManager : MonoBehaviour {
             commitSnapshot();
             return;
         }
-        char[] s = new char[data.Length / sizeof(char)];
+        char[] chars = new char[data.Length / sizeof(char)];
 
-        System.Buffer.BlockCopy(data, 0, s, 0, data.Length);
+        System.Buffer.BlockCopy(data, 0, chars, 0, data.Length);
 
-        string dataStr = new string(s);
+        string dataStr = new string(chars);
         cloudToSend = ParseData(dataStr);
 
         if (cloudToSend)
@@ -60,16 +60,16 @@ public class CloudManager : MonoBehaviour {
         string[] splitSnapshot = dataBuild[0].Split(modeSeparator);
         for (int i = 0; i < splitSnapshot.Length; i++)
         {
-            string[] n = splitSnapshot[i].Split(nameSeparator);
+            string[] fields = splitSnapshot[i].Split(nameSeparator);
 
-            string s = n[0];
-            if (Globals.Instance.max_level[s] <= int.Parse(n[1]))
-                Globals.Instance.max_level[s] = int.Parse(n[1]);
+            string key = fields[0];
+            if (Globals.Instance.max_level[key] <= int.Parse(fields[1]))
+                Globals.Instance.max_level[key] = int.Parse(fields[1]);
             else
                 needUpdate = true;
 
-            if (Globals.Instance.record[s] <= int.Parse(n[2]))
-                Globals.Instance.record[s] = int.Parse(n[2]);
+            if (Globals.Instance.record[key] <= int.Parse(fields[2]))
+                Globals.Instance.record[key] = int.Parse(fields[2]);
             else
                 needUpdate = true;
         }
@@ -77,17 +77,17 @@ public class CloudManager : MonoBehaviour {
         splitSnapshot = dataBuild[1].Split(modeSeparator);
         for (int i = 0; i < splitSnapshot.Length; i++)
         {
-            string[] n = splitSnapshot[i].Split(nameSeparator);
+            string[] fields = splitSnapshot[i].Split(nameSeparator);
 
-            string s = n[0];
-            if (!Globals.Instance.finished_achievements[s] && bool.Parse(n[1]))
-                Globals.Instance.finished_achievements[s] = true;
-            else if (Globals.Instance.finished_achievements[s] && !bool.Parse(n[1]))
+            string key = fields[0];
+            if (!Globals.Instance.finished_achievements[key] && bool.Parse(fields[1]))
+                Globals.Instance.finished_achievements[key] = true;
+            else if (Globals.Instance.finished_achievements[key] && !bool.Parse(fields[1]))
                 needUpdate = true;
 
-            if (!Globals.Instance.collected_rewards[s] && bool.Parse(n[2]))
-                Globals.Instance.collected_rewards[s] = true;
-            else if (Globals.Instance.collected_rewards[s] && !bool.Parse(n[2]))
+            if (!Globals.Instance.collected_rewards[key] && bool.Parse(fields[2]))
+                Globals.Instance.collected_rewards[key] = true;
+            else if (Globals.Instance.collected_rewards[key] && !bool.Parse(fields[2]))
                 needUpdate = true;
         }
 
@@ -103,27 +103,27 @@ public class CloudManager : MonoBehaviour {
         splitSnapshot = dataBuild[3].Split(modeSeparator);
         for (int i = 0; i < splitSnapshot.Length; i++)
         {
-            string[] n = splitSnapshot[i].Split(nameSeparator);
+            string[] fields = splitSnapshot[i].Split(nameSeparator);
 
-            if (Globals.Instance.killPerInsect[n[0]] <= int.Parse(n[1]))
-                Globals.Instance.killPerInsect[n[0]] = int.Parse(n[1]);
+            if (Globals.Instance.killPerInsect[fields[0]] <= int.Parse(fields[1]))
+                Globals.Instance.killPerInsect[fields[0]] = int.Parse(fields[1]);
             else
                 needUpdate = true;
 
-            string s = n[2];
-            if (Globals.Instance.killPerInsect[s] <= int.Parse(n[3]))
-                Globals.Instance.killPerInsect[s] = int.Parse(n[3]);
+            string key = fields[2];
+            if (Globals.Instance.killPerInsect[key] <= int.Parse(fields[3]))
+                Globals.Instance.killPerInsect[key] = int.Parse(fields[3]);
             else
                 needUpdate = true;
 
-            if (!Globals.Instance.unlockedInsect[s] && bool.Parse(n[4]))
-                Globals.Instance.unlockedInsect[s] = true;
-            else if (Globals.Instance.unlockedInsect[s] && !bool.Parse(n[4]))
+            if (!Globals.Instance.unlockedInsect[key] && bool.Parse(fields[4]))
+                Globals.Instance.unlockedInsect[key] = true;
+            else if (Globals.Instance.unlockedInsect[key] && !bool.Parse(fields[4]))
                 needUpdate = true;
 
-            if (!Globals.Instance.newInsect[s] && bool.Parse(n[5]))
-                Globals.Instance.newInsect[s] = true;
-            else if (Globals.Instance.newInsect[s] && !bool.Parse(n[5]))
+            if (!Globals.Instance.newInsect[key] && bool.Parse(fields[5]))
+                Globals.Instance.newInsect[key] = true;
+            else if (Globals.Instance.newInsect[key] && !bool.Parse(fields[5]))
                 needUpdate = true;
 
         }

@@ -121,90 +121,90 @@ public class ColorHsl
 	public ColorHsl(Color c)
 	{
 		this._a = c.a;
-		float[] array = new float[]
+		float[] channels = new float[]
 		{
 			c.r,
 			c.b,
 			c.g
 		};
-		float num = Mathf.Max(array);
-		float num2 = Mathf.Min(array);
-		float num3 = num - num2;
-		this._l = (num + num2) / 2f;
-		float num4 = 0f;
-		if (num3 == 0f)
+		float max = Mathf.Max(channels);
+		float min = Mathf.Min(channels);
+		float chroma = max - min;
+		this._l = (max + min) / 2f;
+		float hueSector = 0f;
+		if (chroma == 0f)
 		{
-			num4 = 0f;
+			hueSector = 0f;
 		}
-		else if (num == c.r)
+		else if (max == c.r)
 		{
-			num4 = (c.g - c.b) / num3 % 6f;
-			if (num4 < 0f)
+			hueSector = (c.g - c.b) / chroma % 6f;
+			if (hueSector < 0f)
 			{
-				num4 += 6f;
+				hueSector += 6f;
 			}
 		}
-		else if (num == c.g)
+		else if (max == c.g)
 		{
-			num4 = (c.b - c.r) / num3 + 2f;
+			hueSector = (c.b - c.r) / chroma + 2f;
 		}
-		else if (num == c.b)
+		else if (max == c.b)
 		{
-			num4 = (c.r - c.g) / num3 + 4f;
+			hueSector = (c.r - c.g) / chroma + 4f;
 		}
-		this._h = (int)(60f * num4);
-		if (num3 == 0f)
+		this._h = (int)(60f * hueSector);
+		if (chroma == 0f)
 		{
 			this._s = 0f;
 		}
 		else
 		{
-			this._s = num3 / (1f - Mathf.Abs(2f * this._l - 1f));
+			this._s = chroma / (1f - Mathf.Abs(2f * this._l - 1f));
 		}
 	}
 
 	public Color getRGBColor()
 	{
-		float num = this._s * (1f - Mathf.Abs(2f * this._l - 1f));
-		float num2 = (float)this._h / 60f;
-		float num3 = num * (1f - Mathf.Abs(num2 % 2f - 1f));
-		float num4 = 0f;
-		float num5 = 0f;
-		float num6 = 0f;
-		if (num2 < 1f)
+		float chroma = this._s * (1f - Mathf.Abs(2f * this._l - 1f));
+		float hueSector = (float)this._h / 60f;
+		float intermediate = chroma * (1f - Mathf.Abs(hueSector % 2f - 1f));
+		float redBase = 0f;
+		float greenBase = 0f;
+		float blueBase = 0f;
+		if (hueSector < 1f)
 		{
-			num4 = num;
-			num5 = num3;
+			redBase = chroma;
+			greenBase = intermediate;
 		}
-		else if (num2 < 2f)
+		else if (hueSector < 2f)
 		{
-			num4 = num3;
-			num5 = num;
+			redBase = intermediate;
+			greenBase = chroma;
 		}
-		else if (num2 < 3f)
+		else if (hueSector < 3f)
 		{
-			num5 = num;
-			num6 = num3;
+			greenBase = chroma;
+			blueBase = intermediate;
 		}
-		else if (num2 < 4f)
+		else if (hueSector < 4f)
 		{
-			num5 = num3;
-			num6 = num;
+			greenBase = intermediate;
+			blueBase = chroma;
 		}
-		else if (num2 < 5f)
+		else if (hueSector < 5f)
 		{
-			num4 = num3;
-			num6 = num;
+			redBase = intermediate;
+			blueBase = chroma;
 		}
-		else if (num2 <= 6f)
+		else if (hueSector <= 6f)
 		{
-			num4 = num;
-			num6 = num3;
+			redBase = chroma;
+			blueBase = intermediate;
 		}
-		float num7 = this._l - 0.5f * num;
-		float r = num4 + num7;
-		float g = num5 + num7;
-		float b = num6 + num7;
+		float lightnessOffset = this._l - 0.5f * chroma;
+		float r = redBase + lightnessOffset;
+		float g = greenBase + lightnessOffset;
+		float b = blueBase + lightnessOffset;
 		return new Color(r, g, b, this._a);
 	}
 

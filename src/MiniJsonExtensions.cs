@@ -2,13 +2,13 @@ using System.Collections;
 using System.Collections.Generic;
 
 public static class MiniJsonExtensions {
-	public static string toJson( this Hashtable obj ) {
-		return MiniJSON.jsonEncode( obj );
+	public static string toJson( this Hashtable table ) {
+		return MiniJSON.jsonEncode( table );
 	}
 	
 	
-	public static string toJson( this Dictionary<string, string> obj ) {
-		return MiniJSON.jsonEncode( obj );
+	public static string toJson( this Dictionary<string, string> dictionary ) {
+		return MiniJSON.jsonEncode( dictionary );
 	}
 	
 	

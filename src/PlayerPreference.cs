@@ -8,8 +8,8 @@ public class PlayerPreference : PlayerPreferenceRoot
 	private bool initialized = false;
 	private int val_;
 	public bool crypt;
-    public event System.Action<int> onchange = (int i) => { };
-    public override void addOnChange(System.Action a) { onchange += (int i) => { a.Invoke(); }; }
+    public event System.Action<int> onchange = (int value) => { };
+    public override void addOnChange(System.Action callback) { onchange += (int value) => { callback.Invoke(); }; }
 	#region property
 	public int val {
 		get {

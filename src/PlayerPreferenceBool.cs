@@ -8,8 +8,8 @@ public class PlayerPreferenceBool : PlayerPreferenceRoot
 	private bool initialized = false;
 	private bool val_;
 	public bool crypt;
-    public event System.Action<bool> onchange = (bool i) => { };
-    public override void addOnChange(System.Action a) { onchange += (bool i) => { a.Invoke(); }; }
+    public event System.Action<bool> onchange = (bool value) => { };
+    public override void addOnChange(System.Action callback) { onchange += (bool value) => { callback.Invoke(); }; }
 	#region property
 	public bool val {
 		get {

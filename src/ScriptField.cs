@@ -11,7 +11,7 @@ public abstract class ScriptFieldRoot
 public class ScriptField<T> : ScriptFieldRoot
 {
 	bool initialized;
-	T t;
+	T cachedValue;
 	public T f
 	{
 		get
@@ -19,10 +19,10 @@ public class ScriptField<T> : ScriptFieldRoot
 			if (!initialized)
 			{
 				initialized = true;
-				var c = mb.GetComponent (ty);
-				t = (T)c.GetType ().GetField (field).GetValue (c);
+				var component = mb.GetComponent (ty);
+				cachedValue = (T)component.GetType ().GetField (field).GetValue (component);
 			}
-			return t;
+			return cachedValue;
 		}
 	}
 }

@@ -9,16 +9,16 @@ public class SerDateTime
 	{
 		set
 		{
-			ulong tmp = (ulong)value.ToBinary();
-			i1 = (int)(tmp >> 32);
-			i2 = (int)(tmp & 0xffffffff);
+			ulong bits = (ulong)value.ToBinary();
+			i1 = (int)(bits >> 32);
+			i2 = (int)(bits & 0xffffffff);
 		}
 		get
 		{
-			ulong tmp = (ulong)((long)i1 << 32 | (uint)i2);
+			ulong bits = (ulong)((long)i1 << 32 | (uint)i2);
 			try
 			{
-				return DateTime.FromBinary((long)tmp);
+				return DateTime.FromBinary((long)bits);
 			}
 			catch (System.ArgumentOutOfRangeException e)
 			{

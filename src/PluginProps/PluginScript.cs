@@ -184,8 +184,8 @@ public class PluginScript : MonoBehaviour {
 		if (pub)
 		{
 			int i=0;
-			foreach (var p in listAds)
-				initPub (i++, p);
+			foreach (var adConfig in listAds)
+				initPub (i++, adConfig);
 			
 			if(interstitiel)
 			{
@@ -206,9 +206,9 @@ public class PluginScript : MonoBehaviour {
 			Adskit.preloadInterstitialAd (0);
 		}
 	}
-	public void openItunes(string s)
+	public void openItunes(string url)
 	{
-		Application.OpenURL (s);
+		Application.OpenURL (url);
 	}
 
 	bool isInterstitielReady;
@@ -296,7 +296,7 @@ public class PluginScript : MonoBehaviour {
 	
 	#region PUB
 	
-	public void initPub(int index, PluginProps.AdConfig p)
+	public void initPub(int index, PluginProps.AdConfig adConfig)
 	{
 		if (!pub)
 			return;
@@ -304,13 +304,13 @@ public class PluginScript : MonoBehaviour {
 		if(test)
 			Debug.LogError("ATTENTION ! ON A MIS UNE PUB DE TEST !");
 		
-		Adskit.addAdView( Utils.isBigTablet ? p.identifierOnTabletAndroid : Utils.isTablet ? p.identifierOnSmallTabletAndroid : p.identifierAndroid,
+		Adskit.addAdView( Utils.isBigTablet ? adConfig.identifierOnTabletAndroid : Utils.isTablet ? adConfig.identifierOnSmallTabletAndroid : adConfig.identifierAndroid,
 		                 test ? Adskit.AdProvider.ADMOB : Adskit.AdProvider.AMAZON,
-		                 p.type_istablet, 
-		                 p.position);
+		                 adConfig.type_istablet, 
+		                 adConfig.position);
 		
-		if(p.keywords.Length>0)
-			Adskit.setKeywords(index, p.keywords);
+		if(adConfig.keywords.Length>0)
+			Adskit.setKeywords(index, adConfig.keywords);
 	}
 	
 	public void showPub(int idLastPub)
@@ -782,8 +782,7 @@ public class PluginScript : MonoBehaviour {
 	}  
 	
 	public void DataCloud(string data){
-		byte[] tmp = System.Convert.FromBase64String(data); 
-		DataCloud (tmp);
+		DataCloud (System.Convert.FromBase64String(data));
 	}   
 	
 	public void DataCloud(byte[] data){
