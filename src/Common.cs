@@ -10,27 +10,27 @@ public class Common : MonoBehaviour{
     public static Vector2 GetOffScreenCoordinate()
     {
         int randomDir = UnityEngine.Random.Range(0, 4);
-        Vector2 p = new Vector2();
+        Vector2 position = new Vector2();
         switch (randomDir)
         {
             case 0:
-                p.y = Common.MaxY;
-                p.x = UnityEngine.Random.Range(-420f, 420f);
+                position.y = Common.MaxY;
+                position.x = UnityEngine.Random.Range(-420f, 420f);
                 break;
             case 1:
-                p.y = UnityEngine.Random.Range(-700f, 700f);
-                p.x = -450;
+                position.y = UnityEngine.Random.Range(-700f, 700f);
+                position.x = -450;
                 break;
             case 2:
-                p.y = -690;
-                p.x = UnityEngine.Random.Range(-420f, 420f);
+                position.y = -690;
+                position.x = UnityEngine.Random.Range(-420f, 420f);
                 break;
             case 3:
-                p.y = UnityEngine.Random.Range(-700f, 700f);
-                p.x = 450;
+                position.y = UnityEngine.Random.Range(-700f, 700f);
+                position.x = 450;
                 break;
         }
-        return p;
+        return position;
     }
 
     public static Vector2 GetTopScreenCoordinate()
@@ -67,73 +67,73 @@ public class Common : MonoBehaviour{
         return (Vector2.Distance(insectPos, circlePos) < radius);
     }
 
-    public static string BuildString(GlobalEnums.eInsectType i, int p)
+    public static string BuildString(GlobalEnums.eInsectType insectType, int pattern)
     {
-        string str = string.Empty;
-        switch (i)
+        string key = string.Empty;
+        switch (insectType)
         {
             case GlobalEnums.eInsectType.Ant:
-                str = GlobalEnums.eInsectType.Ant.ToString() + (p == -1 ? string.Empty : ((InsectColorEnum.cAnt)p).ToString());
+                key = GlobalEnums.eInsectType.Ant.ToString() + (pattern == -1 ? string.Empty : ((InsectColorEnum.cAnt)pattern).ToString());
                 break;
             case GlobalEnums.eInsectType.Beatle:
-                str = GlobalEnums.eInsectType.Beatle.ToString() + (p == -1 ? string.Empty : ((InsectColorEnum.cBeatle)p).ToString());
+                key = GlobalEnums.eInsectType.Beatle.ToString() + (pattern == -1 ? string.Empty : ((InsectColorEnum.cBeatle)pattern).ToString());
                 break;
             case GlobalEnums.eInsectType.Caterpillar:
-                str = GlobalEnums.eInsectType.Caterpillar.ToString() + (p == -1 ? string.Empty : ((InsectColorEnum.cCaterpillar)p).ToString());
+                key = GlobalEnums.eInsectType.Caterpillar.ToString() + (pattern == -1 ? string.Empty : ((InsectColorEnum.cCaterpillar)pattern).ToString());
                 break;
             case GlobalEnums.eInsectType.Cockroach:
-                str = GlobalEnums.eInsectType.Cockroach.ToString() + (p == -1 ? string.Empty : ((InsectColorEnum.cCockroach)p).ToString());
+                key = GlobalEnums.eInsectType.Cockroach.ToString() + (pattern == -1 ? string.Empty : ((InsectColorEnum.cCockroach)pattern).ToString());
                 break;
             case GlobalEnums.eInsectType.BigFly:
-                str = GlobalEnums.eInsectType.BigFly.ToString() + (p == -1 ? string.Empty : ((InsectColorEnum.cFuriousFly)p).ToString());
+                key = GlobalEnums.eInsectType.BigFly.ToString() + (pattern == -1 ? string.Empty : ((InsectColorEnum.cFuriousFly)pattern).ToString());
                 break;
             case GlobalEnums.eInsectType.Fly:
-                str = GlobalEnums.eInsectType.Fly.ToString() + (p == -1 ? string.Empty : ((InsectColorEnum.cFly)p).ToString());
+                key = GlobalEnums.eInsectType.Fly.ToString() + (pattern == -1 ? string.Empty : ((InsectColorEnum.cFly)pattern).ToString());
                 break;
             case GlobalEnums.eInsectType.LadyBug:
-                str = GlobalEnums.eInsectType.LadyBug.ToString() + (p == -1 ? string.Empty : ((InsectColorEnum.cLadyBug)p).ToString());
+                key = GlobalEnums.eInsectType.LadyBug.ToString() + (pattern == -1 ? string.Empty : ((InsectColorEnum.cLadyBug)pattern).ToString());
                 break;
             case GlobalEnums.eInsectType.Moth:
-                str = GlobalEnums.eInsectType.Moth.ToString() + (p == -1 ? string.Empty : ((InsectColorEnum.cMoth)p).ToString());
+                key = GlobalEnums.eInsectType.Moth.ToString() + (pattern == -1 ? string.Empty : ((InsectColorEnum.cMoth)pattern).ToString());
                 break;
             case GlobalEnums.eInsectType.BigSpider:
-                str = GlobalEnums.eInsectType.BigSpider.ToString() + (p == -1 ? string.Empty : ((InsectColorEnum.cSpider)p).ToString());
+                key = GlobalEnums.eInsectType.BigSpider.ToString() + (pattern == -1 ? string.Empty : ((InsectColorEnum.cSpider)pattern).ToString());
                 break;
             default:
-                str = i.ToString();
+                key = insectType.ToString();
                 break;
         }
-        return str;
+        return key;
     }
 
-    public static bool isNightSkin(GlobalEnums.eInsectType i, int p)
+    public static bool isNightSkin(GlobalEnums.eInsectType insectType, int pattern)
     {
         bool isNight = false;
-        switch (i)
+        switch (insectType)
         {
             case GlobalEnums.eInsectType.Ant:
-                isNight = ((InsectColorEnum.cAnt)p).ToString().Equals("BLUE");
+                isNight = ((InsectColorEnum.cAnt)pattern).ToString().Equals("BLUE");
                 break;
             case GlobalEnums.eInsectType.Beatle:
-                isNight = ((InsectColorEnum.cBeatle)p).ToString().Equals("BLUE");
+                isNight = ((InsectColorEnum.cBeatle)pattern).ToString().Equals("BLUE");
                 break;
             case GlobalEnums.eInsectType.Caterpillar:
-                isNight = ((InsectColorEnum.cCaterpillar)p).ToString().Equals("BLUE");
+                isNight = ((InsectColorEnum.cCaterpillar)pattern).ToString().Equals("BLUE");
                 break;
             case GlobalEnums.eInsectType.Cockroach:
-                isNight = ((InsectColorEnum.cCockroach)p).ToString().Equals("BLUE");
+                isNight = ((InsectColorEnum.cCockroach)pattern).ToString().Equals("BLUE");
                 break;
             case GlobalEnums.eInsectType.Fly:
-                isNight = ((InsectColorEnum.cFly)p).ToString().Equals("BLUE");
+                isNight = ((InsectColorEnum.cFly)pattern).ToString().Equals("BLUE");
                 break;
             case GlobalEnums.eInsectType.LadyBug:
-                isNight = ((InsectColorEnum.cLadyBug)p).ToString().Equals("BLUE");
+                isNight = ((InsectColorEnum.cLadyBug)pattern).ToString().Equals("BLUE");
                 break;
             case GlobalEnums.eInsectType.Moth:
-                isNight = ((InsectColorEnum.cMoth)p).ToString().Equals("PURPLE");
+                isNight = ((InsectColorEnum.cMoth)pattern).ToString().Equals("PURPLE");
                 break;
             case GlobalEnums.eInsectType.BigSpider:
-                isNight = ((InsectColorEnum.cSpider)p).ToString().Equals("BLUE");
+                isNight = ((InsectColorEnum.cSpider)pattern).ToString().Equals("BLUE");
                 break;
             default:
                 isNight = false;

@@ -141,7 +141,7 @@ public class CurvingBezierPattern : AbstractBehavior {
 		fromSlerp = insect_script.bug_body.transform.rotation;
 		Vector2 _toLook = GetPoint(Time.deltaTime * insect_script.verticalSpeed);
 		Vector2 _direction = _toLook - (new Vector2(transform.localPosition.x , transform.localPosition.y));
-		float _angle = Mathf.Atan2(_direction.y, _direction.x) * 57.29578f;
+		float _angle = Mathf.Atan2(_direction.y, _direction.x) * Mathf.Rad2Deg;
 		_angle += 270f;
 		
 		toSlerp = Quaternion.AngleAxis(_angle, Vector3.forward);
@@ -250,7 +250,7 @@ public class CurvingBezierPattern : AbstractBehavior {
 			// just ahead and the body faces forward.
 			Vector2 _toLook = GetPoint(startingT);
 			Vector2 _direction = _toLook - (new Vector2(transform.localPosition.x , transform.localPosition.y));
-			float _angle = Mathf.Atan2(_direction.y, _direction.x) * 57.29578f;
+			float _angle = Mathf.Atan2(_direction.y, _direction.x) * Mathf.Rad2Deg;
 			_angle += 270f;
 			
 			insect_script.bug_body.transform.rotation = Quaternion.AngleAxis(_angle, Vector3.forward);

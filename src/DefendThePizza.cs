@@ -65,11 +65,11 @@ public class DefendThePizza : GameMode
 	{
 	}
 
-	public void LoadLevelParametrics (int wave, float minFreq, float maxFreq , float t , float st)
+	public void LoadLevelParametrics (int wave, float minFreq, float maxFreq , float life , float lifeStep)
 	{
 		base.LoadLevelParametrics (wave, 0.2f, 0.5f);
-		maxLife = t;
-		step = st;
+		maxLife = life;
+		step = lifeStep;
 	}
 
 	protected override void Update (){
@@ -114,8 +114,8 @@ public class DefendThePizza : GameMode
             {
                 float proba_shadow = (1 - last_miss) * 100;
 				last_miss = 0f;
-                int val = Random.Range(0, 100);
-				if (val < proba_shadow)
+                int roll = Random.Range(0, 100);
+				if (roll < proba_shadow)
                 {
 
 					if (miss_count >= 9 )
@@ -126,8 +126,8 @@ public class DefendThePizza : GameMode
                     else
                     {
                         miss_count++;
-                        val = Random.Range(0, 100);
-						if (val < 60)
+                        roll = Random.Range(0, 100);
+						if (roll < 60)
                         {
                             SpawnShadowFly();
                         }
@@ -168,9 +168,9 @@ public class DefendThePizza : GameMode
         float lifeRatio = Mathf.Clamp01(currentLife / maxLife);
 
 
-        Vector3 rscale = pizzaLifeBar.transform.localScale;
-        rscale.x = lifeRatio;
-        pizzaLifeBar.transform.localScale = rscale;
+        Vector3 barScale = pizzaLifeBar.transform.localScale;
+        barScale.x = lifeRatio;
+        pizzaLifeBar.transform.localScale = barScale;
 
 
         pizza.transform.localScale = new Vector3(lifeRatio, lifeRatio, lifeRatio);
@@ -322,14 +322,14 @@ public class DefendThePizza : GameMode
         lp_insect = Mathf.CeilToInt(Mathf.Min(Mathf.Max(Mathf.Exp(-1 / ((float)level / 9.2f)) * 101.9f + Mathf.Sin(level * 0.8411f) * 1.8f * Mathf.Log(level) + 10 ,10),441));
 
         rates[GlobalEnums.eInsectType.Fly] = Mathf.Min(Mathf.Max(Mathf.Exp(-1 / ((float)level / 15.6f)) * 102.9f + Mathf.Sin(level * 0.7057f) * 0 * Mathf.Log(level) + 10 ,10),90);
-        rates[GlobalEnums.eInsectType.BigFly] = Mathf.Min(Mathf.Max(Mathf.Exp(-1 / ((float)level / 18.9f)) * 99.1f + Mathf.Sin(level * 2.4058f) * 1.1f * Mathf.Log((float)level) , 0),85);
-        rates[GlobalEnums.eInsectType.Ant] = Mathf.Min(Mathf.Max(Mathf.Exp(-1 / ((float)level / 27.2f)) * 107.9f + Mathf.Sin(level * 2.4058f) * 1.1f * Mathf.Log((float)level),0) , 70);
+        rates[GlobalEnums.eInsectType.BigFly] = Mathf.Min(Mathf.Max(Mathf.Exp(-1 / ((float)level / 18.9f)) * 99.1f + Mathf.Sin(level * 2.4058f) * 1.1f * Mathf.Log(level) , 0),85);
+        rates[GlobalEnums.eInsectType.Ant] = Mathf.Min(Mathf.Max(Mathf.Exp(-1 / ((float)level / 27.2f)) * 107.9f + Mathf.Sin(level * 2.4058f) * 1.1f * Mathf.Log(level),0) , 70);
 
-        rates[GlobalEnums.eInsectType.Beatle] = Mathf.Min(Mathf.Max(Mathf.Exp(-1 / ((float)level / 34.2f)) * 108.1f + Mathf.Sin(level * 3.14f) * 0.3f * Mathf.Log((float)level),0),80);
-        rates[GlobalEnums.eInsectType.BigSpider] = Mathf.Min(Mathf.Max(Mathf.Exp(-1 / ((float)level / 37.8f)) * 90.1f + Mathf.Sin(level * 3.14f) * 0.3f * Mathf.Log((float)level),0),60);
-        rates[GlobalEnums.eInsectType.Cockroach] = Mathf.Min(Mathf.Max(Mathf.Exp(-1 / ((float)level / 43.2f)) * 107.4f + Mathf.Sin(level * 3.14f) * 0.2f * Mathf.Log((float)level),0),65);
+        rates[GlobalEnums.eInsectType.Beatle] = Mathf.Min(Mathf.Max(Mathf.Exp(-1 / ((float)level / 34.2f)) * 108.1f + Mathf.Sin(level * 3.14f) * 0.3f * Mathf.Log(level),0),80);
+        rates[GlobalEnums.eInsectType.BigSpider] = Mathf.Min(Mathf.Max(Mathf.Exp(-1 / ((float)level / 37.8f)) * 90.1f + Mathf.Sin(level * 3.14f) * 0.3f * Mathf.Log(level),0),60);
+        rates[GlobalEnums.eInsectType.Cockroach] = Mathf.Min(Mathf.Max(Mathf.Exp(-1 / ((float)level / 43.2f)) * 107.4f + Mathf.Sin(level * 3.14f) * 0.2f * Mathf.Log(level),0),65);
 
-        rates[GlobalEnums.eInsectType.Caterpillar] = Mathf.Min(Mathf.Max(Mathf.Exp(-1 / ((float)level / 52.3f)) * 99.0f + Mathf.Sin(level * 3.14f) * 0.2f * Mathf.Log((float)level), 0), 60);
+        rates[GlobalEnums.eInsectType.Caterpillar] = Mathf.Min(Mathf.Max(Mathf.Exp(-1 / ((float)level / 52.3f)) * 99.0f + Mathf.Sin(level * 3.14f) * 0.2f * Mathf.Log(level), 0), 60);
 
         pause = false;
     }
@@ -344,27 +344,27 @@ public class DefendThePizza : GameMode
 		if (GameMode.sp_insects.Count >= 30)
 			return;
 		
-		List<GlobalEnums.eInsectType> res = new List<GlobalEnums.eInsectType>();
+		List<GlobalEnums.eInsectType> weightedTypes = new List<GlobalEnums.eInsectType>();
 		foreach (KeyValuePair<GlobalEnums.eInsectType, float> rate in rates)
 		{
 			for (int i = 0; i < Mathf.FloorToInt(rate.Value); ++i)
-				res.Add(rate.Key);
+				weightedTypes.Add(rate.Key);
 		}
         
-        int index = Random.Range(0, res.Count);
+        int index = Random.Range(0, weightedTypes.Count);
 
-        if (res[index].Equals(GlobalEnums.eInsectType.GoldBeatle) && golden_spawned)
+        if (weightedTypes[index].Equals(GlobalEnums.eInsectType.GoldBeatle) && golden_spawned)
             do
             {
-                index = Random.Range(0, res.Count);
+                index = Random.Range(0, weightedTypes.Count);
 
-            }while(res[index].Equals(GlobalEnums.eInsectType.GoldBeatle) );
+            }while(weightedTypes[index].Equals(GlobalEnums.eInsectType.GoldBeatle) );
 
 
         Insect insect = GameMode.sp_insects.Allocate();
 		insect.gameObject.transform.localPosition = Common.GetTopScreenCoordinate();
 
-		switch(res[index])
+		switch(weightedTypes[index])
 		{
         case GlobalEnums.eInsectType.Cockroach:
 				insect.EnableProperScript (insect.gameObject, GlobalEnums.eInsectType.Cockroach, 6.5f, 6.5f, GlobalEnums.eBehavior.TopToBot);

@@ -157,12 +157,12 @@ public abstract class GameMode : MonoBehaviour
 		{
 			if (trans_list.GetChild(i).gameObject.activeSelf)
 			{
-				var script = trans_list.GetChild(i).GetComponent<Insect>();
+				var insect = trans_list.GetChild(i).GetComponent<Insect>();
 
-				if (script.dead || (script.shadow && _l)) continue;
+				if (insect.dead || (insect.shadow && _l)) continue;
 
-				script.moving = !pausing;
-				script.paused = pausing;
+				insect.moving = !pausing;
+				insect.paused = pausing;
 			}
 		}
 
@@ -188,16 +188,16 @@ public abstract class GameMode : MonoBehaviour
 
 		if (Input.touchCount > 0)
 		{
-			foreach (Touch t in Input.touches)
+			foreach (Touch touch in Input.touches)
 			{
-				if (EventSystem.current.IsPointerOverGameObject(t.fingerId)) return;
+				if (EventSystem.current.IsPointerOverGameObject(touch.fingerId)) return;
 
-				if (t.phase != TouchPhase.Began) continue;
+				if (touch.phase != TouchPhase.Began) continue;
 
-				var touchPos = (Vector2)Camera.main.ScreenToWorldPoint((Vector3)t.position);
+				var touchPos = (Vector2)Camera.main.ScreenToWorldPoint((Vector3)touch.position);
 				RaycastHit2D[] hits = Physics2D.RaycastAll(touchPos, Vector2.zero);
 
-				CheckHit(hits, t.position);
+				CheckHit(hits, touch.position);
 			}
 		}
 	}
@@ -214,11 +214,11 @@ public abstract class GameMode : MonoBehaviour
 			if (hits[i].collider.gameObject.GetComponent<BonusButton>())
 				return;
 
-		foreach (RaycastHit2D h in hits)
+		foreach (RaycastHit2D hit in hits)
 		{
-			if (h.collider.gameObject.GetComponent<Bonus>())
+			if (hit.collider.gameObject.GetComponent<Bonus>())
 			{
-				if (h.collider.gameObject.GetComponent<Bonus>().type.Equals(GlobalEnums.eBonusType.Coins))
+				if (hit.collider.gameObject.GetComponent<Bonus>().type.Equals(GlobalEnums.eBonusType.Coins))
 				{
 					if (Globals.Instance.mode == GlobalEnums.eGameMode.Tutorial)
 					{
@@ -228,7 +228,7 @@ public abstract class GameMode : MonoBehaviour
 						}
 					}
 
-					h.collider.gameObject.GetComponent<Bonus>()._bonus.TapBonus();
+					hit.collider.gameObject.GetComponent<Bonus>()._bonus.TapBonus();
 
 					if (Globals.Instance.playSound.val) SoundEventManager.I.Play(AudioCollection.Instance.coin);
 
@@ -241,9 +241,9 @@ public abstract class GameMode : MonoBehaviour
 
 			if (pause) continue;
 
-			if (h.collider.gameObject.GetComponent<Insect>())
+			if (hit.collider.gameObject.GetComponent<Insect>())
 			{
-				Insect ins = h.collider.gameObject.GetComponent<Insect>();
+				Insect ins = hit.collider.gameObject.GetComponent<Insect>();
 				if (ins.Taped())
 				{
 					if (ins.isNice())
@@ -252,7 +252,7 @@ public abstract class GameMode : MonoBehaviour
 						//play nice insect death sound
 						combo = 0;
 						if (Globals.Instance.playSound.val) SoundEventManager.I.Play(AudioCollection.Instance.ohno);
-						SetScore(true, false, 1, Mathf.CeilToInt(20 * (h.collider.gameObject.GetComponent<NiceInsect>().GetRatio())));
+						SetScore(true, false, 1, Mathf.CeilToInt(20 * (hit.collider.gameObject.GetComponent<NiceInsect>().GetRatio())));
 					}
 					else if (ins.shadow)
 					{
@@ -272,7 +272,7 @@ public abstract class GameMode : MonoBehaviour
 
 						goldHere = false;
 
-						if (combo >= 2) GetComponent<GameScript>().DisplayCombo(h.collider.transform);
+						if (combo >= 2) GetComponent<GameScript>().DisplayCombo(hit.collider.transform);
 					}
 					else if (!ins.type.Equals(GlobalEnums.eInsectType.Cocoon))// Not nice
 					{
@@ -282,7 +282,7 @@ public abstract class GameMode : MonoBehaviour
 
 						SetScore(false, false);
 
-						if (combo >= 2) GetComponent<GameScript>().DisplayCombo(h.collider.transform);
+						if (combo >= 2) GetComponent<GameScript>().DisplayCombo(hit.collider.transform);
 					}
 
 					if (ins.type.Equals(GlobalEnums.eInsectType.Cocoon))
@@ -361,9 +361,9 @@ public abstract class GameMode : MonoBehaviour
 			return;
 		}
 
-		int tmp = Random.Range(1, 101);
+		int roll = Random.Range(1, 101);
 
-		if (combo < 10 && tmp >= 30 && min != 10)
+		if (combo < 10 && roll >= 30 && min != 10)
 		{
 			if (Globals.Instance.mode != GlobalEnums.eGameMode.Tutorial || level > 2)
 			{
@@ -373,11 +373,11 @@ public abstract class GameMode : MonoBehaviour
 
 		for (int i = 0, n = Random.Range(min, max + 1); i < n; i++)
 		{
-			var tmp_bonus = sp_bonus.Allocate();
+			var coin = sp_bonus.Allocate();
 
 			Vector2 dir = Vector2.zero;
 
-			tmp = Random.Range(0, 6);
+			roll = Random.Range(0, 6);
 
 			if ((pos.x - 200) < -400)
 			{
@@ -389,21 +389,21 @@ public abstract class GameMode : MonoBehaviour
 			}
 			else
 			{
-				dir.x = (tmp % 2 == 0) ? Random.Range(pos.x - 200, pos.x - 100) : Random.Range(pos.x + 100, pos.x + 200);
+				dir.x = (roll % 2 == 0) ? Random.Range(pos.x - 200, pos.x - 100) : Random.Range(pos.x + 100, pos.x + 200);
 			}
 
 			dir.y = Random.Range(pos.y - 50, pos.y);
 
-			tmp_bonus.GetComponent<Coins>().SetPoints((Vector2)pos, dir);
+			coin.GetComponent<Coins>().SetPoints((Vector2)pos, dir);
 
-			tmp_bonus.transform.localPosition = pos;
-			tmp_bonus.transform.localScale = new Vector3(1f, 1f, 1f);
+			coin.transform.localPosition = pos;
+			coin.transform.localScale = new Vector3(1f, 1f, 1f);
 
-			tmp_bonus.CreateBonus(GlobalEnums.eBonusType.Coins, 0);
+			coin.CreateBonus(GlobalEnums.eBonusType.Coins, 0);
 
 			if (Globals.Instance.mode == GlobalEnums.eGameMode.Tutorial && level == 1)
 			{
-				GetComponent<Tutorial>().first_coins = tmp_bonus.gameObject;
+				GetComponent<Tutorial>().first_coins = coin.gameObject;
 			}
 		}
 
@@ -420,15 +420,15 @@ public abstract class GameMode : MonoBehaviour
 		return GameMode.sp_bonus;
 	}
 
-	protected void ManageGoldBeatle(GlobalEnums.eBehavior b = GlobalEnums.eBehavior.CurvingBezier)
+	protected void ManageGoldBeatle(GlobalEnums.eBehavior behavior = GlobalEnums.eBehavior.CurvingBezier)
 	{
 		if ((tickGold >= nextGold) && !goldHere)
 		{
-			var tmp = GameMode.sp_insects.Allocate();
+			var goldBeatle = GameMode.sp_insects.Allocate();
 
-			tmp.gameObject.transform.localPosition = (Vector3)((b == GlobalEnums.eBehavior.CurvingBezier) ? Common.GetOffScreenCoordinate() : Common.GetTopScreenCoordinate());
+			goldBeatle.gameObject.transform.localPosition = (Vector3)((behavior == GlobalEnums.eBehavior.CurvingBezier) ? Common.GetOffScreenCoordinate() : Common.GetTopScreenCoordinate());
 
-			tmp.EnableProperScript(tmp.gameObject, GlobalEnums.eInsectType.GoldBeatle, 6f, 6f, b, 3, false, GlobalEnums.eHorizontalDirection.None, GlobalEnums.eVerticalDirection.Down);
+			goldBeatle.EnableProperScript(goldBeatle.gameObject, GlobalEnums.eInsectType.GoldBeatle, 6f, 6f, behavior, 3, false, GlobalEnums.eHorizontalDirection.None, GlobalEnums.eVerticalDirection.Down);
 
 			tickGold = 0f;
 			nextGold = Random.Range(30f, 90f);

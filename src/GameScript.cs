@@ -319,9 +319,9 @@ public class GameScript : MonoBehaviour {
 		do{
 			rand = UnityEngine.Random.Range(0,3);
 		}while(rand == (int)lastMode);
-		switch(rand)
+		switch((GlobalEnums.eGameMode)rand)
 		{
-		case 1:
+		case GlobalEnums.eGameMode.Invasion:
 
 			Invasion inv = GetComponent<Invasion>();
 			mode_script = GetComponent<Invasion>();
@@ -334,7 +334,7 @@ public class GameScript : MonoBehaviour {
 
 			break;
 
-		case 2:
+		case GlobalEnums.eGameMode.TimeAttack:
 
 			TimeAttack time = GetComponent<TimeAttack>();
 			mode_script = GetComponent<TimeAttack>();
@@ -347,7 +347,7 @@ public class GameScript : MonoBehaviour {
 
 			break;
 
-		case 0: //DefendThePizza
+		case GlobalEnums.eGameMode.DefendThePizza:
 
 			DefendThePizza dtp = GetComponent<DefendThePizza>();
 			mode_script = GetComponent<DefendThePizza>();
@@ -703,10 +703,10 @@ public class GameScript : MonoBehaviour {
 		}
 	}
 
-	IEnumerator WaitForEndGame(int k, int s){
+	IEnumerator WaitForEndGame(int killed, int score){
 		yield return new WaitForSeconds(2f);
-		ls_KilledText.GetComponent<TextIncrementAnim>().StartAnim(k, false, true);
-		ls_ScoreText.GetComponent<TextIncrementAnim>().StartAnim(s, true, false);
+		ls_KilledText.GetComponent<TextIncrementAnim>().StartAnim(killed, false, true);
+		ls_ScoreText.GetComponent<TextIncrementAnim>().StartAnim(score, true, false);
 	}
 
 	// Set d'affichage des labels score 
@@ -715,11 +715,11 @@ public class GameScript : MonoBehaviour {
 
 	}
 
-	void SetUnlocked(int l)
+	void SetUnlocked(int level)
 	{
-		int tmp = Globals.Instance.max_level[Globals.Instance.mode.ToString()];
-		Globals.Instance.max_level[Globals.Instance.mode.ToString()] = l;
-		if (tmp/10 == l/10)
+		int previousMaxLevel = Globals.Instance.max_level[Globals.Instance.mode.ToString()];
+		Globals.Instance.max_level[Globals.Instance.mode.ToString()] = level;
+		if (previousMaxLevel/10 == level/10)
 		{
 			return;
 		}
@@ -730,8 +730,8 @@ public class GameScript : MonoBehaviour {
 		ls_CollectedCoins.GetComponent<TextIncrementAnim>().StartAnim(100, false, false);
 
 		string env = TextManager.translate["res_newplace"];
-		env = env.Replace("%1s", TextManager.translate["res_place" + ((l/10 % 5) + 1)]);
-		env = env.Replace("%2s", ((l/10) * 10).ToString());
+		env = env.Replace("%1s", TextManager.translate["res_place" + ((level/10 % 5) + 1)]);
+		env = env.Replace("%2s", ((level/10) * 10).ToString());
 		env = env.Replace("%3s", "</color>");
 		ls_UnlockedText.text = "<color=cyan>" + env;
 	}
@@ -779,33 +779,33 @@ public class GameScript : MonoBehaviour {
 	public void DisplayCombo(Transform pos){
 		if(mode_script.combo == 0)
 			return;
-		GameObject gItem = Instantiate(comboUI);
-		gItem.transform.SetParent(InGameUI.gameObject.transform);
-		gItem.transform.SetAsFirstSibling();
-		gItem.GetComponent<RectTransform>().localScale = Vector3.one;
-		Vector2 v = pos.position;
-		v.x = v.x + 0.1f;
-		v.y = v.y + 0.1f;
-		gItem.transform.position = v;
-		gItem.GetComponent<ComboAnim>().SetCombo(mode_script.combo);
+		GameObject comboItem = Instantiate(comboUI);
+		comboItem.transform.SetParent(InGameUI.gameObject.transform);
+		comboItem.transform.SetAsFirstSibling();
+		comboItem.GetComponent<RectTransform>().localScale = Vector3.one;
+		Vector2 position = pos.position;
+		position.x = position.x + 0.1f;
+		position.y = position.y + 0.1f;
+		comboItem.transform.position = position;
+		comboItem.GetComponent<ComboAnim>().SetCombo(mode_script.combo);
 
 		AchievementsManager.I.CheckCombo(mode_script.combo);
 	}
 
-	public void SetBonus(Bonus b, Vector3 pos, float r, BonusButton bb){
-		i_bonus = b;
+	public void SetBonus(Bonus bonus, Vector3 pos, float radius, BonusButton button){
+		i_bonus = bonus;
 		bonus_start = pos;
 		dragging = true;
-		currentButton = bb;
+		currentButton = button;
 	}
 
-	void SetPLevel(int l){
+	void SetPLevel(int level){
 		if(Globals.Instance.mode == GlobalEnums.eGameMode.Tutorial)
 		{
 			pLevel.gameObject.SetActive(false);
 			return;
 		}
-		pLevel.text = (TextManager.translate["res_place" + ((l/10) % 5 + 1)]) + (Globals.Instance.mode == GlobalEnums.eGameMode.FreeStyle ? "" : (" - " + l.ToString()));
+		pLevel.text = (TextManager.translate["res_place" + ((level/10) % 5 + 1)]) + (Globals.Instance.mode == GlobalEnums.eGameMode.FreeStyle ? "" : (" - " + level.ToString()));
 	}
 
 	void UpdateIndex(){
@@ -839,8 +839,8 @@ public class GameScript : MonoBehaviour {
 	{
 		int levelloose = Globals.Instance.mode == GlobalEnums.eGameMode.Mix ? mix_level : mode_script.level;
 		PluginScript.Instance.track("Game/" + Globals.Instance.mode + "/UnityAds/" + levelloose.ToString("0000"));
-		GameObject temp = Instantiate(Globals.Instance.PopUpPrefab);
-		RectTransform popRect = temp.GetComponent<RectTransform>();
+		GameObject popUp = Instantiate(Globals.Instance.PopUpPrefab);
+		RectTransform popRect = popUp.GetComponent<RectTransform>();
 		popRect.SetParent(LostUI.transform);
 		popRect.localScale       = Vector3.one;
 		popRect.localPosition    = Vector3.zero;
@@ -848,20 +848,20 @@ public class GameScript : MonoBehaviour {
 		popRect.offsetMin = Vector2.zero;
 		if (!Advertisement.isReady())
 		{
-			temp.GetComponent<PopUpScript>().InitPopUpSingle(TextManager.translate["res_UnityAds_moretime_title"], TextManager.translate["res_UnityAds_novideoavaible"], TextManager.translate["res_next"]);
+			popUp.GetComponent<PopUpScript>().InitPopUpSingle(TextManager.translate["res_UnityAds_moretime_title"], TextManager.translate["res_UnityAds_novideoavaible"], TextManager.translate["res_next"]);
 			return;
 		}
 		
 		if (videoWatched < 3)
 		{
-			string[] b = {TextManager.translate["res_quit_yes"], TextManager.translate["res_quit_no"]}; 
-			UnityAction[] lst = new UnityAction[2];
-			lst[0] = () => ShowAds();
-			lst[1] = () => CancelAds();
+			string[] buttonLabels = {TextManager.translate["res_quit_yes"], TextManager.translate["res_quit_no"]}; 
+			UnityAction[] actions = new UnityAction[2];
+			actions[0] = () => ShowAds();
+			actions[1] = () => CancelAds();
 			
-			temp.GetComponent<PopUpScript>().InitPopUpDouble(TextManager.translate["res_UnityAds_moretime_title"], TextManager.translate["res_UnityAds_moretime_desc"], b, lst, fromGame);
+			popUp.GetComponent<PopUpScript>().InitPopUpDouble(TextManager.translate["res_UnityAds_moretime_title"], TextManager.translate["res_UnityAds_moretime_desc"], buttonLabels, actions, fromGame);
 		}else{
-			temp.GetComponent<PopUpScript>().InitPopUpSingle(TextManager.translate["res_UnityAds_moretime_title"], TextManager.translate["res_UnityAds_moretime_max"], TextManager.translate["res_next"]);
+			popUp.GetComponent<PopUpScript>().InitPopUpSingle(TextManager.translate["res_UnityAds_moretime_title"], TextManager.translate["res_UnityAds_moretime_max"], TextManager.translate["res_next"]);
 		}
 	}
 

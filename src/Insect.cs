@@ -62,7 +62,7 @@ public class Insect : BaseSpawnable {
     public Material shadowMaterial;
 
     private Animation anim;
-	private bool _p = false;
+	private bool _paused = false;
 	
 	
 
@@ -128,11 +128,11 @@ public class Insect : BaseSpawnable {
 	/// anim, which StartLife assigns.
 	/// </summary>
 	public bool paused {
-		get{ return _p;}
+		get{ return _paused;}
 		set{
-			_p = value;
+			_paused = value;
 			foreach(AnimationState state in anim){
-				state.speed = _p? 0f : 1f;
+				state.speed = _paused? 0f : 1f;
 			}
 		}
 	}
@@ -203,15 +203,15 @@ public class Insect : BaseSpawnable {
 	/// <summary>
 	/// Copies the movement and kill settings only; type and shadow stay unchanged.
 	/// </summary>
-	public void CopyInsectValues(Insect i) {
-		killingType = i.killingType;
-		verticalSpeed = i.verticalSpeed;
-		horizontalSpeed = i.horizontalSpeed;
-		behavior = i.behavior;
-		hitRequired = i.hitRequired;
-		delayRequired = i.delayRequired;
-		horizontalDir = i.horizontalDir;
-		verticalDir = i.verticalDir;
+	public void CopyInsectValues(Insect other) {
+		killingType = other.killingType;
+		verticalSpeed = other.verticalSpeed;
+		horizontalSpeed = other.horizontalSpeed;
+		behavior = other.behavior;
+		hitRequired = other.hitRequired;
+		delayRequired = other.delayRequired;
+		horizontalDir = other.horizontalDir;
+		verticalDir = other.verticalDir;
 		
 	}
 	
@@ -353,30 +353,30 @@ public class Insect : BaseSpawnable {
 		}
     }
 
-    private void SetBlood(SpriteRenderer b)
+    private void SetBlood(SpriteRenderer stainRenderer)
     {
-        b.color = Globals.Instance.blood_color;
+        stainRenderer.color = Globals.Instance.blood_color;
         // The stain takes the global blood color at two-thirds opacity, with a random rotation and
         // a random scale between 65 and 85.
-        b.color = new Color(b.color.r, b.color.g, b.color.b, 0.6666667f);
+        stainRenderer.color = new Color(stainRenderer.color.r, stainRenderer.color.g, stainRenderer.color.b, 0.6666667f);
 
-        Transform t = b.transform;
+        Transform t = stainRenderer.transform;
         t.eulerAngles = new Vector3(0, 0, UnityEngine.Random.Range(0f, 360f));
 
         float _scale = UnityEngine.Random.Range(65f, 85f);
         t.localScale = new Vector3(_scale, _scale, _scale);
     }
 	
-	public void SetSpeed(float s , bool fixe = false){
+	public void SetSpeed(float speed , bool fixe = false){
 		if (fixe){
 			// Mathf.Clamp with a minimum above the maximum returns the minimum, so speeds never
-			// drop below 0.5. With fixe false, a base of 5 and s of 6 give -1, which becomes 0.5.
-			verticalSpeed = Mathf.Clamp(s , 0.5f, s);
-			horizontalSpeed = Mathf.Clamp(s , 0.5f, s);
+			// drop below 0.5. With fixe false, a base of 5 and speed of 6 give -1, which becomes 0.5.
+			verticalSpeed = Mathf.Clamp(speed , 0.5f, speed);
+			horizontalSpeed = Mathf.Clamp(speed , 0.5f, speed);
 		}
 		else{
-			verticalSpeed = Mathf.Clamp(originalSpeed - s , 0.5f , originalSpeed - s);
-			horizontalSpeed = Mathf.Clamp(originalSpeed - s , 0.5f, originalSpeed- s);
+			verticalSpeed = Mathf.Clamp(originalSpeed - speed , 0.5f , originalSpeed - speed);
+			horizontalSpeed = Mathf.Clamp(originalSpeed - speed , 0.5f, originalSpeed- speed);
 		}
 	}
 	

@@ -39,7 +39,7 @@ public class InsectFactory : MonoBehaviour {
         }
     }
 
-    public void SetBug(GameObject go, GlobalEnums.eInsectType type, int wpattern = -1)
+    public void SetBug(GameObject go, GlobalEnums.eInsectType type, int forcedPattern = -1)
     {
         InsectSetter isetter;
         int pattern = 0;
@@ -215,8 +215,8 @@ public class InsectFactory : MonoBehaviour {
                     pattern = availablePattern[Random.Range(0, availablePattern.Count)];
                 }
 
-                isetter.SetGameObject(go, wpattern == -1 ? pattern : wpattern);
-                go.transform.parent.GetComponent<Insect>().pattern = wpattern == -1 ? pattern : wpattern;
+                isetter.SetGameObject(go, forcedPattern == -1 ? pattern : forcedPattern);
+                go.transform.parent.GetComponent<Insect>().pattern = forcedPattern == -1 ? pattern : forcedPattern;
                 break;
         }
     }

@@ -158,7 +158,7 @@ public class Invasion : GameMode
 
 		golden_spawned = false;
 
-		minSpawnFreq = (float)(1f / Mathf.Min(Mathf.Max((Mathf.Exp(-1f / ((float)level / 20f)) * 10.5f) + (Mathf.Sin((level) * 3.14f) * 0.3f * Mathf.Log(level)) + 1f, 1f), 20f));
+		minSpawnFreq = 1f / Mathf.Min(Mathf.Max((Mathf.Exp(-1f / ((float)level / 20f)) * 10.5f) + (Mathf.Sin((level) * 3.14f) * 0.3f * Mathf.Log(level)) + 1f, 1f), 20f);
 		maxSpawnFreq = minSpawnFreq + 0.5f;
 		lastLevelChange = Time.timeSinceLevelLoad;
 
@@ -204,9 +204,9 @@ public class Invasion : GameMode
 
 			last_miss = 0;
 
-			int ri = Random.Range(0, 100);
+			int roll = Random.Range(0, 100);
 
-			if (ri < ratio)
+			if (roll < ratio)
 			{
 				if (miss_count >= 9)
 				{
@@ -217,9 +217,9 @@ public class Invasion : GameMode
 
 				miss_count++;
 
-				ri = Random.Range(0, 100);
+				roll = Random.Range(0, 100);
 
-				if (ri < 60)
+				if (roll < 60)
 				{
 					SpawnShadowFly();
 				}
@@ -270,8 +270,8 @@ public class Invasion : GameMode
 			}
 		}
 
-		var tmp = GameMode.sp_insects.Allocate();
-		tmp.gameObject.transform.localPosition = (Vector3)Common.GetOffScreenCoordinate();
+		var insect = GameMode.sp_insects.Allocate();
+		insect.gameObject.transform.localPosition = (Vector3)Common.GetOffScreenCoordinate();
 
 		int index = Random.Range(0, insRates.Count);
 
@@ -286,25 +286,25 @@ public class Invasion : GameMode
 		switch (insRates[index])
 		{
 			case GlobalEnums.eInsectType.Fly:
-				tmp.EnableProperScript(tmp.gameObject, GlobalEnums.eInsectType.Fly, 6f, 6f, GlobalEnums.eBehavior.CurvingBezier, 1, false, GlobalEnums.eHorizontalDirection.None, GlobalEnums.eVerticalDirection.Down);
+				insect.EnableProperScript(insect.gameObject, GlobalEnums.eInsectType.Fly, 6f, 6f, GlobalEnums.eBehavior.CurvingBezier, 1, false, GlobalEnums.eHorizontalDirection.None, GlobalEnums.eVerticalDirection.Down);
 				break;
 			case GlobalEnums.eInsectType.BigFly:
-				tmp.EnableProperScript(tmp.gameObject, GlobalEnums.eInsectType.BigFly, 6f, 6f, GlobalEnums.eBehavior.CurvingBezier, 1, false, GlobalEnums.eHorizontalDirection.None, GlobalEnums.eVerticalDirection.Down);
+				insect.EnableProperScript(insect.gameObject, GlobalEnums.eInsectType.BigFly, 6f, 6f, GlobalEnums.eBehavior.CurvingBezier, 1, false, GlobalEnums.eHorizontalDirection.None, GlobalEnums.eVerticalDirection.Down);
 				break;
 			case GlobalEnums.eInsectType.Ant:
-				tmp.EnableProperScript(tmp.gameObject, GlobalEnums.eInsectType.Ant, 9f, 9f, GlobalEnums.eBehavior.CurvingBezier, 1, false, GlobalEnums.eHorizontalDirection.None, GlobalEnums.eVerticalDirection.Down);
+				insect.EnableProperScript(insect.gameObject, GlobalEnums.eInsectType.Ant, 9f, 9f, GlobalEnums.eBehavior.CurvingBezier, 1, false, GlobalEnums.eHorizontalDirection.None, GlobalEnums.eVerticalDirection.Down);
 				break;
 			case GlobalEnums.eInsectType.Beatle:
-				tmp.EnableProperScript(tmp.gameObject, GlobalEnums.eInsectType.Beatle, 6f, 6f, GlobalEnums.eBehavior.CurvingBezier, 2, false, GlobalEnums.eHorizontalDirection.None, GlobalEnums.eVerticalDirection.Down);
+				insect.EnableProperScript(insect.gameObject, GlobalEnums.eInsectType.Beatle, 6f, 6f, GlobalEnums.eBehavior.CurvingBezier, 2, false, GlobalEnums.eHorizontalDirection.None, GlobalEnums.eVerticalDirection.Down);
 				break;
 			case GlobalEnums.eInsectType.BigSpider:
-				tmp.EnableProperScript(tmp.gameObject, GlobalEnums.eInsectType.BigSpider, 4.5f, 4.5f, GlobalEnums.eBehavior.CurvingBezier, 1, false, GlobalEnums.eHorizontalDirection.None, GlobalEnums.eVerticalDirection.Down);
+				insect.EnableProperScript(insect.gameObject, GlobalEnums.eInsectType.BigSpider, 4.5f, 4.5f, GlobalEnums.eBehavior.CurvingBezier, 1, false, GlobalEnums.eHorizontalDirection.None, GlobalEnums.eVerticalDirection.Down);
 				break;
 			case GlobalEnums.eInsectType.Cockroach:
-				tmp.EnableProperScript(tmp.gameObject, GlobalEnums.eInsectType.Cockroach, 6.5f, 6.5f, GlobalEnums.eBehavior.CurvingBezier, 1, false, GlobalEnums.eHorizontalDirection.None, GlobalEnums.eVerticalDirection.Down);
+				insect.EnableProperScript(insect.gameObject, GlobalEnums.eInsectType.Cockroach, 6.5f, 6.5f, GlobalEnums.eBehavior.CurvingBezier, 1, false, GlobalEnums.eHorizontalDirection.None, GlobalEnums.eVerticalDirection.Down);
 				break;
 			case GlobalEnums.eInsectType.Caterpillar:
-				tmp.EnableProperScript(tmp.gameObject, GlobalEnums.eInsectType.Caterpillar, 1.5f, 1.5f, GlobalEnums.eBehavior.CurvingBezier, 1, false, GlobalEnums.eHorizontalDirection.None, GlobalEnums.eVerticalDirection.Down);
+				insect.EnableProperScript(insect.gameObject, GlobalEnums.eInsectType.Caterpillar, 1.5f, 1.5f, GlobalEnums.eBehavior.CurvingBezier, 1, false, GlobalEnums.eHorizontalDirection.None, GlobalEnums.eVerticalDirection.Down);
 				break;
 			default:
 				break;
@@ -319,11 +319,11 @@ public class Invasion : GameMode
 	{
 		if (Globals.Instance.playSound.val) SoundEventManager.I.Play(AudioCollection.Instance.shadow_insect);
 
-		var tmp = GameMode.sp_insects.Allocate();
+		var insect = GameMode.sp_insects.Allocate();
 
-		tmp.gameObject.transform.localPosition = (Vector3)Common.GetOffScreenCoordinate();
+		insect.gameObject.transform.localPosition = (Vector3)Common.GetOffScreenCoordinate();
 
-		tmp.EnableProperScript(tmp.gameObject, GlobalEnums.eInsectType.Beatle, 6f, 6f, GlobalEnums.eBehavior.CurvingBezier, 10, true, GlobalEnums.eHorizontalDirection.None, GlobalEnums.eVerticalDirection.Down);
+		insect.EnableProperScript(insect.gameObject, GlobalEnums.eInsectType.Beatle, 6f, 6f, GlobalEnums.eBehavior.CurvingBezier, 10, true, GlobalEnums.eHorizontalDirection.None, GlobalEnums.eVerticalDirection.Down);
 
 		sp_insects.Update();
 
@@ -334,11 +334,11 @@ public class Invasion : GameMode
 	{
 		if (Globals.Instance.playSound.val) SoundEventManager.I.Play(AudioCollection.Instance.shadow_insect);
 
-		var tmp = GameMode.sp_insects.Allocate();
+		var insect = GameMode.sp_insects.Allocate();
 
-		tmp.gameObject.transform.localPosition = (Vector3)Common.GetOffScreenCoordinate();
+		insect.gameObject.transform.localPosition = (Vector3)Common.GetOffScreenCoordinate();
 
-		tmp.EnableProperScript(tmp.gameObject, GlobalEnums.eInsectType.Fly, 6f, 6f, GlobalEnums.eBehavior.CurvingBezier, 1, true, GlobalEnums.eHorizontalDirection.None, GlobalEnums.eVerticalDirection.Down);
+		insect.EnableProperScript(insect.gameObject, GlobalEnums.eInsectType.Fly, 6f, 6f, GlobalEnums.eBehavior.CurvingBezier, 1, true, GlobalEnums.eHorizontalDirection.None, GlobalEnums.eVerticalDirection.Down);
 
 		sp_insects.Update();
 

@@ -8,7 +8,7 @@ public class LayingEgg : MonoBehaviour {
     public int nbrEgg_cockroach;
     public bool spider;
 
-    private float eggStart;
+    private float eggAge;
 
     public void TimeToLay()
     {
@@ -51,7 +51,7 @@ public class LayingEgg : MonoBehaviour {
             return;
         if (GetComponent<Insect>().moving)
             GetComponent<Insect>().moving = false;
-        eggStart = 0f;
+        eggAge = 0f;
     }
 
     private void Update()
@@ -64,8 +64,8 @@ public class LayingEgg : MonoBehaviour {
         if (GetComponent<Insect>().paused)
             return;
 
-		eggStart += Time.deltaTime;
-        if (eggStart >= delayToEclose_spider && spider)
+		eggAge += Time.deltaTime;
+        if (eggAge >= delayToEclose_spider && spider)
         {
             InsectFactory.Instance.SetBug(GetComponent<Insect>().bug_body, GlobalEnums.eInsectType.Spider, -1);
             GetComponent<Insect>().StartLife();
@@ -75,7 +75,7 @@ public class LayingEgg : MonoBehaviour {
                 GetComponent<CurvingBezierPattern>().StartDescendingLife(transform.localPosition, Common.GetPizzaCoordinate());
             }
         }
-        else if (eggStart >= delayToEclose_cockroach && !spider)
+        else if (eggAge >= delayToEclose_cockroach && !spider)
         {
             InsectFactory.Instance.SetBug(GetComponent<Insect>().bug_body, GlobalEnums.eInsectType.Cockroach, -1);
             if (!spider)

@@ -67,8 +67,7 @@ public class SimpleInsect : AbstractBehavior
     /// </summary>
     private void RandomChanging()
     {
-        int val = Random.Range(0, 100);
-        if (val >= 75)
+        if (Random.Range(0, 100) >= 75)
         {
             ChangeDirection(GlobalEnums.eWallCollider.None);
         }
@@ -77,27 +76,27 @@ public class SimpleInsect : AbstractBehavior
     /// <summary>
     /// Changing the direction of the insect.
     /// </summary>
-    /// <param name="w">direction to change if it isn't eWallCollider.None</param>
-    protected void ChangeDirection(GlobalEnums.eWallCollider w)
+    /// <param name="wall">direction to change if it isn't eWallCollider.None</param>
+    protected void ChangeDirection(GlobalEnums.eWallCollider wall)
     {
         if (insect.behavior.Equals(GlobalEnums.eBehavior.Wandering))
         {
-            int i;
-            switch (w)
+            int direction;
+            switch (wall)
             {
                 case GlobalEnums.eWallCollider.Top:
                 case GlobalEnums.eWallCollider.Bot:
-                    i = (int) insect.verticalDir;
-                    i *= -1;
-                    insect.verticalDir = (GlobalEnums.eVerticalDirection) i;
+                    direction = (int) insect.verticalDir;
+                    direction *= -1;
+                    insect.verticalDir = (GlobalEnums.eVerticalDirection) direction;
                     insect.horizontalDir = (GlobalEnums.eHorizontalDirection) Random.Range(-1, 2);
                     break;
                 case GlobalEnums.eWallCollider.Left:
                 case GlobalEnums.eWallCollider.Right:
                     insect.verticalDir = (GlobalEnums.eVerticalDirection) Random.Range(-1, 2);
-                    i = (int) insect.horizontalDir;
-                    i *= -1;
-                    insect.horizontalDir = (GlobalEnums.eHorizontalDirection) i;
+                    direction = (int) insect.horizontalDir;
+                    direction *= -1;
+                    insect.horizontalDir = (GlobalEnums.eHorizontalDirection) direction;
                     break;
                 case GlobalEnums.eWallCollider.None:
                     insect.verticalDir = (GlobalEnums.eVerticalDirection) Random.Range(-1, 2);
@@ -107,13 +106,13 @@ public class SimpleInsect : AbstractBehavior
         }
         else
         {
-            int i = (int)insect.horizontalDir;
-            i *= -1;
-            insect.horizontalDir = (GlobalEnums.eHorizontalDirection) i;
+            int direction = (int)insect.horizontalDir;
+            direction *= -1;
+            insect.horizontalDir = (GlobalEnums.eHorizontalDirection) direction;
         }
         if (insect.verticalDir.Equals(GlobalEnums.eVerticalDirection.None) &&
             insect.horizontalDir.Equals(GlobalEnums.eHorizontalDirection.None))
-            ChangeDirection(w);
+            ChangeDirection(wall);
 
         insect.SetOrientation();
     }

@@ -36,12 +36,12 @@ public class TimeAttack : GameMode
     {
     }
 
-    public void LoadLevelParametrics(int wave, float minFreq, float maxFreq, float t, float st)
+    public void LoadLevelParametrics(int wave, float minFreq, float maxFreq, float totalTime, float timeStep)
     {
         base.LoadLevelParametrics(wave, minFreq, maxFreq);
-        maxTime = t;
-        currentTime = t;
-        step = st;
+        maxTime = totalTime;
+        currentTime = totalTime;
+        step = timeStep;
     }
 
     protected override void Update()
@@ -122,11 +122,11 @@ public class TimeAttack : GameMode
             }
             if (GameMode.sp_bonus.Count > 0)
             {
-                Transform parent1 = GameMode.sp_bonus.Root.transform;
-                for (int i = 0; i < parent1.childCount; ++i)
+                Transform bonusParent = GameMode.sp_bonus.Root.transform;
+                for (int i = 0; i < bonusParent.childCount; ++i)
                 {
-                    if (parent1.GetChild(i).gameObject.activeSelf && parent1.GetChild(i).gameObject.GetComponent<Bonus>().type != GlobalEnums.eBonusType.Landmine)
-                        parent1.GetChild(i).GetComponent<Bonus>().Deleted = true;
+                    if (bonusParent.GetChild(i).gameObject.activeSelf && bonusParent.GetChild(i).gameObject.GetComponent<Bonus>().type != GlobalEnums.eBonusType.Landmine)
+                        bonusParent.GetChild(i).GetComponent<Bonus>().Deleted = true;
                 }
             }
             level++;
@@ -159,19 +159,19 @@ public class TimeAttack : GameMode
         insectCount = 0;
         currentTime = maxTime;
         golden_spawned = false;
-        this.lp_insect = (int)Mathf.CeilToInt(Mathf.Min(Mathf.Max(Mathf.Exp((float)-1 / ((float)level / 10f)) * 99.2f + Mathf.Sin((float)level * 0.8438f) * 1.9f * Mathf.Log((float)level) + 8f, 8f), 441f));
-        this.lp_speedInsect = (float)Mathf.Min(Mathf.Max(Mathf.Exp((float)-1 / ((float)level / 21.4f)) * 20f + Mathf.Sin((float)level * 0.0075f) * 0.8f * Mathf.Log((float)level) + 5f, 5f), 25f);
-        this.lp_probaNiceInsect = (float)Mathf.Min(Mathf.Max(Mathf.Exp((float)-1 / ((float)level / 10.7f)) * 30f + Mathf.Sin((float)level * 3.14f) * 0.8f * Mathf.Log((float)level), 0f), 60f);
-        this.lp_lifeTimeNiceInsect = Mathf.Min(Mathf.Max(Mathf.Exp((float)-1 / ((float)level / 11.8f)) * 18.6f + Mathf.Sin(level * 2f) * 0.1f * Mathf.Log((float)level), 2f), 10f);
+        this.lp_insect = Mathf.CeilToInt(Mathf.Min(Mathf.Max(Mathf.Exp(-1f / ((float)level / 10f)) * 99.2f + Mathf.Sin(level * 0.8438f) * 1.9f * Mathf.Log(level) + 8f, 8f), 441f));
+        this.lp_speedInsect = Mathf.Min(Mathf.Max(Mathf.Exp(-1f / ((float)level / 21.4f)) * 20f + Mathf.Sin(level * 0.0075f) * 0.8f * Mathf.Log(level) + 5f, 5f), 25f);
+        this.lp_probaNiceInsect = Mathf.Min(Mathf.Max(Mathf.Exp(-1f / ((float)level / 10.7f)) * 30f + Mathf.Sin(level * 3.14f) * 0.8f * Mathf.Log(level), 0f), 60f);
+        this.lp_lifeTimeNiceInsect = Mathf.Min(Mathf.Max(Mathf.Exp(-1f / ((float)level / 11.8f)) * 18.6f + Mathf.Sin(level * 2f) * 0.1f * Mathf.Log(level), 2f), 10f);
 
-        this.rates[GlobalEnums.eInsectType.Fly] = (float)Mathf.Min(Mathf.Max(Mathf.Exp((float)-1 / ((float)level / 15.6f)) * 102.9f + Mathf.Sin((float)level * 0.7057f) * 0 * Mathf.Log((float)level) + 10, 10), 90);
-        this.rates[GlobalEnums.eInsectType.BigFly] = (float)Mathf.Min(Mathf.Max(Mathf.Exp((float)-1 / ((float)level / 18.9f)) * 99.1f + Mathf.Sin((float)level * 2.4058f) * 1.1f * Mathf.Log((float)level), 0f), 85f);
-        this.rates[GlobalEnums.eInsectType.Ant] = (float)Mathf.Min(Mathf.Max(Mathf.Exp((float)-1 / ((float)level / 27.2f)) * 107.9f + Mathf.Sin((float)level * 2.4058f) * 1.1f * Mathf.Log((float)level), 0f), 70f);
-        this.rates[GlobalEnums.eInsectType.Beatle] = (float)Mathf.Min(Mathf.Max(Mathf.Exp((float)-1 / ((float)level / 34.2f)) * 108.1f + Mathf.Sin((float)level * 3.14f) * 0.3f * Mathf.Log((float)level), 0f), 80f);
-        this.rates[GlobalEnums.eInsectType.BigSpider] = (float)Mathf.Min(Mathf.Max(Mathf.Exp((float)-1 / ((float)level / 37.8f)) * 90.1f + Mathf.Sin((float)level * 3.14f) * 0.3f * Mathf.Log((float)level), 0f), 60f);
-        this.rates[GlobalEnums.eInsectType.Cockroach] = (float)Mathf.Min(Mathf.Max(Mathf.Exp((float)-1 / ((float)level / 43.2f)) * 107.4f + Mathf.Sin((float)level * 3.14f) * 0.2f * Mathf.Log((float)level), 0f), 65f);
-        this.rates[GlobalEnums.eInsectType.Caterpillar] = (float)Mathf.Min(Mathf.Max(Mathf.Exp((float)-1 / ((float)level / 52.3f)) * 99f + Mathf.Sin((float)level * 3.14f) * 0.2f * Mathf.Log((float)level), 0f), 60f);
-        this.rates[GlobalEnums.eInsectType.LadyBug] = (float)Mathf.Min(Mathf.Max(Mathf.Exp((float)-1 / ((float)level / 15.6f)) * 102.9f + Mathf.Sin((float)level * 0.7057f) * 0 * Mathf.Log((float)level) + 10, 10), 90);
+        this.rates[GlobalEnums.eInsectType.Fly] = Mathf.Min(Mathf.Max(Mathf.Exp(-1f / ((float)level / 15.6f)) * 102.9f + Mathf.Sin(level * 0.7057f) * 0 * Mathf.Log(level) + 10, 10), 90);
+        this.rates[GlobalEnums.eInsectType.BigFly] = Mathf.Min(Mathf.Max(Mathf.Exp(-1f / ((float)level / 18.9f)) * 99.1f + Mathf.Sin(level * 2.4058f) * 1.1f * Mathf.Log(level), 0f), 85f);
+        this.rates[GlobalEnums.eInsectType.Ant] = Mathf.Min(Mathf.Max(Mathf.Exp(-1f / ((float)level / 27.2f)) * 107.9f + Mathf.Sin(level * 2.4058f) * 1.1f * Mathf.Log(level), 0f), 70f);
+        this.rates[GlobalEnums.eInsectType.Beatle] = Mathf.Min(Mathf.Max(Mathf.Exp(-1f / ((float)level / 34.2f)) * 108.1f + Mathf.Sin(level * 3.14f) * 0.3f * Mathf.Log(level), 0f), 80f);
+        this.rates[GlobalEnums.eInsectType.BigSpider] = Mathf.Min(Mathf.Max(Mathf.Exp(-1f / ((float)level / 37.8f)) * 90.1f + Mathf.Sin(level * 3.14f) * 0.3f * Mathf.Log(level), 0f), 60f);
+        this.rates[GlobalEnums.eInsectType.Cockroach] = Mathf.Min(Mathf.Max(Mathf.Exp(-1f / ((float)level / 43.2f)) * 107.4f + Mathf.Sin(level * 3.14f) * 0.2f * Mathf.Log(level), 0f), 65f);
+        this.rates[GlobalEnums.eInsectType.Caterpillar] = Mathf.Min(Mathf.Max(Mathf.Exp(-1f / ((float)level / 52.3f)) * 99f + Mathf.Sin(level * 3.14f) * 0.2f * Mathf.Log(level), 0f), 60f);
+        this.rates[GlobalEnums.eInsectType.LadyBug] = Mathf.Min(Mathf.Max(Mathf.Exp(-1f / ((float)level / 15.6f)) * 102.9f + Mathf.Sin(level * 0.7057f) * 0 * Mathf.Log(level) + 10, 10), 90);
 
         this.pause = false;
         
@@ -180,12 +180,12 @@ public class TimeAttack : GameMode
 	public override void SpawnInsect()
 	{
         if (GameMode.sp_insects.Count >= 50) return;
-        List<GlobalEnums.eInsectType> li = new List<GlobalEnums.eInsectType>();
+        List<GlobalEnums.eInsectType> spawnPool = new List<GlobalEnums.eInsectType>();
         foreach (KeyValuePair<GlobalEnums.eInsectType, float> pair in this.rates)
         {
             for (int i = 0; i < Mathf.FloorToInt(pair.Value); i++)
             {
-                li.Add(pair.Key);
+                spawnPool.Add(pair.Key);
             }
         }
         int r = Random.Range(0, 100);
@@ -204,11 +204,11 @@ public class TimeAttack : GameMode
 
         if (this.insectCount < this.lp_insect)
         {
-            r = Random.Range(0, li.Count);
-            if ((li[r].Equals(GlobalEnums.eInsectType.GoldBeatle) && golden_spawned) || li[r].Equals(GlobalEnums.eInsectType.LadyBug)) { do { do { r = Random.Range(0, li.Count); } while (li[r].Equals(GlobalEnums.eInsectType.GoldBeatle) && golden_spawned); } while (li[r].Equals(GlobalEnums.eInsectType.LadyBug)); }
+            r = Random.Range(0, spawnPool.Count);
+            if ((spawnPool[r].Equals(GlobalEnums.eInsectType.GoldBeatle) && golden_spawned) || spawnPool[r].Equals(GlobalEnums.eInsectType.LadyBug)) { do { do { r = Random.Range(0, spawnPool.Count); } while (spawnPool[r].Equals(GlobalEnums.eInsectType.GoldBeatle) && golden_spawned); } while (spawnPool[r].Equals(GlobalEnums.eInsectType.LadyBug)); }
             Insect insect = GameMode.sp_insects.Allocate();
             insect.gameObject.transform.localPosition = Common.GetOffScreenCoordinate();
-            switch (li[r])
+            switch (spawnPool[r])
             {
                 case GlobalEnums.eInsectType.Fly:
                     insect.EnableProperScript(insect.gameObject, GlobalEnums.eInsectType.Fly, this.lp_speedInsect, this.lp_speedInsect, GlobalEnums.eBehavior.CurvingBezier);

@@ -177,24 +177,24 @@ public class Tutorial : GameMode {
 	
 	public override void SpawnInsect(){		
 		//different kind of insect
-		List<GlobalEnums.eInsectType> _t = new List<GlobalEnums.eInsectType>();
-		foreach (KeyValuePair<GlobalEnums.eInsectType, float> _k in rates) {
-			for(int i=0; i<Mathf.FloorToInt(_k.Value); i++){
-				_t.Add(_k.Key);
+		List<GlobalEnums.eInsectType> weightedTypes = new List<GlobalEnums.eInsectType>();
+		foreach (KeyValuePair<GlobalEnums.eInsectType, float> rate in rates) {
+			for(int i=0; i<Mathf.FloorToInt(rate.Value); i++){
+				weightedTypes.Add(rate.Key);
 			}
 		} 
 		
-		Insect ins = (Insect)sp_insects.Allocate();
+		Insect ins = sp_insects.Allocate();
 		ins.gameObject.transform.localPosition = Common.GetOffScreenCoordinate();
-		int rand = Random.Range(0, _t.Count);
+		int rand = Random.Range(0, weightedTypes.Count);
 
 		//this is a hack => when we direcly set the level to 5 the first time (death happeened in level 4), golden beatle never spawned... 
-		if(_t[rand].Equals(GlobalEnums.eInsectType.GoldBeatle) && golden_spawned){
-			while(_t[rand].Equals(GlobalEnums.eInsectType.GoldBeatle))
-				rand = Random.Range(0, _t.Count);
+		if(weightedTypes[rand].Equals(GlobalEnums.eInsectType.GoldBeatle) && golden_spawned){
+			while(weightedTypes[rand].Equals(GlobalEnums.eInsectType.GoldBeatle))
+				rand = Random.Range(0, weightedTypes.Count);
 		}
 
-		switch(_t[rand]){
+		switch(weightedTypes[rand]){
 		case GlobalEnums.eInsectType.Fly:	//fly
 			ins.EnableProperScript(ins.gameObject, GlobalEnums.eInsectType.Fly, 6, 6, GlobalEnums.eBehavior.CurvingBezier, 1, false);
 			break;
@@ -231,7 +231,7 @@ public class Tutorial : GameMode {
 	void SpawnFly(){
 		if (level >= 9 || sp_insects.Count > 15)
 			return;
-		Insect ins = (Insect)sp_insects.Allocate();
+		Insect ins = sp_insects.Allocate();
 		ins.gameObject.transform.localPosition = Common.GetOffScreenCoordinate();
 		if (level == 1)
 			first_fly = ins.gameObject;
@@ -242,7 +242,7 @@ public class Tutorial : GameMode {
 	}
 
 	void SpawnLadyBug(){
-		Insect ins = (Insect)sp_insects.Allocate();
+		Insect ins = sp_insects.Allocate();
 		ins.gameObject.transform.localPosition = Common.GetOffScreenCoordinate();
 		ins.EnableProperScript(ins.gameObject, GlobalEnums.eInsectType.LadyBug, 6, 6, GlobalEnums.eBehavior.CurvingBezier, 1, false);
 		if (level == 4) {
@@ -261,23 +261,23 @@ public class Tutorial : GameMode {
 	}
 
 	public IEnumerator WaitForBonus(){
-		float perf = 0;
+		float delay = 0;
 		bonus_dropped = true;
 		switch (level) {
 		case 5:
-			perf = 6f;
+			delay = 6f;
 			break;
 		case 6:
 		case 7:
-			perf = 4f;
+			delay = 4f;
 			break;
 		case 8:
-			perf = 2f;
+			delay = 2f;
 			break;
 		default:
 			break;
 		}
-		yield return new WaitForSeconds (perf);
+		yield return new WaitForSeconds (delay);
 		level++;
 		coins_already_given = false;
 		if (level < 9) {
@@ -316,7 +316,7 @@ public class Tutorial : GameMode {
 		SetPause(true);
 		PopUpDisplayed = true;
 		GameObject pop = UnityEngine.Object.Instantiate (Globals.Instance.PopUpPrefab);
-		bool b = false;
+		bool disableBg = false;
 		pop.name = "TutoPopUp";
 		pop.layer = LayerMask.NameToLayer ("PopupTuto");
 		RectTransform rt = pop.GetComponent<RectTransform> ();
@@ -371,13 +371,13 @@ public class Tutorial : GameMode {
 				cursor.GetComponent<CursorAnim>().Set(btn_1.transform.position);
 				round_mask.gameObject.SetActive(true);
 
-				Vector3 tmp = btn_1.transform.position;
-				tmp.x += 0.0025f;
-				tmp.y -= 0.001f;
+				Vector3 maskTarget = btn_1.transform.position;
+				maskTarget.x += 0.0025f;
+				maskTarget.y -= 0.001f;
 
-				round_mask.target = tmp;
+				round_mask.target = maskTarget;
 
-				b = true;
+				disableBg = true;
 				bonusClicked = false;
 				break;
 			case 6:
@@ -395,13 +395,13 @@ public class Tutorial : GameMode {
 				cursor.GetComponent<CursorAnim>().Set(btn_2.transform.position);
 				round_mask.gameObject.SetActive(true);
 
-				tmp = btn_2.transform.position;
-				tmp.x += 0.0025f;
-				tmp.y -= 0.001f;
+				maskTarget = btn_2.transform.position;
+				maskTarget.x += 0.0025f;
+				maskTarget.y -= 0.001f;
 
-				round_mask.target = tmp;
+				round_mask.target = maskTarget;
 
-				b = true;
+				disableBg = true;
 				bonusClicked = false;
 				break;
 			case 7:
@@ -419,13 +419,13 @@ public class Tutorial : GameMode {
 				cursor.GetComponent<CursorAnim>().Set(btn_3.transform.position);
 				round_mask.gameObject.SetActive(true);
 
-				tmp = btn_3.transform.position;
-				tmp.x += 0.0025f;
-				tmp.y -= 0.001f;
+				maskTarget = btn_3.transform.position;
+				maskTarget.x += 0.0025f;
+				maskTarget.y -= 0.001f;
 
-				round_mask.target = tmp;
+				round_mask.target = maskTarget;
 
-				b = true;
+				disableBg = true;
 				bonusClicked = false;
 				break;
 			case 8:
@@ -442,13 +442,13 @@ public class Tutorial : GameMode {
 				cursor.GetComponent<CursorAnim>().Set(btn_4.transform.position);
 				round_mask.gameObject.SetActive(true);
 				
-				tmp = btn_4.transform.position;
-				tmp.x += 0.0025f;
-				tmp.y -= 0.001f;
+				maskTarget = btn_4.transform.position;
+				maskTarget.x += 0.0025f;
+				maskTarget.y -= 0.001f;
 
-				round_mask.target = tmp;
+				round_mask.target = maskTarget;
 				
-				b = true;
+				disableBg = true;
 				bonusClicked = false;
 				break;
 			case 9:
@@ -462,7 +462,7 @@ public class Tutorial : GameMode {
 			};
 		}
 		
-		pop.GetComponent<PopUpScript>().InitPopUpSingle(title, txt, "OK", OkAction, b);
+		pop.GetComponent<PopUpScript>().InitPopUpSingle(title, txt, "OK", OkAction, disableBg);
 	}
 
 	public void OK(){
@@ -480,7 +480,7 @@ public class Tutorial : GameMode {
 		if (level < 9)
 			SetPause (false);
 		pluscoins.enabled = false;
-		((RectTransform)pluscoins.gameObject.GetComponent<RectTransform> ()).localPosition = Vector3.zero;
+		pluscoins.gameObject.GetComponent<RectTransform> ().localPosition = Vector3.zero;
 		Time.timeScale = 1f;
 		switch (level) {
 		case 2:
