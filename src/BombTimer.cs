@@ -5,31 +5,31 @@ using UnityEngine.UI;
 
 public class BombTimer : MonoBehaviour
 {
-    private GEAnim _a;
-    private Text _t;
-    private Vector3 _s;
+    private GEAnim _anim;
+    private Text _label;
+    private Vector3 _startPosition;
 
     // Use this for initialization
     void Start ()
     {
-	    _s = transform.position;
-	    _a = GetComponent<GEAnim>();
-	    _t = GetComponent<Text>();
-        _t.text = "3";
-	    _a.MoveOut();
+	    _startPosition = transform.position;
+	    _anim = GetComponent<GEAnim>();
+	    _label = GetComponent<Text>();
+        _label.text = "3";
+	    _anim.MoveOut();
 	    StartCoroutine("Timer");
     }
 
     private IEnumerator Timer()
     {
         yield return new WaitForSeconds(1f);
-        _t.text = "2";
-	    transform.position = _s;
-	    _a.MoveOut();
+        _label.text = "2";
+	    transform.position = _startPosition;
+	    _anim.MoveOut();
 	    yield return new WaitForSeconds(1f);
-        _t.text = "1";
-        transform.position = _s;
-        _a.MoveOut();
+        _label.text = "1";
+        transform.position = _startPosition;
+        _anim.MoveOut();
 	    yield return new WaitForSeconds(1.20f);
 	    Destroy(gameObject);
     }

@@ -28,11 +28,11 @@ public class Bonus : BaseSpawnable {
         }
     }
 
-    public void CreateBonus(GlobalEnums.eBonusType t, float life_duration)
+    public void CreateBonus(GlobalEnums.eBonusType bonusType, float life_duration)
     {
         if (!aera.gameObject.activeSelf)
             aera.gameObject.SetActive(true);
-        switch (t)
+        switch (bonusType)
         {
             case GlobalEnums.eBonusType.Coins:
                 GetComponent<Coins>().enabled = true;
@@ -68,7 +68,7 @@ public class Bonus : BaseSpawnable {
                 aera.transform.localScale = new Vector3(scale, scale, scale);
                 break;
         }
-        type = t;
+        type = bonusType;
     }
 
     public bool NeedTwoTap()

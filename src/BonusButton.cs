@@ -12,7 +12,7 @@ public class BonusButton : MonoBehaviour, IPointerDownHandler
     private int money;
     private Image thisImage;
     private Image icn_bonus;
-    private Tutorial tt;
+    private Tutorial tutorial;
 
     void Start()
     {
@@ -20,10 +20,10 @@ public class BonusButton : MonoBehaviour, IPointerDownHandler
         gs = GameObject.Find("GameRoot").GetComponent<GameScript>();
         thisImage = GetComponent<Image>();
         icn_bonus = transform.FindChild("icn_bonus").GetComponent<Image>();
-        tt = null;
+        tutorial = null;
         if (Globals.Instance.mode == GlobalEnums.eGameMode.Tutorial)
         {
-            tt = FindObjectOfType<Tutorial>();
+            tutorial = FindObjectOfType<Tutorial>();
         }
     }
 
@@ -63,28 +63,28 @@ public class BonusButton : MonoBehaviour, IPointerDownHandler
             }
         }
 
-        Bonus b = gs.mode_script.GetBonusSpawner().Allocate();
+        Bonus bonus = gs.mode_script.GetBonusSpawner().Allocate();
 
-        b.transform.position = eventData.position;
-        b.CreateBonus(type, 0);
+        bonus.transform.position = eventData.position;
+        bonus.CreateBonus(type, 0);
         if (Globals.Instance.mode == GlobalEnums.eGameMode.Tutorial)
         {
-            tt.coins -= price;
+            tutorial.coins -= price;
         }
         else
         {
             Globals.Instance.coins_count.val -= price;
         }
 
-        b.transform.localScale = Vector3.one;
-        b.transform.localPosition = b.transform.InverseTransformPoint(
+        bonus.transform.localScale = Vector3.one;
+        bonus.transform.localPosition = bonus.transform.InverseTransformPoint(
             Camera.main.ScreenToWorldPoint(Input.touches[0].position));
-        gs.SetBonus(b, transform.position, GetComponent<RectTransform>().rect.width / 2f, this);
+        gs.SetBonus(bonus, transform.position, GetComponent<RectTransform>().rect.width / 2f, this);
     }
 
     private void Update()
     {
-        money = Globals.Instance.mode == GlobalEnums.eGameMode.Tutorial ? tt.coins : Globals.Instance.coins_count.val;
+        money = Globals.Instance.mode == GlobalEnums.eGameMode.Tutorial ? tutorial.coins : Globals.Instance.coins_count.val;
 
         if (money < price)
             txt_count.color = new Color(1f, 0.6f, 0.6039216f);
@@ -175,7 +175,7 @@ public class BonusButton : MonoBehaviour, IPointerDownHandler
     {
         if (Globals.Instance.mode == GlobalEnums.eGameMode.Tutorial)
         {
-            tt.coins += price;
+            tutorial.coins += price;
         }
         else
         {

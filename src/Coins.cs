@@ -23,13 +23,13 @@ public class Coins : BonusType {
         controlPoints = new Vector2[4];
         controlPoints[0] = _start;
         controlPoints[3] = _end;
-        float y = _start.y > _end.y ? _start.y : _end.y;
+        float topY = _start.y > _end.y ? _start.y : _end.y;
         if (_end.x < _start.x){
-            controlPoints[1] = new Vector2(_start.x-(_start.x - _end.x)/4, Random.Range(y+100, y+200));
-            controlPoints[2] = new Vector2(_end.x+(_start.x - _end.x)/4, Random.Range(y+100, y+200));
+            controlPoints[1] = new Vector2(_start.x-(_start.x - _end.x)/4, Random.Range(topY+100, topY+200));
+            controlPoints[2] = new Vector2(_end.x+(_start.x - _end.x)/4, Random.Range(topY+100, topY+200));
         } else {
-            controlPoints[1] = new Vector2(_start.x+(_end.x - _start.x)/4, Random.Range(y+100, y+200));
-            controlPoints[2] = new Vector2(_end.x-(_end.x - _start.x)/4, Random.Range(y+100, y+200));
+            controlPoints[1] = new Vector2(_start.x+(_end.x - _start.x)/4, Random.Range(topY+100, topY+200));
+            controlPoints[2] = new Vector2(_end.x-(_end.x - _start.x)/4, Random.Range(topY+100, topY+200));
         }
     }
     
@@ -66,14 +66,14 @@ public class Coins : BonusType {
 
             Globals.Instance.coins_count.val += count;
         }
-        GameObject o = Instantiate(prefValue);
-        RectTransform r = o.GetComponent<RectTransform>();
-        r.SetParent(GameObject.Find("InGameUI").transform);
-        r.localScale = Vector3.one;
-        Vector2 v = transform.position;
-        v.x -= .01f;
-        r.transform.position = v;
-        o.GetComponent<CoinsValue>().Set(count);
+        GameObject valueObject = Instantiate(prefValue);
+        RectTransform valueRect = valueObject.GetComponent<RectTransform>();
+        valueRect.SetParent(GameObject.Find("InGameUI").transform);
+        valueRect.localScale = Vector3.one;
+        Vector2 position = transform.position;
+        position.x -= .01f;
+        valueRect.transform.position = position;
+        valueObject.GetComponent<CoinsValue>().Set(count);
         GetComponent<Bonus>().Deleted = true;
         return;
     }

@@ -5,9 +5,9 @@ using UnityEngine.UI;
 
 public class CoinsValue : MonoBehaviour
 {
-    private GEAnim _a;
-    private Text _t;
-    private Vector3 _s;
+    private GEAnim _anim;
+    private Text _label;
+    private Vector3 _startPosition;
 
     public bool m;
     // Use this for initialization
@@ -24,11 +24,11 @@ public class CoinsValue : MonoBehaviour
 
     public void Set(int value)
     {
-        _s = transform.position;
-	    _a = GetComponent<GEAnim>();
-	    _t = GetComponent<Text>();
-	    _t.text = "+ " + value.ToString();
-	    _a.MoveOut();
+        _startPosition = transform.position;
+	    _anim = GetComponent<GEAnim>();
+	    _label = GetComponent<Text>();
+	    _label.text = "+ " + value.ToString();
+	    _anim.MoveOut();
 	    StartCoroutine("Timer");
     }
     

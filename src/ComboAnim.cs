@@ -18,12 +18,12 @@ public class ComboAnim : MonoBehaviour
 
     }
 
-    public void SetCombo(int i)
+    public void SetCombo(int combo)
     {
         // The %1s placeholder is removed from the translated text because the count is shown
         // separately in comboNb.
         comboTxt.text = TextManager.translate["res_combo"].Replace("%1s", string.Empty);
-        comboNb.text = i.ToString();
+        comboNb.text = combo.ToString();
     }
 
     // Update is called once per frame

@@ -89,19 +89,19 @@ public class FXManager : MonoBehaviour
 		go.transform.localScale = Vector3.one;
 		go.layer = LayerMask.NameToLayer("Particles");
     }
-	public void HoneyAera(Vector3 pos, float d){
+	public void HoneyAera(Vector3 pos, float duration){
 		GameObject go = (GameObject)Instantiate(honeyAera);
         // Unlike the other spawners, this keeps the caller's z.
         go.transform.position = pos;
 		go.transform.localScale = Vector3.one;
 		go.layer = LayerMask.NameToLayer("Particles");
     }
-	public void Charm(Vector3 pos, GameObject p){
+	public void Charm(Vector3 pos, GameObject target){
 		GameObject go = (GameObject)Instantiate(charmed);
 		go.name = "heart";
 		// Parenting makes the heart follow the creature; its local offset is 35 units up and 1
 		// unit toward negative z.
-		go.transform.parent = p.transform;
+		go.transform.parent = target.transform;
 		go.transform.localPosition = new Vector3(0f,35f,-1f);
 		go.transform.localScale = Vector3.one;
 		go.layer = LayerMask.NameToLayer("Particles");

@@ -122,9 +122,9 @@ public class HoneyPot : BonusType
     /// </summary>
     bool isInCircle(Vector3 pos)
     {
-        Vector2 temp_pos = new Vector2(pos.x, pos.y);
-        Vector2 me = new Vector2(transform.position.x, transform.position.y);
+        Vector2 point = new Vector2(pos.x, pos.y);
+        Vector2 center = new Vector2(transform.position.x, transform.position.y);
 
-        return (Vector2.Distance(me, temp_pos) < radius);
+        return (Vector2.Distance(center, point) < radius);
     }
 }

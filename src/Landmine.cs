@@ -75,7 +75,7 @@ public class Landmine : BonusType
     void GoBoom()
     {
         insects = GameObject.Find("GameRoot").GetComponent<GameScript>().mode_script.GetSpawner();
-        GameScript gs = GameObject.Find("GameRoot").GetComponent<GameScript>();
+        GameScript gameScript = GameObject.Find("GameRoot").GetComponent<GameScript>();
         Transform root = insects.Root.transform;
         int nbInsect = 0;
 
@@ -90,7 +90,7 @@ public class Landmine : BonusType
             {
                 if (insect.type != GlobalEnums.eInsectType.Caterpillar)
                 {
-                    gs.mode_script.SetScore(false, insect.shadow || insect.type == GlobalEnums.eInsectType.GoldBeatle, 1);
+                    gameScript.mode_script.SetScore(false, insect.shadow || insect.type == GlobalEnums.eInsectType.GoldBeatle, 1);
                 }
                 insect.Die();
                 // Caterpillars are counted even though they score nothing, so two beetles and a
@@ -99,7 +99,7 @@ public class Landmine : BonusType
             }
         }
 
-        gs.DisplayCombo(transform);
+        gameScript.DisplayCombo(transform);
         AchievementsManager.I.CheckBomb(nbInsect);
 
         FXManager.Instance.LandmineExplosion(transform.position);
@@ -111,10 +111,10 @@ public class Landmine : BonusType
 
     bool isInCircle(Vector3 pos)
     {
-        Vector2 temp_pos = new Vector2(pos.x, pos.y);
-        Vector2 me = new Vector2(transform.position.x, transform.position.y);
+        Vector2 point = new Vector2(pos.x, pos.y);
+        Vector2 center = new Vector2(transform.position.x, transform.position.y);
 
         // Measured in x and y from the mine itself, strictly less than radius.
-        return (Vector2.Distance(me, temp_pos) < radius);
+        return (Vector2.Distance(center, point) < radius);
     }
 }

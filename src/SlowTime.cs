@@ -51,14 +51,14 @@ public class Slowtime : BonusType
 
         if (timer >= duration)
         {
-            foreach (Insect _insect in frozen)
+            foreach (Insect insect in frozen)
             {
                 // Pests that died, were disabled or became nice in the meantime keep whatever
                 // speed and material they have.
-                if (_insect.gameObject.activeSelf && !_insect.dead && !_insect.isNice())
+                if (insect.gameObject.activeSelf && !insect.dead && !insect.isNice())
                 {
-                    _insect.ResetSpeed();
-                    _insect.SetMaterial(defaultSprite);
+                    insect.ResetSpeed();
+                    insect.SetMaterial(defaultSprite);
                 }
             }
 
@@ -145,9 +145,9 @@ public class Slowtime : BonusType
 
     bool isInCircle(Vector3 pos)
     {
-        Vector2 temp_pos = new Vector2(pos.x, pos.y);
-        Vector2 me = new Vector2(transform.position.x, transform.position.y);
+        Vector2 point = new Vector2(pos.x, pos.y);
+        Vector2 center = new Vector2(transform.position.x, transform.position.y);
 
-        return (Vector2.Distance(me, temp_pos) < radius);
+        return (Vector2.Distance(center, point) < radius);
     }
 }
