@@ -16,10 +16,10 @@ public class AchievementIndex : MonoBehaviour
 	private Achievementstr achieve;
 	private bool isDaily;
 
-	public void SetAchievement(Achievementstr a, int index, int count=0)
+	public void SetAchievement(Achievementstr achievement, int index, int count=0)
 	{
-		title.text = a.ToString ("title");
-		description.text = a.ToString ("desc");
+		title.text = achievement.ToString ("title");
+		description.text = achievement.ToString ("desc");
 		
 		if(index == -1)
 		{
@@ -31,23 +31,23 @@ public class AchievementIndex : MonoBehaviour
 		}
 		isDaily = false;
 		btn_redeem.GetComponent<Button>().onClick.AddListener(() => { Redeem();});
-		if(a.reward == 0) // ITS COINS
+		if(achievement.reward == achieveEnums.eRewardType.Coins) // ITS COINS
 		{
 			pnlCoin.SetActive(true);
 			insect.enabled = false;
-			coinQT.text = a.coinsQT.ToString();
+			coinQT.text = achievement.coinsQT.ToString();
 		}
 		else
 		{
 			pnlCoin.SetActive(false);
 		}
-		if(Globals.Instance.collected_rewards[a.ID.ToString()] == true)
+		if(Globals.Instance.collected_rewards[achievement.ID.ToString()] == true)
 		{
 			check.enabled = true;
 			progress.enabled = false;
 			btn_redeem.SetActive(false);
 		}
-		else if(Globals.Instance.finished_achievements[a.ID.ToString()] == true)
+		else if(Globals.Instance.finished_achievements[achievement.ID.ToString()] == true)
 		{
 			check.enabled = false;
 			progress.enabled = false;
@@ -58,15 +58,15 @@ public class AchievementIndex : MonoBehaviour
 			check.enabled = false;
 			progress.enabled = true;
 			btn_redeem.SetActive(false);
-			SetProgress(a);
+			SetProgress(achievement);
 		}
-		achieve = a;
+		achieve = achievement;
 	}
 
 	public void SetDQ()
 	{
-		Achievementstr a = AchievementsFactory.I.idMap[Globals.Instance.dq_id.val];
-		achieve = a;
+		Achievementstr quest = AchievementsFactory.I.idMap[Globals.Instance.dq_id.val];
+		achieve = quest;
 		pnlCoin.SetActive(true);
 		insect.enabled = false;
 		coinQT.text = Globals.Instance.dq_coins.val.ToString();
@@ -89,13 +89,13 @@ public class AchievementIndex : MonoBehaviour
 			progress.enabled = true;
 			btn_redeem.SetActive(false);
 
-			switch(a.type)
+			switch(quest.type)
 			{
 			case achieveEnums.eAchievType.VoidTap:
 			case achieveEnums.eAchievType.Hunter:
 			case achieveEnums.eAchievType.Night:
 			case achieveEnums.eAchievType.Kill:
-				progress.text = Globals.Instance.dq_progress.val +"/"+ a.goal;
+				progress.text = Globals.Instance.dq_progress.val +"/"+ quest.goal;
 				break;
 			default:
 				progress.text = TextManager.translate["res_AchievementNotDone"];
@@ -107,11 +107,11 @@ public class AchievementIndex : MonoBehaviour
 	public void Redeem()
 	{
 		PluginScript.Instance.track(Application.loadedLevelName+"/Index/RedeemAchiev");
-		string str = string.Empty;
-		if(achieve.reward == 0)
+		string message = string.Empty;
+		if(achieve.reward == achieveEnums.eRewardType.Coins)
 		{
 			Globals.Instance.coins_count.val += achieve.coinsQT;
-			str = TextManager.translate["res_rewardAchievementCoins"].Replace("%1s", achieve.coinsQT.ToString());
+			message = TextManager.translate["res_rewardAchievementCoins"].Replace("%1s", achieve.coinsQT.ToString());
 			if(Globals.Instance.playSound.val)
 			{
 				SoundEventManager.I.Play(AudioCollection.Instance.menu_money, 0f);
@@ -128,7 +128,7 @@ public class AchievementIndex : MonoBehaviour
 			Globals.Instance.newInsect[Common.BuildString(achieve.insectRW.type, achieve.insectRW.pattern)] = true;
 			FindObjectOfType<IndexScript>().UpdatePokedex();
 			FindObjectOfType<IndexScript>().newInsect.SetActive(true);
-			str = TextManager.translate["res_rewardAchievementInsect"].Replace("%1s", TextManager.translate["res_"+Common.BuildString(achieve.insectRW.type, achieve.insectRW.pattern)]);
+			message = TextManager.translate["res_rewardAchievementInsect"].Replace("%1s", TextManager.translate["res_"+Common.BuildString(achieve.insectRW.type, achieve.insectRW.pattern)]);
 			
 			if(Globals.Instance.playSound.val)
 			{
@@ -142,8 +142,7 @@ public class AchievementIndex : MonoBehaviour
 		btn_redeem.SetActive(false);
 		Globals.Instance.collected_rewards[achieve.ID.ToString()] = true;
 		
-		GameObject old = GameObject.Find("pop_achiev");
-		Destroy(old);
+		Destroy(GameObject.Find("pop_achiev"));
 
 		GameObject newPopUp = Instantiate(Globals.Instance.PopUpPrefab) as GameObject;
 		newPopUp.name="pop_achiev";
@@ -154,15 +153,15 @@ public class AchievementIndex : MonoBehaviour
 		rt.offsetMax = Vector2.zero;
 		rt.offsetMin = Vector2.zero;
 		
-		newPopUp.GetComponent<PopUpScript>().InitPopUpNoButtons(str);
+		newPopUp.GetComponent<PopUpScript>().InitPopUpNoButtons(message);
 	}
 	
 	public void RedeemDQ()
 	{
 		PluginScript.Instance.track(Application.loadedLevelName+"/Index/RedeemDailyQuest");
-		string str = string.Empty;
+		string message = string.Empty;
 		Globals.Instance.coins_count.val += Globals.Instance.dq_coins.val;
-		str = TextManager.translate["res_rewardAchievementCoins"].Replace("%1s", Globals.Instance.dq_coins.val.ToString());
+		message = TextManager.translate["res_rewardAchievementCoins"].Replace("%1s", Globals.Instance.dq_coins.val.ToString());
 		if(Globals.Instance.playSound.val)
 		{
 			SoundEventManager.I.Play(AudioCollection.Instance.menu_money, 0f);
@@ -178,8 +177,7 @@ public class AchievementIndex : MonoBehaviour
 		Globals.Instance.dq_collected.val = true;
 		Globals.Instance.dq_lastDone.val = System.DateTime.Now;
 		
-		GameObject old = GameObject.Find("pop_achiev");
-		Destroy(old);
+		Destroy(GameObject.Find("pop_achiev"));
 		
 		GameObject newPopUp = Instantiate(Globals.Instance.PopUpPrefab) as GameObject;
 		newPopUp.name="pop_achiev";
@@ -190,18 +188,18 @@ public class AchievementIndex : MonoBehaviour
 		rt.offsetMax = Vector2.zero;
 		rt.offsetMin = Vector2.zero;
 		
-		newPopUp.GetComponent<PopUpScript>().InitPopUpNoButtons(str);
+		newPopUp.GetComponent<PopUpScript>().InitPopUpNoButtons(message);
 		AndroidPlugin.Alerts.add(AndroidPlugin.Alerts.currentTimeMillis()+24*60*60000, TextManager.translate["app_name"],TextManager.translate["res_mission_notif"], "Notif/Mission");
 	}
-	private void SetProgress(Achievementstr a)
+	private void SetProgress(Achievementstr achievement)
 	{
-		switch(a.type)
+		switch(achievement.type)
 		{
 		case achieveEnums.eAchievType.VoidTap:
 		case achieveEnums.eAchievType.Hunter:
 		case achieveEnums.eAchievType.Night:
 		case achieveEnums.eAchievType.Kill:
-			progress.text = Globals.Instance.achiev_progress[a.ID.ToString()]+"/"+a.goal;
+			progress.text = Globals.Instance.achiev_progress[achievement.ID.ToString()]+"/"+achievement.goal;
 			break;
 		default:
 			progress.text = TextManager.translate["res_AchievementNotDone"];

@@ -11,7 +11,7 @@ public class AchievementItem : MonoBehaviour
 	public Image insect;
 	public Image checkMark;
 
-	public void SetAchieve(int IDa)
+	public void SetAchieve(int achievementId)
 	{
 		icn_star.enabled = true;
 		coinsPanel.SetActive(false);
@@ -20,21 +20,21 @@ public class AchievementItem : MonoBehaviour
 			insect.enabled = false;
 		}
 		checkMark.enabled = false;
-		if(IDa == -1)
+		if(achievementId == -1)
 		{						
 			icn_star.enabled = false;
 			desc.text = TextManager.translate["res_noMoreAchiev"];
 			return;
 		}
-		Achievementstr a = AchievementsFactory.I.idMap[IDa];
+		Achievementstr achievement = AchievementsFactory.I.idMap[achievementId];
 
-		if((Globals.Instance.finished_achievements[a.ID.ToString()] && a.ID != Globals.Instance.dq_id.val) || (a.ID == Globals.Instance.dq_id.val && Globals.Instance.dq_done.val))
+		if((Globals.Instance.finished_achievements[achievement.ID.ToString()] && achievement.ID != Globals.Instance.dq_id.val) || (achievement.ID == Globals.Instance.dq_id.val && Globals.Instance.dq_done.val))
 		{
 			checkMark.enabled = true;
 			icn_star.color = new Color(0.6862745f, 1.0177778f, 0.42745098f);
 			desc.color = new Color(0.6862745f, 1.0177778f, 0.42745098f);
 		}
-		else if(a.ID == Globals.Instance.dq_id.val)
+		else if(achievement.ID == Globals.Instance.dq_id.val)
 		{
 			if(Globals.Instance.dq_done.val)
 			{
@@ -53,10 +53,10 @@ public class AchievementItem : MonoBehaviour
 			icn_star.color = Color.white;
 			desc.color = Color.white;
 
-			if(a.reward == 0)
+			if(achievement.reward == achieveEnums.eRewardType.Coins)
 			{
 				coinsPanel.SetActive(true);
-				coinsQT.text = a.coinsQT.ToString();
+				coinsQT.text = achievement.coinsQT.ToString();
 			}
 			else
 			{
@@ -64,6 +64,6 @@ public class AchievementItem : MonoBehaviour
 				// INSECT
 			}
 		}
-		desc.text = a.ToString ( "desc");
+		desc.text = achievement.ToString ( "desc");
 	}
 }

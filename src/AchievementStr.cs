@@ -39,30 +39,30 @@ public class Achievementstr
 	{
 		this.title = TextManager.translate["res_Achievement"+type.ToString()];
 		this.desc = TextManager.translate["res_Achievement"+type.ToString()+"_desc"];
-		string d = this.desc;
-		string t = this.title;
-		string sd = this.desc;
+		string newDesc = this.desc;
+		string newTitle = this.title;
+		string shortDesc = this.desc;
 		if(type.Equals(achieveEnums.eAchievType.Level))
 		{
-			t = t.Replace("%2s", goal.ToString());
-			d = d.Replace("%1s", goal.ToString());
-			t = t.Replace("%1s", TextManager.translate["res_mode"+((int)mode+1).ToString()]);
-			d = d.Replace("%2s", TextManager.translate["res_mode"+((int)mode+1).ToString()]);
+			newTitle = newTitle.Replace("%2s", goal.ToString());
+			newDesc = newDesc.Replace("%1s", goal.ToString());
+			newTitle = newTitle.Replace("%1s", TextManager.translate["res_mode"+((int)mode+1).ToString()]);
+			newDesc = newDesc.Replace("%2s", TextManager.translate["res_mode"+((int)mode+1).ToString()]);
 		}
-		t = t.Replace("%1s", goal.ToString());
-		d = d.Replace("%1s", goal.ToString());
+		newTitle = newTitle.Replace("%1s", goal.ToString());
+		newDesc = newDesc.Replace("%1s", goal.ToString());
 		if(type.Equals(achieveEnums.eAchievType.Kill) && target != GlobalEnums.eInsectType.All)
 		{
-			t = TextManager.translate["res_AchievementLevel"];
-			t = t.Replace("%1s", TextManager.translate["res_"+target.ToString()].ToLower());
-			t = t.Replace("%2s", goal.ToString());
-			d = TextManager.translate["res_AchievementKill2_desc"];
-			d = d.Replace("%1s", goal.ToString());
-			d = d.Replace("%2s", TextManager.translate["res_"+target.ToString()].ToLower());
+			newTitle = TextManager.translate["res_AchievementLevel"];
+			newTitle = newTitle.Replace("%1s", TextManager.translate["res_"+target.ToString()].ToLower());
+			newTitle = newTitle.Replace("%2s", goal.ToString());
+			newDesc = TextManager.translate["res_AchievementKill2_desc"];
+			newDesc = newDesc.Replace("%1s", goal.ToString());
+			newDesc = newDesc.Replace("%2s", TextManager.translate["res_"+target.ToString()].ToLower());
 		}
-		this.title = t.Replace(";", " ");
-		this.desc = d.Replace(";", " ");
-		this.short_desc = sd;
+		this.title = newTitle.Replace(";", " ");
+		this.desc = newDesc.Replace(";", " ");
+		this.short_desc = shortDesc;
 	}
 	
 	public string ToString(string wanted)

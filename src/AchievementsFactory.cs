@@ -36,11 +36,11 @@ public class AchievementsFactory : MonoBehaviour
 		this.idMap = new Dictionary<int, Achievementstr>();
 		insectMap = new Dictionary<string, List<Achievementstr>>();
 
-		foreach(Achievementstr s in igAchievements)
+		foreach(Achievementstr achievement in igAchievements)
 		{
-			idMap.Add(s.ID, s);
-			s.SetStrings();
-			switch(s.type)
+			idMap.Add(achievement.ID, achievement);
+			achievement.SetStrings();
+			switch(achievement.type)
 			{
 			case achieveEnums.eAchievType.Kill:
 				killCount++;
@@ -57,17 +57,17 @@ public class AchievementsFactory : MonoBehaviour
 			default:
 				break;
 			}
-			if(s.type == achieveEnums.eAchievType.Kill)
+			if(achievement.type == achieveEnums.eAchievType.Kill)
 			{
-				if(!insectMap.ContainsKey(s.target.ToString()))
+				if(!insectMap.ContainsKey(achievement.target.ToString()))
 				{
-					List<Achievementstr> t = new List<Achievementstr>();
-					t.Add(s);
-					insectMap.Add(s.target.ToString(), t);
+					List<Achievementstr> targetAchievements = new List<Achievementstr>();
+					targetAchievements.Add(achievement);
+					insectMap.Add(achievement.target.ToString(), targetAchievements);
 				}
 				else
 				{
-					insectMap[s.target.ToString()].Add(s);
+					insectMap[achievement.target.ToString()].Add(achievement);
 				}
 			}
 		}
@@ -90,13 +90,13 @@ public class AchievementsFactory : MonoBehaviour
 
 	public int[] GetAchievementsMenu(int qt, GlobalEnums.eGameMode mode = GlobalEnums.eGameMode.All)
 	{
-		int[] tab = new int[qt];
+		int[] ids = new int[qt];
 		int nbDone = 0;
 		int index;
 		List<Achievementstr> candidates = new List<Achievementstr>();
 		for(int i = 0; i < qt; i++)
 		{
-			tab[i] = -1;
+			ids[i] = -1;
 		}
 		if(mode == GlobalEnums.eGameMode.All)
 		{
@@ -121,7 +121,7 @@ public class AchievementsFactory : MonoBehaviour
 			{
 				for(int i = 0; i < candidates.Count; i++)
 				{
-					tab[i] = candidates[i].ID;
+					ids[i] = candidates[i].ID;
 				}
 				nbDone = candidates.Count;
 				candidates.Clear();
@@ -136,24 +136,24 @@ public class AchievementsFactory : MonoBehaviour
 		}
 		if(candidates.Count == 0)
 		{
-			return tab;
+			return ids;
 		}
 		for(int i = nbDone; i < qt && candidates.Count > 0; i++)
 		{
 			index = UnityEngine.Random.Range(0, candidates.Count);
-			tab[i] = candidates[index].ID;
+			ids[i] = candidates[index].ID;
 			candidates.RemoveAt(index);
 		}
-		return tab;
+		return ids;
 	}
 
 	public int[] GetAchievementsInsect(int qt, GlobalEnums.eInsectType type, int pattern)
 	{
-		int[] tab = new int[qt];
+		int[] ids = new int[qt];
 		List<Achievementstr> candidates = new List<Achievementstr>();
 		for(int i = 0; i < qt; i++)
 		{
-			tab[i] = -1;
+			ids[i] = -1;
 		}
 		if(insectMap.ContainsKey(type.ToString()))
 		{
@@ -167,22 +167,22 @@ public class AchievementsFactory : MonoBehaviour
 		}
 		for(int i = 0; i < candidates.Count && i < qt; i++)
 		{
-			tab[i] = candidates[i].ID;
+			ids[i] = candidates[i].ID;
 		}
-		return tab;
+		return ids;
 	}
 	
 	private int[] BuildAchievArray(int qt, List<Achievementstr> candidates)
 	{
-		int[] tab = new int[qt];
+		int[] ids = new int[qt];
 		int index;
 		for(int i = 0; i < qt; i++)
 		{
 			index = UnityEngine.Random.Range(0, candidates.Count);
-			tab[i] = candidates[index].ID;
+			ids[i] = candidates[index].ID;
 			candidates.RemoveAt(index);
 		}
-		return (tab);
+		return (ids);
 	}
 
 	public void SetDailyQuest()
@@ -197,7 +197,7 @@ public class AchievementsFactory : MonoBehaviour
 		if(diff > new System.TimeSpan(1,0,0,0) || now.Date > last.Date)
 		{
 			List<Achievementstr> candidates = new List<Achievementstr>();
-			int id;
+			int index;
 			foreach(Achievementstr a in igAchievements)
 			{
 				if(a.CanBeDaily && a.inGame && Globals.Instance.finished_achievements[a.ID.ToString()])
@@ -209,13 +209,13 @@ public class AchievementsFactory : MonoBehaviour
 			{
 				return;
 			}
-			id = UnityEngine.Random.Range(0, candidates.Count);
-			Globals.Instance.dq_id.val = candidates[id].ID;
+			index = UnityEngine.Random.Range(0, candidates.Count);
+			Globals.Instance.dq_id.val = candidates[index].ID;
 			Globals.Instance.dq_previous.val = Globals.Instance.dq_id.val;
 			if(idMap[Globals.Instance.dq_id.val].reward == achieveEnums.eRewardType.Insect)
 			{
-				int[] a = new int[]{50, 100, 150};
-				Globals.Instance.dq_coins.val = a[UnityEngine.Random.Range(0,3)];
+				int[] coinChoices = new int[]{50, 100, 150};
+				Globals.Instance.dq_coins.val = coinChoices[UnityEngine.Random.Range(0,3)];
 			}
 			else
 			{

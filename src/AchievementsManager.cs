@@ -43,9 +43,9 @@ public class AchievementsManager : MonoBehaviour {
 		DontDestroyOnLoad ( this );
 		HunterAchiev = new List<Achievementstr>();
 		
-		foreach ( Achievementstr tmp in AchievementsFactory.I.igAchievements ) {
-			if ( tmp.type == achieveEnums.eAchievType.Hunter ) {
-				HunterAchiev.Add ( tmp );
+		foreach ( Achievementstr achievement in AchievementsFactory.I.igAchievements ) {
+			if ( achievement.type == achieveEnums.eAchievType.Hunter ) {
+				HunterAchiev.Add ( achievement );
 			}
 		}
 	}
@@ -108,7 +108,7 @@ public class AchievementsManager : MonoBehaviour {
 		bombProgress = new List<Achievementstr>();
 		comboProgress = new List<Achievementstr>();
 		List<Achievementstr> All = new List<Achievementstr>(),
-			control = new List<Achievementstr>(),
+			kitchen = new List<Achievementstr>(),
 			gard = new List<Achievementstr>(),
 			teras = new List<Achievementstr>(),
 			bath = new List<Achievementstr>(),
@@ -129,7 +129,7 @@ public class AchievementsManager : MonoBehaviour {
 				All.Add(a);
 				break;
 			case GlobalEnums.eEnvironnement.Kitchen:
-				control.Add(a);
+				kitchen.Add(a);
 				break;
 			case GlobalEnums.eEnvironnement.Garden:
 				gard.Add(a);
@@ -161,13 +161,13 @@ public class AchievementsManager : MonoBehaviour {
 			if(AchievInsectMap.ContainsKey(a.target.ToString()))
 				AchievInsectMap[a.target.ToString()].Add(a);
 			else {
-				List<Achievementstr> tmp = new List<Achievementstr>();
-				tmp.Add(a);
-				AchievInsectMap.Add(a.target.ToString(), tmp);
+				List<Achievementstr> targetList = new List<Achievementstr>();
+				targetList.Add(a);
+				AchievInsectMap.Add(a.target.ToString(), targetList);
 			}
 		}
 		CheckingMap[GlobalEnums.eEnvironnement.All] = All;
-		CheckingMap[GlobalEnums.eEnvironnement.Kitchen] = control;
+		CheckingMap[GlobalEnums.eEnvironnement.Kitchen] = kitchen;
 		CheckingMap[GlobalEnums.eEnvironnement.Garden] = gard;
 		CheckingMap[GlobalEnums.eEnvironnement.Terrace] = teras;
 		CheckingMap[GlobalEnums.eEnvironnement.Bathroom] = bath;
@@ -193,17 +193,17 @@ public class AchievementsManager : MonoBehaviour {
 		toRemove.Clear();
 	}
 	
-	public void SetEnvironnement(GlobalEnums.eEnvironnement n){
-		currentEnvironnement = n;
+	public void SetEnvironnement(GlobalEnums.eEnvironnement environnement){
+		currentEnvironnement = environnement;
 	}
 	
-	public void AddLevel(int l){
+	public void AddLevel(int level){
 		if (Globals.Instance.mode == GlobalEnums.eGameMode.Tutorial || !running) return;
-		if(LevelMap.ContainsKey(l) && l >= LevelMap[l].goal && !LevelMap[l].done){
-			LevelMap[l].done = true;
-			NotificationsScript.Instance.AchievementNotif(LevelMap[l]);
-			Globals.Instance.finished_achievements[LevelMap[l].ID.ToString()] = true;
-			LevelMap.Remove(l);
+		if(LevelMap.ContainsKey(level) && level >= LevelMap[level].goal && !LevelMap[level].done){
+			LevelMap[level].done = true;
+			NotificationsScript.Instance.AchievementNotif(LevelMap[level]);
+			Globals.Instance.finished_achievements[LevelMap[level].ID.ToString()] = true;
+			LevelMap.Remove(level);
 		}
 	}
 	
@@ -221,10 +221,10 @@ public class AchievementsManager : MonoBehaviour {
 	
 	
 	
-	public void AddKill(GlobalEnums.eInsectType i, int p){
+	public void AddKill(GlobalEnums.eInsectType insectType, int pattern){
 		if (Globals.Instance.mode == GlobalEnums.eGameMode.Tutorial || !running) return;
 		if(_daily != null && _daily.type == achieveEnums.eAchievType.Kill && !Globals.Instance.dq_done.val){
-			if (_daily.target == GlobalEnums.eInsectType.All || _daily.target == i)
+			if (_daily.target == GlobalEnums.eInsectType.All || _daily.target == insectType)
 				Globals.Instance.dq_progress.val ++;
 			if(Globals.Instance.dq_progress.val >= _daily.goal){
 				Globals.Instance.dq_done.val = true;
@@ -241,8 +241,8 @@ public class AchievementsManager : MonoBehaviour {
 		foreach(Achievementstr a in toRemove)
 			AchievInsectMap["All"].Remove(a);
 		toRemove.Clear();
-		if(AchievInsectMap.ContainsKey(i.ToString()))
-		foreach(Achievementstr a in AchievInsectMap[i.ToString()]){
+		if(AchievInsectMap.ContainsKey(insectType.ToString()))
+		foreach(Achievementstr a in AchievInsectMap[insectType.ToString()]){
 			if(!CheckingMap[GlobalEnums.eEnvironnement.All].Contains(a) && !CheckingMap[currentEnvironnement].Contains(a))
 				continue;
 			progressPerAchiev[a.ID]++;
@@ -250,12 +250,12 @@ public class AchievementsManager : MonoBehaviour {
 				SetUnlockAchievement(a);
 		}
 		foreach(Achievementstr a in toRemove)
-			AchievInsectMap[i.ToString()].Remove(a);
+			AchievInsectMap[insectType.ToString()].Remove(a);
 		toRemove.Clear();
-		if(i == GlobalEnums.eInsectType.Egg || i == GlobalEnums.eInsectType.GoldBeatle || i == GlobalEnums.eInsectType.Spider)
+		if(insectType == GlobalEnums.eInsectType.Egg || insectType == GlobalEnums.eInsectType.GoldBeatle || insectType == GlobalEnums.eInsectType.Spider)
 			return;
-		if(AchievInsectMap.ContainsKey(Common.BuildString(i,p)))
-		foreach(Achievementstr a in AchievInsectMap[Common.BuildString(i,p)]){
+		if(AchievInsectMap.ContainsKey(Common.BuildString(insectType,pattern)))
+		foreach(Achievementstr a in AchievInsectMap[Common.BuildString(insectType,pattern)]){
 			if(!CheckingMap[GlobalEnums.eEnvironnement.All].Contains(a) && !CheckingMap[currentEnvironnement].Contains(a))
 				continue;
 			progressPerAchiev[a.ID]++;
@@ -263,7 +263,7 @@ public class AchievementsManager : MonoBehaviour {
 				SetUnlockAchievement(a);
 		}
 		foreach(Achievementstr a in toRemove)
-			AchievInsectMap[Common.BuildString(i,p)].Remove(a);
+			AchievInsectMap[Common.BuildString(insectType,pattern)].Remove(a);
 		toRemove.Clear();
 	}
 	
@@ -304,19 +304,19 @@ public class AchievementsManager : MonoBehaviour {
 		a.done = true;
 		Globals.Instance.finished_achievements[a.ID.ToString()] = true;
 		if (Application.loadedLevelName.Equals ( "Home" )) {
-			string text = TextManager.translate["res_newAchiev"] + a.ToString("title");
-			GameObject _o = GameObject.Find("pop_achiev");
-			Destroy(_o);
-			GameObject _go = Instantiate(Globals.Instance.PopUpPrefab) as GameObject;
-			_go.name = "pop_achiev";
-			RectTransform _rt = _go.GetComponent<RectTransform>();
+			string message = TextManager.translate["res_newAchiev"] + a.ToString("title");
+			GameObject oldPopUp = GameObject.Find("pop_achiev");
+			Destroy(oldPopUp);
+			GameObject popUp = Instantiate(Globals.Instance.PopUpPrefab) as GameObject;
+			popUp.name = "pop_achiev";
+			RectTransform _rt = popUp.GetComponent<RectTransform>();
 			Transform _parent = GameObject.Find("Index") ? GameObject.Find("Index").transform : GameObject.Find ( "HomePage" ).transform;
 			_rt.SetParent ( _parent );
 			_rt.localScale = Vector3.one;
 			_rt.localPosition = Vector3.zero;
 			_rt.offsetMax = Vector2.zero;
 			_rt.offsetMin = Vector2.zero;
-			_go.GetComponent<PopUpScript>().InitPopUpNoButtons(text);
+			popUp.GetComponent<PopUpScript>().InitPopUpNoButtons(message);
 		} else {
 			NotificationsScript.Instance.AchievementNotif(a);
 		}
@@ -340,12 +340,12 @@ public class AchievementsManager : MonoBehaviour {
 		running = false;
 		pausedRunning = false;
 		foreach(KeyValuePair<int,int> a in progressPerAchiev){
-			Achievementstr A = AchievementsFactory.I.idMap[a.Key];
-			if(A.GameCenter && A.done){
-				PluginScript.Instance.submitAchievement(A.AndroidID);
+			Achievementstr achievement = AchievementsFactory.I.idMap[a.Key];
+			if(achievement.GameCenter && achievement.done){
+				PluginScript.Instance.submitAchievement(achievement.AndroidID);
 			}
-			if(A.incremental)
-				AndroidPlugin.GameServices.Achievements.increment(A.AndroidID,a.Value-startProgress[a.Key]);
+			if(achievement.incremental)
+				AndroidPlugin.GameServices.Achievements.increment(achievement.AndroidID,a.Value-startProgress[a.Key]);
 			Globals.Instance.achiev_progress[a.Key.ToString()] = a.Value;
 		}
 	}

@@ -5,7 +5,7 @@ public class BGAnim : MonoBehaviour {
     public Vector3 startPos;
     public Vector3 endPos;
 
-    float startTime = 0f;
+    float elapsedTime = 0f;
 
     public RectTransform rt;
     
@@ -15,7 +15,7 @@ public class BGAnim : MonoBehaviour {
     {
         this.rt = GetComponent<RectTransform>();
         rt.localPosition = startPos;
-        startTime = 0;
+        elapsedTime = 0;
         playing = true;
     }
 
@@ -29,9 +29,9 @@ public class BGAnim : MonoBehaviour {
         if(!playing)
             return;
         
-        startTime += Time.deltaTime;
-        this.rt.localPosition = Vector3.Lerp(this.startPos, endPos, startTime);
-        if (startTime > 1)
+        elapsedTime += Time.deltaTime;
+        this.rt.localPosition = Vector3.Lerp(this.startPos, endPos, elapsedTime);
+        if (elapsedTime > 1)
             playing = false;
     }
 }

@@ -34,39 +34,39 @@ public class BaseSpawner<T> where T : BaseSpawnable
 	T newObject()
 	{
 		var go = (GameObject)GameObject.Instantiate(_prefab);
-		var obj = go.GetComponent<T>();
+		var item = go.GetComponent<T>();
 
 		go.transform.parent = _root.transform;
 		go.name = _prefab.name;
 		
-		obj.Deleted = true;
+		item.Deleted = true;
 
 
-		return obj;
+		return item;
 	}
 
 	public T Allocate()
 	{
 		if(_last < _capacity)
 		{
-			var obj = _col[_last];
+			var item = _col[_last];
 
-			if(obj == null)
+			if(item == null)
 			{
-				obj = newObject();
-				_col[_last] = obj;
+				item = newObject();
+				_col[_last] = item;
 			}
 
-			obj.Deleted = false;
+			item.Deleted = false;
 			_last += 1;
-			return obj;
+			return item;
 		}
 		else
 		{
-			var obj = _col[0];
-			obj.Deleted = false;
+			var item = _col[0];
+			item.Deleted = false;
 
-			return obj;
+			return item;
 		}
 	}
 
@@ -77,16 +77,16 @@ public class BaseSpawner<T> where T : BaseSpawnable
 
 		while(i < _last)
 		{
-			var obj = col[i];
+			var item = col[i];
 
-			if(obj.Deleted)
+			if(item.Deleted)
 			{
 				_last -= 1;
 
 				if(_last > 0)
 				{
 					col[i] = col[_last];
-					col[_last] = obj;
+					col[_last] = item;
 				}
 			}
 			else

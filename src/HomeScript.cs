@@ -235,22 +235,22 @@ public class HomeScript : MonoBehaviour {
 		PreviousUI = CurrentUI;
 		CurrentUI = uiLauncher;
 		StartCoroutine(PlayTransition(PreviousUI,CurrentUI));
-		LauncherScript ls = uiLauncher.GetComponent<LauncherScript>();
+		LauncherScript launcher = uiLauncher.GetComponent<LauncherScript>();
 		switch (Globals.Instance.mode) {
 			case GlobalEnums.eGameMode.DefendThePizza:
-				ls.InitLauncher(layouts[0]);
+				launcher.InitLauncher(layouts[0]);
 				break;
 			case GlobalEnums.eGameMode.Invasion:
-				ls.InitLauncher(layouts[1]);
+				launcher.InitLauncher(layouts[1]);
 				break;
 			case GlobalEnums.eGameMode.FreeStyle:
-				ls.InitLauncher(layouts[2]);
+				launcher.InitLauncher(layouts[2]);
 				break;
 			case GlobalEnums.eGameMode.TimeAttack:
-				ls.InitLauncher(layouts[3]);
+				launcher.InitLauncher(layouts[3]);
 				break;
 			case GlobalEnums.eGameMode.Mix:
-				ls.InitLauncher(layouts[4]);
+				launcher.InitLauncher(layouts[4]);
 				break;
 			default:
 				break;
@@ -361,30 +361,30 @@ public class HomeScript : MonoBehaviour {
 		GoToLauncher ();
 	}
 
-	private string RecordLabel(GlobalEnums.eGameMode gm){
-		string res = string.Empty;
-		int moduloLimit = Globals.Instance.max_level[gm.ToString ()];
+	private string RecordLabel(GlobalEnums.eGameMode mode){
+		string label = string.Empty;
+		int moduloLimit = Globals.Instance.max_level[mode.ToString ()];
 		moduloLimit = (moduloLimit / 10) * 10;
 		switch ((moduloLimit / 10) % 5) {
 		case 0:
-			res = TextManager.translate ["res_place1"] + (moduloLimit > 0 ? " - " + moduloLimit.ToString () : string.Empty);
+			label = TextManager.translate ["res_place1"] + (moduloLimit > 0 ? " - " + moduloLimit.ToString () : string.Empty);
 			break;
 		case 1:
-			res = TextManager.translate ["res_place2"] + (moduloLimit > 0 ? " - " + moduloLimit.ToString () : string.Empty);
+			label = TextManager.translate ["res_place2"] + (moduloLimit > 0 ? " - " + moduloLimit.ToString () : string.Empty);
 			break;
 		case 2:
-			res = TextManager.translate ["res_place3"] + (moduloLimit > 0 ? " - " + moduloLimit.ToString () : string.Empty);
+			label = TextManager.translate ["res_place3"] + (moduloLimit > 0 ? " - " + moduloLimit.ToString () : string.Empty);
 			break;
 		case 3:
-			res = TextManager.translate ["res_place4"] + (moduloLimit > 0 ? " - " + moduloLimit.ToString () : string.Empty);
+			label = TextManager.translate ["res_place4"] + (moduloLimit > 0 ? " - " + moduloLimit.ToString () : string.Empty);
 			break;
 		case 4:
-			res = TextManager.translate ["res_place5"] + (moduloLimit > 0 ? " - " + moduloLimit.ToString () : string.Empty);
+			label = TextManager.translate ["res_place5"] + (moduloLimit > 0 ? " - " + moduloLimit.ToString () : string.Empty);
 			break;
 		default:
 			break;
 		}
-		return res;
+		return label;
 	}
 
     public void UpdateGPGS()
@@ -416,10 +416,10 @@ public class HomeScript : MonoBehaviour {
 	}
 
 	public void SetIndexVignettes(){
-		IndexScript iS = uiIndex.GetComponent<IndexScript>();
+		IndexScript indexScript = uiIndex.GetComponent<IndexScript>();
 
 		foreach (GameObject vignette in IndexVignettes) {
-			vignette.SetActive(iS.gotNewElement()); 
+			vignette.SetActive(indexScript.gotNewElement()); 
 		}
 	}
 
@@ -433,16 +433,16 @@ public class HomeScript : MonoBehaviour {
 	}
 
 	private void InitPrefMap(){
-		foreach(Achievementstr _as in AchievementsFactory.I.igAchievements){
-			Globals.Instance.achiev_progress[_as.ID.ToString()] = 0;
+		foreach(Achievementstr achievement in AchievementsFactory.I.igAchievements){
+			Globals.Instance.achiev_progress[achievement.ID.ToString()] = 0;
 		}
 		
-		foreach(InsectStr _is in InsectList.I.pokedex)
+		foreach(InsectStr insect in InsectList.I.pokedex)
 		{
-			Globals.Instance.killPerInsect[_is.type.ToString()] = 0;
-			Globals.Instance.killPerInsect[Common.BuildString(_is.type,_is.pattern)] = 0;
-            Globals.Instance.unlockedInsect[Common.BuildString(_is.type,_is.pattern)] = (_is.pattern == 0 || Common.isNightSkin(_is.type,_is.pattern)) ? true : false;
-            Globals.Instance.newInsect[Common.BuildString(_is.type,_is.pattern)] = (_is.pattern == 0 || Common.isNightSkin(_is.type,_is.pattern)) ? true : false;
+			Globals.Instance.killPerInsect[insect.type.ToString()] = 0;
+			Globals.Instance.killPerInsect[Common.BuildString(insect.type,insect.pattern)] = 0;
+            Globals.Instance.unlockedInsect[Common.BuildString(insect.type,insect.pattern)] = (insect.pattern == 0 || Common.isNightSkin(insect.type,insect.pattern)) ? true : false;
+            Globals.Instance.newInsect[Common.BuildString(insect.type,insect.pattern)] = (insect.pattern == 0 || Common.isNightSkin(insect.type,insect.pattern)) ? true : false;
 		}
 		Globals.Instance.dictionnaryInits.val = true;
 	}	

@@ -18,11 +18,11 @@ public class IndexElement : MonoBehaviour {
 	public IndexScript indexScript;
 	public Material Unknown;
 
-	private InsectStr str;
+	private InsectStr shownInsect;
 
-	public void SetInsect(InsectStr o){
-		icnInsect.GetComponent<Image>().sprite = o.body;
-		switch(o.type){
+	public void SetInsect(InsectStr insect){
+		icnInsect.GetComponent<Image>().sprite = insect.body;
+		switch(insect.type){
 		case GlobalEnums.eInsectType.Egg: 
 			icnInsect.GetComponent<RectTransform>().localScale = new Vector3(.35f,.35f);
 			break;
@@ -47,10 +47,10 @@ public class IndexElement : MonoBehaviour {
 		default : break;
 		}
 
-		_type = o.type;
-		_pattern = o.pattern;
+		_type = insect.type;
+		_pattern = insect.pattern;
 	
-		if(!Globals.Instance.unlockedInsect[Common.BuildString(o.type,o.pattern)])
+		if(!Globals.Instance.unlockedInsect[Common.BuildString(insect.type,insect.pattern)])
 		{
 			icnInsect.GetComponent<Image>().material = Unknown;
 			txtName.text = "???";
@@ -60,15 +60,15 @@ public class IndexElement : MonoBehaviour {
 		else 
 		{
 			icnInsect.GetComponent<Image>().material = null;
-			txtName.text = TextManager.translate["res_" + Common.BuildString(o.type,o.pattern)];
-			txtDesc.text = TextManager.translate["res_" + Common.BuildString(o.type,o.pattern) + "_desc"];
+			txtName.text = TextManager.translate["res_" + Common.BuildString(insect.type,insect.pattern)];
+			txtDesc.text = TextManager.translate["res_" + Common.BuildString(insect.type,insect.pattern) + "_desc"];
 			GetComponent<Button>().enabled = true;
 		}
 
 		txtKilled.text = TextManager.translate["res_smashed"].Replace("%1s", Globals.Instance.killPerInsect[Common.BuildString(_type,_pattern)].ToString());
-		if (Globals.Instance.newInsect[Common.BuildString(o.type,o.pattern)])
+		if (Globals.Instance.newInsect[Common.BuildString(insect.type,insect.pattern)])
 			icnNew.SetActive (true);
-		str = o;
+		shownInsect = insect;
 	}
 
 	public void OpenPopUp () {
@@ -80,9 +80,9 @@ public class IndexElement : MonoBehaviour {
     
     public void UpdateInsect() {
         txtKilled.text = TextManager.translate["res_smashed"].Replace("%1s", Globals.Instance.killPerInsect[Common.BuildString(_type,_pattern)].ToString());
-		if (Globals.Instance.newInsect[Common.BuildString(str.type,str.pattern)])
+		if (Globals.Instance.newInsect[Common.BuildString(shownInsect.type,shownInsect.pattern)])
 			icnNew.SetActive (true);
-		if(!Globals.Instance.unlockedInsect[Common.BuildString(str.type,str.pattern)])
+		if(!Globals.Instance.unlockedInsect[Common.BuildString(shownInsect.type,shownInsect.pattern)])
 		{
 			icnInsect.GetComponent<Image>().material = Unknown;
 			txtName.text = "???";
@@ -92,14 +92,14 @@ public class IndexElement : MonoBehaviour {
 		else 
 		{
 			icnInsect.GetComponent<Image>().material = null;
-			txtName.text = TextManager.translate["res_" + Common.BuildString(str.type,str.pattern)];
-			txtDesc.text = TextManager.translate["res_" + Common.BuildString(str.type,str.pattern) + "_desc"];
+			txtName.text = TextManager.translate["res_" + Common.BuildString(shownInsect.type,shownInsect.pattern)];
+			txtDesc.text = TextManager.translate["res_" + Common.BuildString(shownInsect.type,shownInsect.pattern) + "_desc"];
 			GetComponent<Button>().enabled = true;
 		}
     }
 
 	public bool isNew(){
-		if (Globals.Instance.newInsect[Common.BuildString(str.type,str.pattern)])
+		if (Globals.Instance.newInsect[Common.BuildString(shownInsect.type,shownInsect.pattern)])
 			return true;
 		return false;
 	}

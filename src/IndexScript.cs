@@ -52,7 +52,7 @@ public class IndexScript : MonoBehaviour {
     {
     }
 	
-	public void DisplayPopUp(IndexElement ie){
+	public void DisplayPopUp(IndexElement element){
 		GameObject go = Instantiate (PopUpElement) as GameObject;
 		RectTransform rtPopUp = go.GetComponent<RectTransform> ();
 		rtPopUp.parent = transform;
@@ -60,13 +60,13 @@ public class IndexScript : MonoBehaviour {
 		rtPopUp.offsetMin = Vector2.zero;
 		rtPopUp.offsetMax = Vector2.zero;
 		go.GetComponent<PopUpIndex> ().indexScript = this;
-		go.GetComponent<PopUpIndex> ().Set (ie);
+		go.GetComponent<PopUpIndex> ().Set (element);
 	}
 
-	public bool PopUpNewElement(PopUpIndex pu, int i){
+	public bool PopUpNewElement(PopUpIndex popUp, int i){
 		if(Globals.Instance.unlockedInsect[Common.BuildString(ListInsect.content.GetChild(i).GetComponent<IndexElement>()._type,ListInsect.content.GetChild(i).GetComponent<IndexElement>()._pattern)])
 		{
-			pu.Set(ListInsect.content.GetChild(i).GetComponent<IndexElement>());
+			popUp.Set(ListInsect.content.GetChild(i).GetComponent<IndexElement>());
 			return true;
 		}
 		return false;
@@ -86,12 +86,12 @@ public class IndexScript : MonoBehaviour {
 		}
 		
 		
-		foreach(Achievementstr _as in AchievementsFactory.I.igAchievements)
+		foreach(Achievementstr achievement in AchievementsFactory.I.igAchievements)
 		{
 			go = Instantiate(AchievPrefab) as GameObject;
 			go.GetComponent<RectTransform>().SetParent(ListAchievement.content);
 			go.GetComponent<RectTransform>().localScale = Vector3.one;
-			switch(_as.type)
+			switch(achievement.type)
 			{
 			case achieveEnums.eAchievType.Kill :
 				typeCounter = cKill;
@@ -114,7 +114,7 @@ public class IndexScript : MonoBehaviour {
 				break;
 			}
 			
-			go.GetComponent<AchievementIndex>().SetAchievement(_as, counter, typeCounter);
+			go.GetComponent<AchievementIndex>().SetAchievement(achievement, counter, typeCounter);
 			counter++;
 		}
 	}
@@ -122,12 +122,12 @@ public class IndexScript : MonoBehaviour {
 	public void LoadPokedex(){
 		GameObject go;
 		int index = 0;
-		foreach(InsectStr _is in InsectList.I.pokedex)
+		foreach(InsectStr insect in InsectList.I.pokedex)
 		{
 			go = Instantiate(PokePrefab) as GameObject;
 			go.GetComponent<RectTransform>().SetParent(ListInsect.content);
 			go.GetComponent<RectTransform>().localScale = Vector3.one;
-			go.GetComponent<IndexElement>().SetInsect(_is);
+			go.GetComponent<IndexElement>().SetInsect(insect);
 			go.GetComponent<IndexElement>().indexScript = this;
 			go.GetComponent<IndexElement>().index = index;
 			index ++;

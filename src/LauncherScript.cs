@@ -63,21 +63,21 @@ public class LauncherScript : MonoBehaviour {
             //achievements & quest
             achievpnl.SetActive(true);
             allAchievtxt.enabled = false;
-            int[] achiev = new int[1];
+            int[] achievementIds = new int[1];
             if (Globals.Instance.dq_id.val > -1 && !Globals.Instance.dq_done.val)
             {
-                achiev = AchievementsFactory.I.GetAchievementsMenu(2, Globals.Instance.mode);
+                achievementIds = AchievementsFactory.I.GetAchievementsMenu(2, Globals.Instance.mode);
                 achievements[0].SetAchieve(Globals.Instance.dq_id.val);
-                achievements[1].SetAchieve(achiev[0]);
-                achievements[2].SetAchieve(achiev[1]);
+                achievements[1].SetAchieve(achievementIds[0]);
+                achievements[2].SetAchieve(achievementIds[1]);
                 Globals.Instance.achiev_0 = Globals.Instance.dq_id.val;
-                Globals.Instance.achiev_1 = achiev[0];
-                Globals.Instance.achiev_2 = achiev[1];
+                Globals.Instance.achiev_1 = achievementIds[0];
+                Globals.Instance.achiev_2 = achievementIds[1];
             }
             else
             {
-                achiev = AchievementsFactory.I.GetAchievementsMenu(3, Globals.Instance.mode);
-                if (achiev[0] == -1)
+                achievementIds = AchievementsFactory.I.GetAchievementsMenu(3, Globals.Instance.mode);
+                if (achievementIds[0] == -1)
                 {
                     //ya se completaron todos los logros
 
@@ -85,12 +85,12 @@ public class LauncherScript : MonoBehaviour {
                     allAchievtxt.enabled = true;
                     return;
                 }
-                achievements[0].SetAchieve(achiev[0]);
-                achievements[1].SetAchieve(achiev[1]);
-                achievements[2].SetAchieve(achiev[2]);
-                Globals.Instance.achiev_0 = achiev[0];
-                Globals.Instance.achiev_1 = achiev[1];
-                Globals.Instance.achiev_2 = achiev[2];
+                achievements[0].SetAchieve(achievementIds[0]);
+                achievements[1].SetAchieve(achievementIds[1]);
+                achievements[2].SetAchieve(achievementIds[2]);
+                Globals.Instance.achiev_0 = achievementIds[0];
+                Globals.Instance.achiev_1 = achievementIds[1];
+                Globals.Instance.achiev_2 = achievementIds[2];
             }
 
             if (Advertisement.isSupported)
@@ -231,13 +231,13 @@ public class LauncherScript : MonoBehaviour {
         {
             if (!Globals.Instance.double_coins)
             {
-                string[] desc = new string[] { TextManager.translate["res_quit_yes"], TextManager.translate["res_quit_no"] };
+                string[] buttonLabels = new string[] { TextManager.translate["res_quit_yes"], TextManager.translate["res_quit_no"] };
                 UnityEngine.Events.UnityAction[] callbacks = new UnityEngine.Events.UnityAction[] { ()=> ShowAds(),()=> CancelAds() };
 
                 clone.GetComponent<PopUpScript>().
                     InitPopUpDouble(TextManager.translate["res_UnityAds_coins_title"],
                                 TextManager.translate["res_UnityAds_coins_desc"],
-                                desc,
+                                buttonLabels,
                                 callbacks);
             }
             else

@@ -8,44 +8,44 @@ public class LevelSelectScript : MonoBehaviour {
     private bool available;
     private int id;
 
-    public void SetElement(string n, int l, bool a, int i)
+    public void SetElement(string labelFormat, int levelNumber, bool isAvailable, int index)
     {
-        if (l > 1)
+        if (levelNumber > 1)
         {
-            name = n.Replace("%s",l.ToString());
-            txt_element.text = n.Replace("%s", l.ToString());
+            name = labelFormat.Replace("%s",levelNumber.ToString());
+            txt_element.text = labelFormat.Replace("%s", levelNumber.ToString());
         }
         else {
-            name = n.Replace(" - %s", string.Empty);
-            txt_element.text = n.Replace(" - %s", string.Empty);
+            name = labelFormat.Replace(" - %s", string.Empty);
+            txt_element.text = labelFormat.Replace(" - %s", string.Empty);
         }
-        available = a;
-        if (l == Globals.Instance.start_level)
+        available = isAvailable;
+        if (levelNumber == Globals.Instance.start_level)
             txt_element.color = new Color(0.7176471f, 0.99607843f, 0.5803922f);
         else
             txt_element.color = Color.white;
-        level = Mathf.Abs(l);
+        level = Mathf.Abs(levelNumber);
         GetComponent<Button>().interactable = available;
-        id = i;
+        id = index;
     }
 
     public void SelectLevel()
     {
         Globals.Instance.start_level = (level > 0) ? level : 1;
-        LauncherScript ls = FindObjectOfType<LauncherScript>();
-        ls.current_level_l.text = txt_element.text;
-        ls.current_level_s.text = txt_element.text;
-        ls.current_select.txt_element.color = Color.white;
+        LauncherScript launcher = FindObjectOfType<LauncherScript>();
+        launcher.current_level_l.text = txt_element.text;
+        launcher.current_level_s.text = txt_element.text;
+        launcher.current_select.txt_element.color = Color.white;
         txt_element.color = new Color(0.7176471f, 0.99607843f, 0.5803922f);
-        ls.current_select = this;
+        launcher.current_select = this;
         //Reproducir sonido de touch
         if (Globals.Instance.playSound.val)
             SoundEventManager.I.Play(AudioCollection.Instance.menu_clic, 0);
 
-        ls.scrollPosition = 1.0f -((float)id / (float)(ls.vertical_layout.childCount));
-        if (id > 0 & id < ls.vertical_layout.childCount - 2)
-            ls.scrollPosition += (id > ls.vertical_layout.childCount / 2) ? -0.02f : 0.02f;
+        launcher.scrollPosition = 1.0f -((float)id / (float)(launcher.vertical_layout.childCount));
+        if (id > 0 & id < launcher.vertical_layout.childCount - 2)
+            launcher.scrollPosition += (id > launcher.vertical_layout.childCount / 2) ? -0.02f : 0.02f;
 
-        ls.HideScrolLView();
+        launcher.HideScrolLView();
     }
 }

@@ -30,8 +30,8 @@ public class LocalNotif : MonoBehaviour {
         for (int i = 0; i < notifs.Length; ++i)
         {
             int day = notifs[i].day;
-            string text = notifs[i].text.str.Replace("%1s", app_name.str);
-            AndroidPlugin.Alerts.add(AndroidPlugin.Alerts.currentTimeMillis() + day * 82800000L, app_name.str, text, ("Notif/" + day + "j"));
+            string message = notifs[i].text.str.Replace("%1s", app_name.str);
+            AndroidPlugin.Alerts.add(AndroidPlugin.Alerts.currentTimeMillis() + day * 82800000L, app_name.str, message, ("Notif/" + day + "j"));
         }
 	}
 }

@@ -7,7 +7,7 @@ public class MenuButton : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
 {
 
     public buttonType _type;
-    private HomeScript hs;
+    private HomeScript homeScript;
 
     public enum buttonType
     {
@@ -29,7 +29,7 @@ public class MenuButton : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
 
     private void Awake()
     {
-        hs = FindObjectOfType<HomeScript>();
+        homeScript = FindObjectOfType<HomeScript>();
     }
 
 
@@ -37,7 +37,7 @@ public class MenuButton : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
     {
         if(Application.loadedLevelName.Equals("Home"))
         {
-            if (hs.animIsPlaying)
+            if (homeScript.animIsPlaying)
                 return;
         }
         //tratammento de sonido se existe
@@ -72,7 +72,7 @@ public class MenuButton : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
     {
         if (Application.loadedLevelName.Equals("Home"))
         {
-            if (hs.animIsPlaying)
+            if (homeScript.animIsPlaying)
                 return;
         }
         switch (_type)
@@ -103,16 +103,16 @@ public class MenuButton : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
                 PluginScript.Instance.track("Home/Share");
 
                 string url = "http://goo.gl/egRb8T";
-                string text = TextManager.translate["res_share"];
+                string message = TextManager.translate["res_share"];
                 string subject = TextManager.translate["share_subject"];
                 string title = TextManager.translate["share_title"];
-                text = text.Replace("%1s", TextManager.translate["app_name"]);
-                text = text.Replace("%2s", url);
+                message = message.Replace("%1s", TextManager.translate["app_name"]);
+                message = message.Replace("%2s", url);
 
                 subject = subject.Replace("%1s", TextManager.translate["app_name"]);
 
                 title = title.Replace("%1s", TextManager.translate["app_name"]);
-                PluginScript.Instance.share(text, subject, title, url);
+                PluginScript.Instance.share(message, subject, title, url);
                 AchievementsManager.I.UnlockShare();
                 break;
             case buttonType.ConnexionGameCenter:

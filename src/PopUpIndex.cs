@@ -13,14 +13,14 @@ public class PopUpIndex : MonoBehaviour {
     public GameObject pnl_achievement;
     public Text txt_nodisplay;
 
-    public void Set(IndexElement e)
+    public void Set(IndexElement element)
     {
         PluginScript.Instance.track(Application.loadedLevelName + "/Index/ShowElement");
-        icnInsect.sprite = e.icnInsect.GetComponent<Image>().sprite;
-        txtName.text = e.txtName.text;
-        txtDesc.text = e.txtDesc.text;
-        posList = e.index;
-        switch(e._type) {
+        icnInsect.sprite = element.icnInsect.GetComponent<Image>().sprite;
+        txtName.text = element.txtName.text;
+        txtDesc.text = element.txtDesc.text;
+        posList = element.index;
+        switch(element._type) {
             case GlobalEnums.eInsectType.Egg:
                 icnInsect.rectTransform.localScale = new Vector3(0.35f, 0.35f);
             break;
@@ -47,11 +47,11 @@ public class PopUpIndex : MonoBehaviour {
             break;
         }
 
-        int[] achiev = AchievementsFactory.I.GetAchievementsInsect(3, e._type, e._pattern);
+        int[] achievementIds = AchievementsFactory.I.GetAchievementsInsect(3, element._type, element._pattern);
         for(int i = 0; i< 3; i++)
             achievements[i].gameObject.SetActive(true);
 
-        if (achiev[0] == -1)
+        if (achievementIds[0] == -1)
         {
             //ya está conseguido
             pnl_achievement.SetActive(false);
@@ -63,9 +63,9 @@ public class PopUpIndex : MonoBehaviour {
             txt_nodisplay.enabled = false;
             for (int i = 0; i < 3; i++)
             {
-                if (achiev[i] != -1)
+                if (achievementIds[i] != -1)
                 {
-                    achievements[i].SetAchieve(achiev[i]);
+                    achievements[i].SetAchieve(achievementIds[i]);
                 }
                 else {
                     achievements[i].gameObject.SetActive(false);
@@ -74,10 +74,10 @@ public class PopUpIndex : MonoBehaviour {
             }
         }
 
-        if (Globals.Instance.newInsect[Common.BuildString(e._type, e._pattern)])
+        if (Globals.Instance.newInsect[Common.BuildString(element._type, element._pattern)])
         {
-            Globals.Instance.newInsect[Common.BuildString(e._type, e._pattern)] = false;
-            e.icnNew.SetActive(false);
+            Globals.Instance.newInsect[Common.BuildString(element._type, element._pattern)] = false;
+            element.icnNew.SetActive(false);
         }
     }
 

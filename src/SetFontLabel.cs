@@ -18,12 +18,12 @@ public class SetFontLabel : MonoBehaviour
 
     void Start()
     {
-        Text l = GetComponent<Text>();
+        Text label = GetComponent<Text>();
 
         if (DIRTY_LANGS.Contains(TextManager.translate.systemLanguage))
         {
-            l.font = FontManager.Instance.SystemFont;
-            l.material = FontManager.Instance.SystemFont.material;
+            label.font = FontManager.Instance.SystemFont;
+            label.material = FontManager.Instance.SystemFont.material;
         }
     }
 }

@@ -67,25 +67,25 @@ public class SettingsScript : MonoBehaviour
 	public void SetColor(Image selec)
 	{
 		this.selected_blood.color = selec.color;
-		GlobalEnums.eBloodColor value = GlobalEnums.eBloodColor.Green;
+		GlobalEnums.eBloodColor bloodColor = GlobalEnums.eBloodColor.Green;
 		if (selec.name.Equals("green"))
 		{
-			value = GlobalEnums.eBloodColor.Green;
+			bloodColor = GlobalEnums.eBloodColor.Green;
 		}
 		else if (selec.name.Equals("purple"))
 		{
-			value = GlobalEnums.eBloodColor.Purple;
+			bloodColor = GlobalEnums.eBloodColor.Purple;
 		}
 		else if (selec.name.Equals("orange"))
 		{
-			value = GlobalEnums.eBloodColor.Orange;
+			bloodColor = GlobalEnums.eBloodColor.Orange;
 		}
 		else if (selec.name.Equals("red"))
 		{
-			value = GlobalEnums.eBloodColor.Red;
+			bloodColor = GlobalEnums.eBloodColor.Red;
 		}
-		PluginScript.Instance.track("Home/Settings/BloodColor" + value.ToString());
-		Globals.Instance.ppBlood_color.val = value;
+		PluginScript.Instance.track("Home/Settings/BloodColor" + bloodColor.ToString());
+		Globals.Instance.ppBlood_color.val = bloodColor;
 		Globals.Instance.blood_color = selec.color;
 		this.CloseColor();
 	}

@@ -4,35 +4,35 @@ using UnityEngine.UI;
 
 public class TextIncrementAnim : MonoBehaviour
 {
-	private Text _t;
+	private Text _label;
 
-	private int _c;
+	private int _count;
 
 	private int _current;
 
 	private int _previous;
 
-	private bool _s;
+	private bool _isScore;
 
-	private bool _k;
+	private bool _isKill;
 
-	private float _d;
+	private float _progress;
 
 	private bool started;
 
 	private void Start()
 	{
-		this._t = base.GetComponent<Text>();
+		this._label = base.GetComponent<Text>();
 	}
 
 	public void StartAnim(int count, bool score = false, bool kill = false)
 	{
-		this._c = count;
-		this._s = score;
-		this._k = kill;
+		this._count = count;
+		this._isScore = score;
+		this._isKill = kill;
 		this._current = 0;
 		this._previous = 0;
-		this._d = 0f;
+		this._progress = 0f;
 		this.started = true;
 	}
 
@@ -42,22 +42,22 @@ public class TextIncrementAnim : MonoBehaviour
 		{
 			return;
 		}
-		this._d += Time.deltaTime / 2f;
+		this._progress += Time.deltaTime / 2f;
 		this._previous = this._current;
-		this._current = Mathf.FloorToInt(Mathf.Lerp(0f, (float)this._c, this._d));
-		if (this._s)
+		this._current = Mathf.FloorToInt(Mathf.Lerp(0f, (float)this._count, this._progress));
+		if (this._isScore)
 		{
-			this._t.text = TextManager.translate["res_score"] + this._current;
+			this._label.text = TextManager.translate["res_score"] + this._current;
 		}
-		else if (this._k)
+		else if (this._isKill)
 		{
-			this._t.text = TextManager.translate["res_killedInsect"] + this._current;
+			this._label.text = TextManager.translate["res_killedInsect"] + this._current;
 		}
 		else
 		{
-			this._t.text = (int.Parse(this._t.text) + (this._current - this._previous)).ToString();
+			this._label.text = (int.Parse(this._label.text) + (this._current - this._previous)).ToString();
 		}
-		if (this._d > 2f)
+		if (this._progress > 2f)
 		{
 			this.started = false;
 		}
@@ -66,21 +66,21 @@ public class TextIncrementAnim : MonoBehaviour
 	private IEnumerator Anim()
 	{
 		int i = 0;
-		while (i < this._c + ((!this._s && !this._k) ? 0 : 1))
+		while (i < this._count + ((!this._isScore && !this._isKill) ? 0 : 1))
 		{
 			yield return new WaitForSeconds(0.1f);
 			i++;
-			if (this._s)
+			if (this._isScore)
 			{
-				this._t.text = TextManager.translate["res_score"] + this._d;
+				this._label.text = TextManager.translate["res_score"] + this._progress;
 			}
-			else if (this._k)
+			else if (this._isKill)
 			{
-				this._t.text = TextManager.translate["res_killedInsect"] + i;
+				this._label.text = TextManager.translate["res_killedInsect"] + i;
 			}
 			else
 			{
-				this._t.text = (int.Parse(this._t.text) + this._d).ToString();
+				this._label.text = (int.Parse(this._label.text) + this._progress).ToString();
 			}
 		}
 		yield break;

@@ -40,10 +40,10 @@ public class UIViewport : MonoBehaviour
 			// the rect (0.1, 0.2, 0.2, 0.6).
 			Rect rect = new Rect(tl.x / Screen.width, br.y / Screen.height, (br.x - tl.x) / Screen.width, (tl.y - br.y) / Screen.height);
 			// With fullSize 1 and a height of 0.6, the size is 0.6.
-			float ratio = fullSize * rect.height;
+			float size = fullSize * rect.height;
 
 			if (rect != mCam.rect) mCam.rect = rect;
-			if (mCam.orthographicSize != ratio) mCam.orthographicSize = ratio;
+			if (mCam.orthographicSize != size) mCam.orthographicSize = size;
 		}
 	}
 }
