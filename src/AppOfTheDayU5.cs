@@ -54,28 +54,28 @@ public class AppOfTheDayU5 : MonoBehaviour
 			return;
 		}
 		Debug.Log("=== got app of the day");
-		string[] paramValues = AppOfDayParams.Split("§".ToCharArray());
-		for (int i = 0; i < paramValues.Length; i++)
+		string[] parts = AppOfDayParams.Split("§".ToCharArray());
+		for (int i = 0; i < parts.Length; i++)
 		{
 			Debug.Log(string.Concat(new object[]
 			{
 				"param ",
 				i,
 				" = ",
-				paramValues[i]
+				parts[i]
 			}));
 		}
-		if (paramValues.Length == 4)
+		if (parts.Length == 4)
 		{
-			Debug.Log("Load Icon URL : " + paramValues[1]);
-			this.url = paramValues[1];
-			this.idAppOfDay = paramValues[2];
-			this.url2click = paramValues[3];
+			Debug.Log("Load Icon URL : " + parts[1]);
+			this.url = parts[1];
+			this.idAppOfDay = parts[2];
+			this.url2click = parts[3];
 			base.StartCoroutine(this.loadAppOfTheDayIcon(this.url));
 		}
 		else
 		{
-			Debug.Log("APPOFTHEDAY MISSING PARAMS !!! : " + paramValues.Length);
+			Debug.Log("APPOFTHEDAY MISSING PARAMS !!! : " + parts.Length);
 		}
 	}
 
@@ -167,11 +167,11 @@ public class AppOfTheDayU5 : MonoBehaviour
 			totalWeight += this.lstIOS[k].Weight;
 			this.lstIOS[k].WeightEnd = totalWeight;
 		}
-		int pick = UnityEngine.Random.Range(0, totalWeight);
-		pick++;
+		int roll = UnityEngine.Random.Range(0, totalWeight);
+		roll++;
 		for (int l = 0; l < this.lstIOS.Count; l++)
 		{
-			if (this.lstIOS[l].WeightStart <= pick && this.lstIOS[l].WeightEnd >= pick)
+			if (this.lstIOS[l].WeightStart <= roll && this.lstIOS[l].WeightEnd >= roll)
 			{
 				this.currentAppOfDayIos = this.lstIOS[l];
 				break;

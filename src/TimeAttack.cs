@@ -180,12 +180,12 @@ public class TimeAttack : GameMode
 	public override void SpawnInsect()
 	{
         if (GameMode.sp_insects.Count >= 50) return;
-        List<GlobalEnums.eInsectType> spawnPool = new List<GlobalEnums.eInsectType>();
+        List<GlobalEnums.eInsectType> weightedTypes = new List<GlobalEnums.eInsectType>();
         foreach (KeyValuePair<GlobalEnums.eInsectType, float> pair in this.rates)
         {
             for (int i = 0; i < Mathf.FloorToInt(pair.Value); i++)
             {
-                spawnPool.Add(pair.Key);
+                weightedTypes.Add(pair.Key);
             }
         }
         int r = Random.Range(0, 100);
@@ -204,11 +204,11 @@ public class TimeAttack : GameMode
 
         if (this.insectCount < this.lp_insect)
         {
-            r = Random.Range(0, spawnPool.Count);
-            if ((spawnPool[r].Equals(GlobalEnums.eInsectType.GoldBeatle) && golden_spawned) || spawnPool[r].Equals(GlobalEnums.eInsectType.LadyBug)) { do { do { r = Random.Range(0, spawnPool.Count); } while (spawnPool[r].Equals(GlobalEnums.eInsectType.GoldBeatle) && golden_spawned); } while (spawnPool[r].Equals(GlobalEnums.eInsectType.LadyBug)); }
+            r = Random.Range(0, weightedTypes.Count);
+            if ((weightedTypes[r].Equals(GlobalEnums.eInsectType.GoldBeatle) && golden_spawned) || weightedTypes[r].Equals(GlobalEnums.eInsectType.LadyBug)) { do { do { r = Random.Range(0, weightedTypes.Count); } while (weightedTypes[r].Equals(GlobalEnums.eInsectType.GoldBeatle) && golden_spawned); } while (weightedTypes[r].Equals(GlobalEnums.eInsectType.LadyBug)); }
             Insect insect = GameMode.sp_insects.Allocate();
             insect.gameObject.transform.localPosition = Common.GetOffScreenCoordinate();
-            switch (spawnPool[r])
+            switch (weightedTypes[r])
             {
                 case GlobalEnums.eInsectType.Fly:
                     insect.EnableProperScript(insect.gameObject, GlobalEnums.eInsectType.Fly, this.lp_speedInsect, this.lp_speedInsect, GlobalEnums.eBehavior.CurvingBezier);
